@@ -1,0 +1,14 @@
+using UnityEngine;
+using Altevel.MetropolisConnect.Toolbox.View;
+using Altevel.MetropolisConnect.Toolbox.ViewEvents;
+
+namespace Altevel.MetropolisConnect.Toolbox.Utils
+{
+    public interface IResourceViewProvider
+    {
+        /// <summary>
+        /// T must derive from BaseView; resourceName selects which view is returned.
+        /// </summary>
+        T GetView<T>( string resourceName ) where T : BaseView;
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker subclass of SettingInput with no members of its own.
+/// </summary>
+public class ButtonInput : SettingInput
+{
+}

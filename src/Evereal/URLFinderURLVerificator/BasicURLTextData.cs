@@ -1,0 +1,13 @@
+using UnityEngine;
+using TMPro;
+
+namespace Evereal.URLFinderURLVerificator
+{
+    /// <summary>
+    /// Serializable holder with no fields.
+    /// </summary>
+    [System.Serializable]
+    public class BasicURLTextData
+    {
+    }
+}

@@ -1,0 +1,5 @@
+public interface IInspectWindowDrawer
+{
+    void Draw();
+    void Refresh();
+}

@@ -1,0 +1,4 @@
+public interface INnspectable
+{
+    void OnInspectDraw();
+}

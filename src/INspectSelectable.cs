@@ -1,0 +1,5 @@
+public interface INspectSelectable
+{
+    void Select();
+    void Unselect();
+}

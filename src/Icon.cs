@@ -1,0 +1,6 @@
+public enum Icon
+{
+    ContextMenu,
+    Question,
+    Load
+}

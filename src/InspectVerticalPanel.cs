@@ -1,0 +1,6 @@
+/// <summary>
+/// Vertical variant of InspectContainer with no members of its own.
+/// </summary>
+public class InspectVerticalPanel : InspectContainer
+{
+}

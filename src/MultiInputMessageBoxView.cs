@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; just a component type.
+/// </summary>
+public class MultiInputMessageBoxView : MonoBehaviour
+{
+
+}

@@ -1,0 +1,3 @@
+namespace OSMMapProvider
+{ public enum Server { openstreetmap, opentopomap }
+}

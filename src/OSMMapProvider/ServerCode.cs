@@ -1,0 +1,3 @@
+namespace OSMMapProvider
+{ public enum ServerCode { a, b, c }
+}

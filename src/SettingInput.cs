@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Common base for setting rows, letting them be listed together.
+/// </summary>
+public class SettingInput : MonoBehaviour
+{    
+}

@@ -1,0 +1,10 @@
+using System;
+using Microsoft.Win32;
+
+namespace TELVOZO.Win32
+{
+    /// <summary>
+    /// lParam arrives by ref as MSG, as in a GetMsgProc hook.
+    /// </summary>
+    public delegate IntPtr HookProc(int code, IntPtr wParam, ref MSG lParam); 
+}

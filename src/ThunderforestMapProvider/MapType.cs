@@ -1,0 +1,3 @@
+namespace ThunderforestMapProvider
+{ public enum MapType { cycle, transport, landscape, outdoors, spinal_map }
+}

@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class VectorExtensions
+{
+    public static string GetAsString(this Vector2 vector2)
+    {
+        // Uses the current culture's float format, so in some locales the decimal separator is
+        // also a comma.
+        return vector2.x + "," + vector2.y;
+    }
+
+    /// <summary>
+    /// Produces "x,y" pairs separated by spaces, with no trailing separator. An empty list gives an
+    /// empty string.
+    /// </summary>
+    public static string GetAsString(this List<Vector2> vector2List)
+    {
+        List<string> test = vector2List.ConvertAll<string>(it => GetAsString(it));
+        return string.Join(" ", test);
+    }
+
+    public static Vector2 SwapXY(this Vector2 vIn)
+    {
+        return new Vector2(vIn.y, vIn.x);
+    }
+
+    /// <summary>
+    /// The list itself is stored, not a copy, so later changes to points show up in the marker.
+    /// </summary>
+    public static MapMarkerData ToMarkerGroup(this List<Vector2> points)
+    {
+        return new MapMarkerData()
+        {
+            Coordinates = points,
+            IsGroupMarker = true,
+            IconData = new IconData()
+            {
+                Category = IconCategory.Markers
+            },
+            Color = Color.white
+        };
+    }
+}
