@@ -1,9 +1,7 @@
 using System.Collections;
 using DataServer;
 using LicenseServer;
-using Presenters;
 using TMPro;
-using UIComponents.Inspect;
 using UnityEngine;
 using UnityEngine.UI;
 using Altevel;

@@ -1,5 +1,4 @@
 using System;
-using ColorPicker;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

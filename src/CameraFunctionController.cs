@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DataHandling;
 using UniRx;
 using UnityEngine;
 

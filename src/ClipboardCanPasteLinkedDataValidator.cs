@@ -1,7 +1,4 @@
-using DB;
-using MessageLibrary;
 using Single;
-using Tools = DataHandling.Tools;
 
 /// <summary>
 /// Allows linking when the clipboard holds a saved scene (nonzero id) or a group with a linkable

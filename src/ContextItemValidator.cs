@@ -1,5 +1,3 @@
-using DB;
-using MessageLibrary;
 using Single;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using Altevel.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

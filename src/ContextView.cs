@@ -3,7 +3,6 @@ using TMPro;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using Tools = DataHandling.Tools;
 
 /// <summary>
 /// Draws one menu entry and runs its action on click.

@@ -1,4 +1,3 @@
-using Presenters;
 using UnityEngine;
 
 [CreateAssetMenu(fileName = "NewDatabaseSettings", menuName = "Settings/Create/DatabaseSettings")]

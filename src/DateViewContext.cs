@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using NaughtyAttributes;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;

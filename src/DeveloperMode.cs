@@ -1,11 +1,8 @@
 using Single;
 using TMPro;
-using UIComponents.Inspect;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 using Altevel.MetropolisConnect;
-using Altevel.MetropolisConnect.ContextItems;
 using Altevel.MetropolisConnect.Popup;
 
 /// <summary>

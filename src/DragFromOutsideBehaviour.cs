@@ -1,4 +1,3 @@
-using ExtensionsLibrary;
 using UnityEngine;
 
 public abstract class DragFromOutsideBehaviour : MonoBehaviour, IDragFromOutside

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Altevel.MapStreamer.Common;
-using Altevel.MapStreamer.Encryption;
 using Altevel.MetropolisConnect.Toolbox;
 
 public class EditorAyarlari : SingletonBase<EditorAyarlari>

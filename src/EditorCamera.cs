@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
-using Altevel.MapStreamer.Access;
 using Altevel.MetropolisConnect.Toolbox;
 
 /// <summary>

@@ -70,6 +70,7 @@ public class EditorGaleriModulu : SingletonBase<EditorGaleriModulu>, ITasinabili
     private void OnDestroy()
     {
         EventManager.OnSceneChanged -= OnSceneChanged_EventHandler;
+        MediaBoxFactory.OnMediaCreated -= InstantiateMediaBox;
     }
 
     private void OnSceneChanged_EventHandler()

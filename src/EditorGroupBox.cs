@@ -98,7 +98,7 @@ public class EditorGroupBox : GroupBox
     {
         if (!Static.ActivePresent.TryToEdit) return;
 
-        GroupData.Unlink(success: () => Debug.Log(GroupData.Name + " grubundaki tüm sahnelerin bağı kopartıldı."), error: () => Debug.LogError(GroupData.Name + " grubundaki sahnelerin bağı kopartılamadı."));
+        GroupData.Unlink(onSuccess: () => Debug.Log(GroupData.Name + " grubundaki tüm sahnelerin bağı kopartıldı."), onFailed: () => Debug.LogError(GroupData.Name + " grubundaki sahnelerin bağı kopartılamadı."));
     }
 
     public void OnClicked_PasteGroup()
@@ -108,7 +108,7 @@ public class EditorGroupBox : GroupBox
         GroupData clipboardGroupData = Clipboard.Paste<GroupData>().GetLinked();
 
         // Normal paste first breaks scene links; the group is attached only if that succeeds.
-        clipboardGroupData.Unlink(success: () =>
+        clipboardGroupData.Unlink(onSuccess: () =>
         {
             GroupData.Groups.Add(clipboardGroupData);
             clipboardGroupData.ParentGroup = GroupData;
@@ -123,7 +123,7 @@ public class EditorGroupBox : GroupBox
 
             EventManager.OnGroupChanged?.Invoke();
         },
-        error: () => Debug.LogError("Grup bağı kopartılamadı: " + clipboardGroupData.Name));
+        onFailed: () => Debug.LogError("Grup bağı kopartılamadı: " + clipboardGroupData.Name));
     }
 
     public override void UpdateSubgroupButton()

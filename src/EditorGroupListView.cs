@@ -9,7 +9,6 @@ using MetropolisConnectCommunicationTest.Assets.Scripts.Entities;
 
 // Targeting the Windows platform.
 #if UNITY_STANDALONE_WIN
-using crass;
 #endif
 
 public class EditorGroupListView : GroupListView
@@ -70,7 +69,7 @@ public class EditorGroupListView : GroupListView
                 new DataServer_GetNewScene(girilenAd).Send(basarili, (error) => Tools.WarningMessage(error));
             }
 
-            Tools.ShortTextPrompt(STR.WouldYouLikeToCreateAAndScene, Static.ActivePresent.Name, onAccept: kural);
+            Tools.ShortTextPrompt(STR.WouldYouLikeToCreateAAndScene, Static.ActivePresent.Name, "", new List<string>(), kural);
         }
     }
 
@@ -210,9 +209,9 @@ public class EditorGroupListView : GroupListView
         if (!Static.ActivePresent.TryToEdit)
             return;
 
-        Tools.ShortTextPrompt(STR.EnterGroupName, onAccept: Confirmed_NewGroup,
-            errorCheckList: Static.ActivePresent.RootGroup.Groups.ConvertAll(it => it.Name),
-            listErrorMsg: STR.EnteredGroupNameAlreadyExistInPresentation);
+        Tools.ShortTextPrompt(STR.EnterGroupName, "", metinGirildiginde: Confirmed_NewGroup,
+            yasakliListe: Static.ActivePresent.RootGroup.Groups.ConvertAll(it => it.Name),
+            cakismaMesaji: STR.EnteredGroupNameAlreadyExistInPresentation);
     }
 
     public void Confirmed_NewGroup(string newGroupName)

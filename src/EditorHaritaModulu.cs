@@ -3,9 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Lean.Gui;
-using NaughtyAttributes;
 using SFB;
-using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
@@ -14,12 +12,10 @@ using UnityEngine.UI;
 using Altevel;
 using Altevel.MetropolisConnect.GroupPin;
 using Altevel.MetropolisConnect.Popup;
-using Altevel.MetropolisConnect.Presentation;
 using Altevel.MetropolisConnect.ScriptableData;
 using Altevel.MetropolisConnect.Toolbox;
 using Altevel.MetropolisConnect.Toolbox.Tools;
 using Altevel.MetropolisConnect.Toolbox.WrapperInterface;
-using Altevel.MetropolisConnect.Toolbox.WrapperInterface.Interfaces;
 
 public class EditorHaritaModulu : SingletonBase<EditorHaritaModulu>, IPinDrawHandler<MapMarker, MapMarkerData>, ISelectionHandler, ILineDrawHandler
 
@@ -94,8 +90,8 @@ public class EditorHaritaModulu : SingletonBase<EditorHaritaModulu>, IPinDrawHan
 
     public void GoToGoogleMaps()
     {
-        Vector2 a = GPSCalculator.Find_LatLng(Altevel.EditorCamera.Instance.PlanarTransform.localPosition.x,
-            Altevel.EditorCamera.Instance.PlanarTransform.localPosition.z);
+        Vector2 a = GPSCalculator.Find_LatLng(EditorCamera.Instance.PlanarTransform.localPosition.x,
+            EditorCamera.Instance.PlanarTransform.localPosition.z);
         string valY = a.y.ToString().Replace(",", ".");
         string valX = a.x.ToString().Replace(",", ".");
         Application.OpenURL($"https://www.google.com/maps/@{valY},{valX},{ZoomData.Zoom}z");
@@ -150,15 +146,15 @@ public class EditorHaritaModulu : SingletonBase<EditorHaritaModulu>, IPinDrawHan
                 if (SceneListView.ActiveScene.MapData.MapMarkers.Count > 0 &&
                     XCache.FromPreviewReturn == Vector3.zero)
                 {
-                    Altevel.EditorCamera.Instance.MoveToMapMarkers(SceneListView.ActiveScene.MapData.MapMarkers);
+                    EditorCamera.Instance.MoveToMapMarkers(SceneListView.ActiveScene.MapData.MapMarkers);
                 }
                 else if (Static.ActivePresent.StartCam != Vector3.zero && XCache.FromPreviewReturn == Vector3.zero)
                 {
-                    Altevel.EditorCamera.Instance.MoveToTarget(Static.ActivePresent.StartCam);
+                    EditorCamera.Instance.MoveToTarget(Static.ActivePresent.StartCam);
                 }
                 else if (XCache.FromPreviewReturn == Vector3.zero)
                 {
-                    Altevel.EditorCamera.Instance.MoveToTarget(Tools.GetUserConfig().DefaultStartCamera);
+                    EditorCamera.Instance.MoveToTarget(Tools.GetUserConfig().DefaultStartCamera);
                 }
             }
             else
@@ -166,7 +162,7 @@ public class EditorHaritaModulu : SingletonBase<EditorHaritaModulu>, IPinDrawHan
                 CameraControlToggle.TurnOff();
                 if (XCache.FromPreviewReturn == Vector3.zero)
                 {
-                    Altevel.EditorCamera.Instance.MoveToTarget(SceneListView.ActiveScene.MapData.ForcedCamera);
+                    EditorCamera.Instance.MoveToTarget(SceneListView.ActiveScene.MapData.ForcedCamera);
                 }
             }
 
@@ -1010,7 +1006,7 @@ public class EditorHaritaModulu : SingletonBase<EditorHaritaModulu>, IPinDrawHan
         }
     }
 
-    public MapMarker SetDrawStatus(MapStatus yeniCizimDurumu, MapMarkerData newMarkerData)
+    public MapMarker SetDrawStatus(MapStatus yeniCizimDurumu, MapMarkerData newMarkerData = null)
     {
         harita_durum = yeniCizimDurumu;
 
@@ -1331,13 +1327,13 @@ public class EditorHaritaModulu : SingletonBase<EditorHaritaModulu>, IPinDrawHan
 
     public void OnClicked_GotoSceneCamera()
     {
-        Altevel.EditorCamera.Instance.MoveToTarget(GetCameraTransformForScene(SceneListView.ActiveScene));
+        EditorCamera.Instance.MoveToTarget(GetCameraTransformForScene(SceneListView.ActiveScene));
     }
 
     public void OnClicked_UseCustomSceneCamera()
     {
         if (!SceneListView.ActiveScene.TryToEdit) return;
-        SceneListView.ActiveScene.MapData.ForcedCamera = Altevel.EditorCamera.Instance.GetCameraTransform();
+        SceneListView.ActiveScene.MapData.ForcedCamera = EditorCamera.Instance.GetCameraTransform();
         MapCacheData.Get().RemoveCachedPresentationID(Static.ActivePresent.Id);
         SceneListView.ActiveScene.Save();
         CameraControlToggle.TurnOff();
@@ -1352,7 +1348,7 @@ public class EditorHaritaModulu : SingletonBase<EditorHaritaModulu>, IPinDrawHan
 
         Tools.ConfirmPromptV1(STR.AskUserIfWantsToSetStartCamera, () =>
         {
-            Static.ActivePresent.StartCam = Altevel.EditorCamera.Instance.GetCameraTransform();
+            Static.ActivePresent.StartCam = EditorCamera.Instance.GetCameraTransform();
             MapCacheData.Get().RemoveCachedPresentationID(Static.ActivePresent.Id);
             Static.ActivePresent.Save();
             Tools.WarningMessage(STR.CameraPositionSaved);
@@ -1516,7 +1512,7 @@ public class EditorHaritaModulu : SingletonBase<EditorHaritaModulu>, IPinDrawHan
             return false;
         }
 
-        if (Physics.Raycast(Altevel.EditorCamera.Instance.Camera.ScreenPointToRay(Input.mousePosition), out var hitInfo))
+        if (Physics.Raycast(EditorCamera.Instance.Camera.ScreenPointToRay(Input.mousePosition), out var hitInfo))
         {
             var localPos = MapOrigin.InverseTransformPoint(hitInfo.point);
             collisionPoint = new Vector3(localPos.x, 0, localPos.z);
@@ -1531,7 +1527,7 @@ public class EditorHaritaModulu : SingletonBase<EditorHaritaModulu>, IPinDrawHan
     {
         if (!Input.GetKey(KeyCode.LeftControl) && !Input.GetKey(KeyCode.RightControl))
         {
-            if (Physics.Raycast(Altevel.EditorCamera.Instance.Camera.ScreenPointToRay(Input.mousePosition), out var hitInfo))
+            if (Physics.Raycast(EditorCamera.Instance.Camera.ScreenPointToRay(Input.mousePosition), out var hitInfo))
             {
                 targetCollider = hitInfo.collider;
             }
@@ -1701,7 +1697,7 @@ public class EditorHaritaModulu : SingletonBase<EditorHaritaModulu>, IPinDrawHan
 
     public bool FindSelectableAtCursorPosition(out ISelectable selectable)
     {
-        if (CanSelect() && Physics.Raycast(Altevel.EditorCamera.Instance.Camera.ScreenPointToRay(Input.mousePosition), out RaycastHit hit))
+        if (CanSelect() && Physics.Raycast(EditorCamera.Instance.Camera.ScreenPointToRay(Input.mousePosition), out RaycastHit hit))
         {
             selectable = hit.collider.transform.parent.GetComponent<MapMarker>();
             return selectable != null;

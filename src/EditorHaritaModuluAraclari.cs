@@ -1,4 +1,3 @@
-using MessageLibrary;
 using UnityEngine;
 using Altevel;
 using System.Collections.Generic;

@@ -149,13 +149,13 @@ public class EditorMediaPreviewBox : MonoBehaviour
         }
         else if (MediaType == MediaType.Chart)
         {
-            MediaChartEditor.Instance.OpenChart(XFile, onEditCallback: this);
+            MediaChartEditor.Instance.OpenChart(XFile, true, this);
         }
 
         // Separate if chains: a Chart also falls through to the later checks, but only one media
         // type matches each branch.
         if (MediaType == MediaType.WebPage)
-            EditorGaleriModulu.OnWebPageEditor_Edit(XFile, onEditCallback: this);
+            EditorGaleriModulu.OnWebPageEditor_Edit(XFile, previewBox: this);
 
         if (MediaType == MediaType.Text)
             EditorGaleriModulu.OnTextEditor_Edit(XFile);
@@ -250,7 +250,7 @@ public class EditorMediaPreviewBox : MonoBehaviour
                                       // For web pages the prompt edits the stored URL, not the
                                       // description, with up to 2048 characters.
                                       Tools.LongTextPrompt("URL Girin", dataString, OnEditDescriptionAccepted,
-                                          maxCharacterCount: 2048);
+                                          karakterSiniri: 2048);
                                   });
         }
         else

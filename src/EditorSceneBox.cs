@@ -1,15 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using MessageLibrary;
-using NaughtyAttributes;
-using Runtime.Ortak.Data;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Altevel.MetropolisConnect.Popup;
-using Status = MessageLibrary.Status;
 
 /// <summary>
 /// Scene box for the editor list. It adds selection, status signs, animation settings, copy/paste,
@@ -149,7 +145,7 @@ public class EditorSceneBox : SceneBox,IPointerEnterHandler
                 
                 // Only the animation sign is refreshed here, not the whole view, because only
                 // animation data can change in this window.
-                AnimationSign.gameObject.SetActive(SceneData.ExtraData.AnimationType != SceneAnimationType.None);
+                AnimationSign.gameObject.SetActive(SceneData.ExtraData.AnimationType != default(SceneAnimationType));
             }
         });
     }
@@ -500,7 +496,7 @@ public class EditorSceneBox : SceneBox,IPointerEnterHandler
 
         ConnectedSign.SetActive(SceneData.ExtraData.IsConnected);
         LockedSign.SetActive(!SceneData.IsOwned);
-        AnimationSign.gameObject.SetActive(SceneData.ExtraData.AnimationType != SceneAnimationType.None);
+        AnimationSign.gameObject.SetActive(SceneData.ExtraData.AnimationType != default(SceneAnimationType));
         SelectionHighlight.SetActive(EditorSceneListView.SelectedScenes.Contains(SceneData));
         // Text media do not count toward the media sign.
         MediaSign.SetActive(SceneData.Medias.Count(it => it.MediaType != MediaType.Text) != 0);

@@ -1,14 +1,10 @@
-using FileBrowser;
-using MessageLibrary;
-using Newtonsoft.Json.Serialization;
 using System;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Altevel.DataServer;
-using Altevel.General.Tweener;
+using DataServer;
 using Altevel.MetropolisConnect;
 using Random = UnityEngine.Random;
 
@@ -257,8 +253,8 @@ public class EditorSceneListView : SceneListView
             Confirmed_AddNewScene,
             null,
             false,
-            maxLength: 40,
-            minLength: 3);
+            karakter_siniri: 40,
+            minimum_karakter: 3);
     }
 
     /// <summary>

@@ -1,4 +1,3 @@
-using ExtensionsLibrary;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -30,7 +30,7 @@ public static class FileManager
         Action OnLoadFileCancel,
         bool multiSelect,
         string windowTitle, string selectButtonText, 
-        string defaultDirectory)
+        string defaultDirectory = "")
     {
         // One filter, labelled with the window title, that limits the panel to allowedExtensions.
         ExtensionFilter windowFilter = new ExtensionFilter(windowTitle, allowedExtensions);
@@ -321,7 +321,7 @@ public static class FileManager
     /// success, fields present in the JSON overwrite those of sinif, and fields absent from it keep
     /// their current values.
     /// </summary>
-    public static bool FromJsonOverwrite(object sinif, string filePath)
+    public static bool FromJsonOverwrite(this object sinif, string filePath)
     {
         if (!IsFileExist(filePath))
         {

@@ -1,6 +1,3 @@
-using DG.Tweening;
-using Newtonsoft.Json;
-using NWH.NFD;
 using System;
 using TMPro;
 using UnityEngine;

@@ -457,7 +457,7 @@ public partial class FileWizard : MonoBehaviour
 		} 
 	}
 
-	public IEnumerator TextureLoader(string externalPath, XFile xFile, bool preview)
+	public IEnumerator TextureLoader(string externalPath, XFile xFile, bool preview = false)
 	{
 		if (!File.Exists(externalPath))
 		{
@@ -490,7 +490,7 @@ public partial class FileWizard : MonoBehaviour
 		}
 	}
 
-	public IEnumerator ByteLoader(string externalPath, XFile xFile, bool preview)
+	public IEnumerator ByteLoader(string externalPath, XFile xFile, bool preview = false)
 	{
 		if (!File.Exists(externalPath))
 		{
@@ -523,7 +523,7 @@ public partial class FileWizard : MonoBehaviour
 		}
 	}
 
-	public IEnumerator StringLoader(string externalPath, XFile xFile, bool preview)
+	public IEnumerator StringLoader(string externalPath, XFile xFile, bool preview = false)
 	{
 		using (var www = UnityWebRequest.Get(externalPath.PrepareAsURL()))
 		{

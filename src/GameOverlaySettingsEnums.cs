@@ -4,10 +4,12 @@ public static class PresentModeTranslator
     {
         switch (type)
         {
-            case PresentMode.FULL_SCREEN_MODE:
+            case PresentMode.FULL_SCREEN:
                 return STR.FullScreen;
             case PresentMode.NORMAL:
                 return STR.Default;
+            case PresentMode.Record:
+                return STR.Record;
              default:
                 throw new System.ArgumentOutOfRangeException(nameof(type), type, null);
         }

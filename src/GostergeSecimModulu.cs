@@ -1,11 +1,9 @@
-using Sample;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
-using Altevel.DataServer;
 using Altevel.MetropolisConnect.Popup;
 using Altevel.MetropolisConnect.Toolbox.WrapperInterface;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using DG.Tweening;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -157,7 +156,7 @@ public class GroupListView : SingletonBase<GroupListView>, IPointerEnterHandler,
         }
     }
     
-    public void ChangeScene(bool forward)
+    public void ChangeScene(bool forward = true)
     {
         if (!isSequenceReady) {
             RefreshSequence();

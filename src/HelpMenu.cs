@@ -1,5 +1,4 @@
 using System.IO;
-using DG.Tweening;
 using UnityEngine;
 using SFB; //Unity özelliği değil
 

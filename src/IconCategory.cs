@@ -14,8 +14,9 @@ public enum IconCategory
     Foods,
     Military,
     Objects,
+    Borders = 14,
     /// <summary>
-    /// Objects is 13 and Work is pinned at 15, leaving 14 unused.
+    /// Objects is 13, Borders is 14 and Work is pinned at 15.
     /// </summary>
     Work = 15,
     Science,

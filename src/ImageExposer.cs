@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Asset;
-using UI;
 
 public class ImageExposer : MonoRuntimeExposer
 {

@@ -253,8 +253,8 @@ public class ImportPresetPreviewController : MonoBehaviour
         // Applied last so it overrides the layout and scene labels chosen by the structure switch.
         switch (importer.CurrentSettings.TargetNode)
         {
-            case TargetNode.CurrentScene:
-            case TargetNode.CurrentGroup:
+            case TargetNode.SelectedScene:
+            case TargetNode.SelectedGroup:
                 {
                     ScenesTexts.ForEach(it => it.text = STR.ExistingScene);
 

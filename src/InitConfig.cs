@@ -116,4 +116,5 @@ public class InitConfig : ScriptableObject
 
     [Header("Misc")] public bool TableSources;
     public bool OnlineStore;
+    public int MaximumMarkerNameLength = 50;
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Single;
 using UnityEngine;
 using UnityEngine.UI;
@@ -11,6 +12,22 @@ public static class InspectExtensions
         container.RectTransform.localPosition = Vector2.zero;
         container.RectTransform.SetPivot(new Vector2(0.5f, 1f));
         return container;
+    }
+
+    /// <summary>
+    /// The leaf elements (see GetAllChildren) that are of type T, in order.
+    /// </summary>
+    public static List<T> GetChildrenOfType<T>(this InspectContainer container)
+    {
+        var children = new List<T>();
+        foreach (var child in container.GetAllChildren())
+        {
+            if (child is T item)
+            {
+                children.Add(item);
+            }
+        }
+        return children;
     }
 
     /// <summary>

@@ -1,7 +1,5 @@
 using System.IO;
 using System.Security.Cryptography;
-using CrossPlatformFileManager;
-using Early;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -9,7 +7,6 @@ using UnityEngine.UI;
 using Altevel.MetropolisConnect;
 using Altevel.MetropolisConnect.Popup;
 using Altevel.MetropolisConnect.UnityEvents;
-using static Early.Tools;
 
 /// <summary>
 /// Picks, previews, shows and deletes one media file. OnXFileChanged fires with the new file after
@@ -92,7 +89,7 @@ public class InspectMediaSelector : InspectElement, Interactable
 
     public void RemoveFile()
     {
-        Early.Tools.ConfirmPromptV1(STR.AskUserIfWantsToRemoveAMedia, delegate
+        Tools.ConfirmPromptV1(STR.AskUserIfWantsToRemoveAMedia, delegate
         {
             // A fresh XFile replaces the old one but keeps its format, so a later SelectFile or
             // ShowMedia still knows image from video.

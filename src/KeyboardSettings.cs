@@ -92,7 +92,7 @@ public class KeyboardSettings : SettingsBehaviour
     public static void Load()
     {
         KeySession = JsonUtility.FromJson<KeySelectionData>(JsonUtility.ToJson(Resources.Load<KeyboardSettings>("Settings/KeyboardSettings").Defaults));
-        using (List<KeySelection>.Enumerator enumerator = KeySession.GetEnumerator())
+        using (IEnumerator<KeySelection> enumerator = KeySession.GetEnumerator())
         {
             while (enumerator.MoveNext())
             {

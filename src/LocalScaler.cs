@@ -1,11 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public interface HaveYourOwnScale
-{
-	void OnUpdate();
-}
-
 public class LocalScaler : Single.SingletonBase<LocalScaler>
 {
 	private readonly List<HaveYourOwnScale> _scaleList = new List<HaveYourOwnScale>();

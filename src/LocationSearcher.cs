@@ -6,7 +6,6 @@ using TMPro;
 using Altevel;
 using System;
 using UnityEngine.UI;
-using Unity.Mathematics;
 using System.Linq;
 using System.Xml.Linq;
 using System.IO;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using FullSerializer;
 
 public class MapIconCategoryBox : MonoBehaviour
 {

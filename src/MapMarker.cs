@@ -233,7 +233,7 @@ public class MapMarker : OtomatikBoyut, ISelectable
     /// </summary>
     /// <param name="kaydet">Ä°ÅŸaretÃ§iyi kaydetsin mi?</param>
     /// <param name="ekle">Ä°ÅŸaretÃ§inin kaydÄ± eklenecek mi?</param>
-    public MapMarker FinishMapMarkerDraw(bool kaydet, bool ekle)
+    public MapMarker FinishMapMarkerDraw(bool kaydet = true, bool ekle = true)
     {
         // Coordinates already loaded, for example from an import, are kept; only markers drawn by
         // hand take them from the points.

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DataServer;
 using MetropolisConnectCommunicationTest.Assets.Scripts.Entities;
-using Newtonsoft.Json.Linq;
-using SharedMemory;
 using UnityEngine;
 using Altevel.MetropolisConnect.Toolbox.WrapperInterface;
 

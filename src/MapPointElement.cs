@@ -1,8 +1,6 @@
 using System;
 using System.Globalization;
-using AreaExtensions;
 using DG.Tweening;
-using NaughtyAttributes;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -57,7 +57,7 @@ public static class MediaBoxFactory
 				case MediaType.Picture:
 				case MediaType.Video:
 
-					var mediaFormat = FileFormat.None;
+					var mediaFormat = FileFormat.none;
 
 					switch(mediaType)
 					{

@@ -1,4 +1,3 @@
-using MetropolisConnect.Services;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,5 @@
 using Chart.Scripts.BusinessLogic;
 using DG.Tweening;
-using NaughtyAttributes;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -140,13 +139,13 @@ public class MediaChartEditor : SingletonBase<MediaChartEditor>
         if (SaveButton.interactable && SceneListView.ActiveScene.IsOwned)
         {
             Tools.SaveConfirmPrompt(
-                message: STR.AskUserIfWantsToQuitWithoutSavingOrNotSaving,
-                onYes: () =>
+                STR.AskUserIfWantsToQuitWithoutSavingOrNotSaving,
+                () =>
                 {
                     Save();
                     Close();
                 },
-                onNo: Close);
+                Close);
         }
         else
         {

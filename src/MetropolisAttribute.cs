@@ -4,8 +4,9 @@ public enum MetropolisAttribute
     SceneDescription,
     MarkerName,
     SceneNote,
+    ShowMapSelectionPanel = 4,
     /// <summary>
-    /// QueryTarget is pinned at 5, so 4 is unused and ImageQuery is 6.
+    /// QueryTarget is pinned at 5, after ShowMapSelectionPanel at 4, and ImageQuery is 6.
     /// </summary>
     QueryTarget = 5,
     ImageQuery,

@@ -1,7 +1,6 @@
 using System;
 using System.Text.RegularExpressions;
 using TMPro;
-using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

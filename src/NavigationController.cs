@@ -1,7 +1,3 @@
-using DanielLochner.Assets.SimpleScrollSnap;
-using DG.Tweening;
-using MapsExt;
-using NaughtyAttributes;
 using Single;
 using UnityEngine;
 using UnityEngine.Events;

@@ -3,9 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Device;
 using UnityEngine.UI;
-using static Single;
+using Single;
 using Color = UnityEngine.Color;
 using Random = System.Random;
 

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using static Single;
+using Single;
 /// <summary>
 /// Base for markers that scale with camera height; MarkerScaleRatio is shared by every instance.
 /// </summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DataServer;
 using Single;
 using UnityEngine;
-using Altevel.IML;
 
 /// <summary>
 /// Server-side form of a presentation: nested data is held as serialized strings and file ids, and

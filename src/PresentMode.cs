@@ -7,5 +7,6 @@ public enum PresentMode
     /// FULL_SCREEN is 0 and therefore the default when unset.
     /// </summary>
     FULL_SCREEN,
-    NORMAL
+    NORMAL,
+    Record
 }

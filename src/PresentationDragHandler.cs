@@ -1,5 +1,4 @@
 using System;
-using DataHandling;
 using DG.Tweening;
 using Single;
 using UnityEngine;

@@ -1,6 +1,3 @@
-using Renvivel.Assets.Scripts.UI.InspectUI;
-using DG.Tweening;
-using MapsExt;
 using Single;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using DataHandling;
 using UnityEngine.Video;
-using JetBrains.Annotations;
 using Single;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,3 @@
-using DanielLochner.Assets.SimpleScrollSnap;
-using DG.Tweening;
 using Single;
 using UnityEngine;
 using UnityEngine.UI;

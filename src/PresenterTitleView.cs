@@ -1,4 +1,3 @@
-using Renvivel.Singletons;
 using DG.Tweening;
 using Single;
 using TMPro;

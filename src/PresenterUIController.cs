@@ -221,7 +221,7 @@ public class PresenterUIController : Single.SingletonBase<PresenterUIController>
     void Awake()
     {
         // Record mode hides header buttons and widens the header by 120 on each side.
-        if (UserSettings.SelectedPresentMode == UserSettings.PresentMode.Record)
+        if (UserSettings.SelectedPresentMode == PresentMode.Record)
         {
             HeaderButtonsHome.SetActive(false);
             HeaderNavigationButtons.SetActive(false);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using NaughtyAttributes;
-using UI;
 using UnityEngine;
 
 [RequireComponent(typeof(RectTransform))]

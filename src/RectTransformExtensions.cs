@@ -138,4 +138,33 @@ public static class RectTransformExtensions
     {
         t.pivot = vector2;
     }
+
+    /// <summary>
+    /// Puts both anchors on the point of the parent that the preset names (LowerLeft is 0,0). With
+    /// setPivot the pivot goes to the same point; with setPosition the rect moves onto that point,
+    /// otherwise it keeps its place and size in the parent.
+    /// </summary>
+    public static void ApplyAnchorPreset(this RectTransform t, TextAnchor preset, bool setPivot, bool setPosition)
+    {
+        var parent = t.parent as RectTransform;
+        Vector2 parentSize = parent != null ? parent.rect.size : Vector2.zero;
+        Vector2 min = new Vector2(t.anchorMin.x * parentSize.x, t.anchorMin.y * parentSize.y) + t.offsetMin;
+        Vector2 max = new Vector2(t.anchorMax.x * parentSize.x, t.anchorMax.y * parentSize.y) + t.offsetMax;
+        Vector2 anchor = new Vector2((int)preset % 3 * 0.5f, 1f - (int)preset / 3 * 0.5f);
+
+        if (setPivot) t.SetPivot(anchor);
+        t.anchorMin = anchor;
+        t.anchorMax = anchor;
+        if (setPosition)
+        {
+            t.sizeDelta = max - min;
+            t.anchoredPosition = Vector2.zero;
+        }
+        else
+        {
+            Vector2 anchorPoint = new Vector2(anchor.x * parentSize.x, anchor.y * parentSize.y);
+            t.offsetMin = min - anchorPoint;
+            t.offsetMax = max - anchorPoint;
+        }
+    }
 }

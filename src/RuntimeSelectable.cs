@@ -1,4 +1,3 @@
-using UI.States;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

@@ -635,6 +635,8 @@ public static class STR
         IsTurkish ? "Tek Pin Kamera Yüksekliği" : "Single Pin Camera Altitude";
     public static string FullScreen =>
         IsTurkish ? "Tam Ekran" : "Full Screen";
+    public static string Record =>
+        IsTurkish ? "Kayıt" : "Record";
     public static string AskForLinearScan =>
         IsTurkish ? "Doğrusal sunum için sadeleştirilmiş hızlı tarama (doğrusal tarama) yapmak ister misiniz? (25 ve üzeri slayta sahip sunumlar için önerilir)" :
         "Do you want to start as linear map scan which is faster and recommended for linear presentation scenarios?";

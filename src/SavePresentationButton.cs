@@ -1,5 +1,4 @@
 using DG.Tweening;
-using NWH.NFD;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -7,3 +7,14 @@ public enum SceneAnimationType{
     /// </summary>
     Cloud = 1
 }
+
+public static class SceneAnimationTypeExtensions
+{
+    /// <summary>
+    /// The name shown on the scene's animation toggles.
+    /// </summary>
+    public static string ToName(this SceneAnimationType type)
+    {
+        return type == SceneAnimationType.Cloud ? STR.Cloud : type.ToString();
+    }
+}

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using LicenseServer;
-using RenewAPIKey;
 using TMPro;
-using UIComponents.Inspect;
 using UnityEngine;
 using UnityEngine.Serialization;
 using UnityEngine.UI;

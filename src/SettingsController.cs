@@ -1,4 +1,3 @@
-using Lean.Gui;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

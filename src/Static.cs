@@ -295,7 +295,7 @@ public static class Static
     /// Returns the extension without its dot. "photo.png" gives "png" and "a.tar.gz" gives "gz". A
     /// path with no extension gives "", and a null path gives null.
     /// </summary>
-    public static string GetFileExtension(string filePath)
+    public static string GetFileExtension(this string filePath)
     {
         string fileExtension = Path.GetExtension(filePath);
         if (string.IsNullOrEmpty(fileExtension)) return fileExtension;

@@ -10,3 +10,11 @@ public enum TextAlign
     Center,
     Right
 }
+
+public static class TextAlignExtensions
+{
+    public static TMPro.TextAlignmentOptions ToAlignmentOptions(this TextAlign align)
+    {
+        return align == TextAlign.Left ? TMPro.TextAlignmentOptions.Left : align == TextAlign.Right ? TMPro.TextAlignmentOptions.Right : TMPro.TextAlignmentOptions.Center;
+    }
+}

@@ -1,4 +1,3 @@
-using STR = Metropolis.Localization.StringConstants;
 
 using System;
 using System.Collections.Generic;
@@ -7,7 +6,6 @@ using System.Linq;
 using UnityEngine;
 
 using Altevel.MetropolisConnect.Popup;
-using Altevel.MetropolisConnect.LANVETIA;
 
 [Serializable]
 public class TextFilter : FilterBase
@@ -23,12 +21,12 @@ public class TextFilter : FilterBase
 	}
 
 	/// <summary>
-	/// With MatchCase each value is quoted and compared with IsEqualTo, otherwise it goes unquoted
-	/// to IsLike. IfAny joins the comparisons with Or, anything else with And.
+	/// With MatchCase each value is quoted and compared with EqualTo, otherwise it goes unquoted
+	/// to Like. IfAny joins the comparisons with Or, anything else with And.
 	/// </summary>
 	public override string GetLanvetiaString()
 	{
-		var selectedOperator = MatchCase ? LanvetiaOperator.IsEqualTo : LanvetiaOperator.IsLike;
+		var selectedOperator = MatchCase ? LanvetiaOperator.EqualTo : LanvetiaOperator.Like;
 		var quotes = Values.ConvertAll(value =>
 		{
 			return LanvetiaFilterBuilder.Comparison(Name, selectedOperator, MatchCase ? value.Quote() : value);

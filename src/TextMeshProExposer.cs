@@ -1,7 +1,6 @@
 using NaughtyAttributes;
 using TMPro;
 using UnityEngine;
-using UI;
 
 public class TextMeshProExposer : MonoRuntimeExposer
 {

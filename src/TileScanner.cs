@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Newtonsoft.Json.Linq;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -6,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Video;
 using Altevel.MetropolisConnect.Toolbox.Utils;
+using Evereal.URLFinderURLVerificator;
 
 #region Holder Classes
 [Serializable]

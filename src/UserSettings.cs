@@ -269,17 +269,17 @@ public class UserSettings : SettingsBehaviour
         // Sections are added in display order, because each Add instantiates under the same
         // content transform.
         Add<IN_InspectDropdown>()
-            .SetOptionsFromEnum((int)SelectedPresentMode, PresentModeTranslator.GetName)
+            .SetOptionsFromEnum<PresentMode>((int)SelectedPresentMode, PresentModeTranslator.GetName)
             .AddOnValueChangedListener(OnPresentModeChanged_EventHandler)
             .SetText(STR.PresentModeSelectionText);
         
         Add<IN_InspectDropdown>()
-            .SetOptionsFromEnum((int)ParallelDownloadLimit, ParallelDownloadLimitTranslator.GetName)
+            .SetOptionsFromEnum<ParallelDownloadLimit>((int)ParallelDownloadLimit, ParallelDownloadLimitTranslator.GetName)
             .AddOnValueChangedListener( value => ParallelDownloadLimit = (ParallelDownloadLimit) value)
             .SetText(STR.ParallelDownloandLimitSettings);
         
         Add<IN_InspectDropdown>()
-            .SetOptionsFromEnum((int)ImageResolutionLimit, ImageResolutionTranslator.GetName)
+            .SetOptionsFromEnum<ImageResolutionDefinition>((int)ImageResolutionLimit, ImageResolutionTranslator.GetName)
             .AddOnValueChangedListener( value => ImageResolutionLimit = (ImageResolutionDefinition) value)
             .SetText(STR.ImageResolutionSettings);
         
@@ -319,7 +319,7 @@ public class UserSettings : SettingsBehaviour
             .SetText(STR.FixedPointVisibility);
         
         Add<IN_InspectDropdown>()
-            .SetOptionsFromEnum((int)FixedPointEasing)
+            .SetOptionsFromEnum<Ease>((int)FixedPointEasing)
             .AddOnValueChangedListener(index => FixedPointEasing = (Ease)index)
             .SetText(STR.FixedPointEasing);
         // Enumerable.Range(1, 10) yields 1..10 seconds, and the selected index is the stored value

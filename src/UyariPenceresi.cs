@@ -1,12 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Rendering.PostProcessing;
-using DG.Tweening;
 using UnityEngine.Video;
 using TMPro;
-using Vectrosity;
-using WebServer;
-using MessageLibrary;
 
 /// <summary>
 /// Modal warning dialog; Space, Escape, Return or keypad Enter closes it, and the optional callback

@@ -1,12 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Rendering.PostProcessing;
-using DG.Tweening;
 using UnityEngine.Video;
 using TMPro;
-using Vectrosity;
-using WebServer;
-using MessageLibrary;
 
 public class VersiyonGosterici : MonoBehaviour
 {

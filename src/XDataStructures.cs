@@ -64,7 +64,7 @@ public class XPlacemark
         }
 
         var geomElements = XImporter
-            .FindElementByPath(placemarkElement, parseConfig.GeometryPath, containsFilter: false)
+            .FindElementByPath(placemarkElement, parseConfig.GeometryPath, forceFullPath: false)
             .Distinct(new XElementValueComparer());
 
         foreach (var element in geomElements)

@@ -11,7 +11,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 using UnityEngine.Video;
-using Newtonsoft.Json;
 using DataServer;
 
 
@@ -1189,7 +1188,7 @@ public class XFile
 
     #region Save Methods
 
-    public void SaveData(bool isUpdate)
+    public void SaveData(bool isUpdate = false)
     {
         this.WriteData();
         this.SaveToServer(isUpdate);

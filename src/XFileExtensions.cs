@@ -1,6 +1,5 @@
 using MetropolisConnectCommunicationTest.Assets.Scripts.Entities;
 using UnityEngine;
-using Vectrosity;
 using Altevel;
 
 public static class XFileExtensions

@@ -575,6 +575,68 @@ public static partial class XImporter
         }
     }
 
+    /// <summary>
+    /// The GeoJSON twin of XPlacemark.Parse: the name comes from the feature's properties, and each
+    /// point, line and outer polygon ring of "geometry.coordinates" becomes one geometry.
+    /// </summary>
+    private static bool ParseGeoJsonPlacemark(JObject feature, MapDataParseConfig parseConfig, out XPlacemark placemark)
+    {
+        placemark = new XPlacemark();
+        if (parseConfig.ImportPreset.UseNames && feature["properties"] is JObject properties)
+        {
+            var nameToken = parseConfig.NamePath.NodeTags.Select(tag => properties[tag]).FirstOrDefault(token => token != null && token.Type != JTokenType.Null);
+            if (nameToken != null)
+            {
+                placemark.Name = new string(nameToken.ToString().Trim().Take(Tools.GetInitConfig().MaximumMarkerNameLength).ToArray());
+            }
+        }
+
+        var coordinateLists = new List<JArray>();
+        CollectGeoJsonCoordinates(feature["geometry"] as JObject, coordinateLists);
+        foreach (var coordinates in coordinateLists)
+        {
+            // Written as KML coordinates ("lon,lat,0 lon,lat,0"), so the XML path parses them.
+            string geometryData = string.Join(" ", coordinates.Select(position => string.Format(CultureInfo.InvariantCulture, "{0},{1},0", position[0].Value<double>(), position[1].Value<double>())));
+            if (XGeometry.Parse(geometryData, parseConfig, placemark, out var geom))
+            {
+                placemark.Geometries.Add(geom);
+            }
+        }
+
+        return placemark.Geometries.Any();
+    }
+
+    private static void CollectGeoJsonCoordinates(JObject geometry, List<JArray> into)
+    {
+        if (geometry == null) return;
+        var coordinates = geometry["coordinates"] as JArray;
+        switch (geometry.Value<string>("type"))
+        {
+            case "Point":
+                into.Add(new JArray { coordinates });
+                break;
+            case "MultiPoint":
+                into.AddRange(coordinates.Select(position => new JArray { position }));
+                break;
+            case "LineString":
+                into.Add(coordinates);
+                break;
+            case "MultiLineString":
+                into.AddRange(coordinates.Cast<JArray>());
+                break;
+            case "Polygon":
+                into.Add((JArray)coordinates[0]);
+                break;
+            case "MultiPolygon":
+                into.AddRange(coordinates.Select(polygon => (JArray)polygon[0]));
+                break;
+            case "GeometryCollection":
+                foreach (var child in geometry["geometries"])
+                    CollectGeoJsonCoordinates(child as JObject, into);
+                break;
+        }
+    }
+
     #endregion
 
     #region XML

@@ -159,7 +159,7 @@ public static class XMath
     /// <summary>
     /// VectorArray2 to VectorArray3
     /// </summary>
-    public static Vector3[] VectorsToVectors3D(Vector2[] vectors)
+    public static Vector3[] VectorsToVectors3D(this Vector2[] vectors)
     {
         Vector3[] vectors3D = new Vector3[vectors.Length];
 

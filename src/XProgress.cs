@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Altevel.MetropolisConnect;
+using Popup = Altevel.MetropolisConnect.Popup;
 
 public class XProgress : MonoBehaviour
 {
@@ -36,7 +37,7 @@ public class XProgress : MonoBehaviour
         _Begin(message, cancellable, cancelled);
     }
 
-    public static void Begin(string message, bool cancellable = false, System.Action cancelled = null)
+    public static void Begin(string message = "", bool cancellable = false, System.Action cancelled = null)
     {
         Instance.Background.color = new Color(0, 0, 0, 0.5f);
         Instance.FullscreenObjects.ForEach(it =>

@@ -97,7 +97,7 @@ public static class XTools
         return XMath.IsPointInPolygon(testPolygon, mapMarker.GetOrigin2D());
     }
 
-    public static bool IsGeomInPolygon(List<Vector2> testPolygon, XGeometry geom)
+    public static bool IsGeomInPolygon(this List<Vector2> testPolygon, XGeometry geom)
     {
         return XMath.IsPointInPolygon(testPolygon, geom.GetOrigin2D());
     }

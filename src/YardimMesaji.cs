@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Altevel.MetropolisConnect.Toolbox.Extensions;
 
 public class YardimMesaji : MonoBehaviour
 {

@@ -41,6 +41,13 @@ namespace DataServer
             Count = count;
             EndPoint = "/api/lanvetia/feature";
         }
+        /// <summary>
+        /// No box and no filter: the first maxFeatures features of the type.
+        /// </summary>
+        public XLanvetiaRequest_GetFeature(string url, LanvetiaFeatureType featureType, string outputFormat, int maxFeatures)
+            : this(url, featureType, outputFormat, null, null, maxFeatures)
+        {
+        }
     }
 
     [System.Serializable]

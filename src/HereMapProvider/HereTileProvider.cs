@@ -34,11 +34,11 @@ namespace HereMapProvider
 
             // Parameters at their default are left out; each extra ends with "&" so apiKey follows
             // directly.
-            if (Style != Style.normal)
+            if (Style != Style.Default)
             {
                 extra += "style=" + Style + "&";
             }
-            if (Congestion != Congestion.normal)
+            if (Congestion != Congestion.Default)
             {
                 extra += "congestion=" + Congestion + "&";
             }

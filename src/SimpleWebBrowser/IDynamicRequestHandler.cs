@@ -1,4 +1,3 @@
-using SimpleWebBrowser.Messages;
 using UnityEngine;
 
 namespace SimpleWebBrowser

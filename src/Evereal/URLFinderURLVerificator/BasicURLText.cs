@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 using TMPro;
 using UnityEngine.EventSystems;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.Windows;
 
 namespace Altevel.MetropolisConnect.Behaviours
 {

@@ -120,7 +120,7 @@ namespace Chart.Scripts.Helpers
             };
         }
 
-        public static T GetScript<T>(GameObject gameObject)
+        public static T GetScript<T>(this GameObject gameObject)
         {
             return gameObject.GetComponent<T>();
         }
@@ -135,7 +135,7 @@ namespace Chart.Scripts.Helpers
             return color;
         }
 
-        public static Transform GetParentTransform(GameObject gameObject)
+        public static Transform GetParentTransform(this GameObject gameObject)
         {
             return gameObject.transform.parent;
         }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Altevel.MetropolisConnect.Toolbox.NaughtyInspector;
 using Altevel.MetropolisConnect.Toolbox.Utils;
 using Altevel.MetropolisConnect.Toolbox.View;
 using Altevel.MetropolisConnect.Toolbox.WrapperInterface;

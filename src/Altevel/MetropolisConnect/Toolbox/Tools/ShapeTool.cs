@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Altevel.MetropolisConnect.Toolbox.Utils;
-using Altevel.MetropolisConnect.Toolbox.ViewHandler;
 using Altevel.MetropolisConnect.Toolbox.WrapperInterface;
 
 namespace Altevel.MetropolisConnect.Toolbox.Tools

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Altevel.MetropolisConnect.Toolbox.View;
-using Altevel.MetropolisConnect.Toolbox.ViewEvents;
 
 namespace Altevel.MetropolisConnect.Toolbox.Utils
 {

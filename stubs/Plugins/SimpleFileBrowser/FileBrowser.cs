@@ -1,0 +1,69 @@
+// Stand-in for the UnitySimpleFileBrowser package (SimpleFileBrowser): its in-app load and save dialogs. A dialog
+// takes the answer the host queued with Player.QueueDialogAnswer and calls onSuccess with the picked path; with
+// none queued it is cancelled and calls onCancel. The permission is granted, as on a desktop.
+using UnityEngine.StandIn;
+
+namespace SimpleFileBrowser
+{
+    public class FileBrowser
+    {
+        public enum Permission { Denied = 0, Granted = 1 }
+
+        public delegate void OnSuccess(string path);
+
+        public delegate void OnCancel();
+
+        public class Filter
+        {
+            public readonly string name;
+            public readonly string[] extensions;
+
+            public Filter(string name, string extension)
+            {
+                this.name = name;
+                extensions = new[] { extension };
+            }
+        }
+
+        private static Filter[] filters = new Filter[0];
+        private static bool showAllFilesFilter = true;
+
+        public static Permission CheckPermission()
+        {
+            return Permission.Granted;
+        }
+
+        // The filters stay for the dialogs that follow.
+        public static void SetFilters(bool showAllFilesFilter, params Filter[] filters)
+        {
+            FileBrowser.showAllFilesFilter = showAllFilesFilter;
+            FileBrowser.filters = filters ?? new Filter[0];
+        }
+
+        public static bool ShowLoadDialog(OnSuccess onSuccess, OnCancel onCancel, bool folderMode = false,
+            string initialPath = null, string title = "Load", string loadButtonText = "Select")
+        {
+            return Answer(onSuccess, onCancel);
+        }
+
+        public static bool ShowSaveDialog(OnSuccess onSuccess, OnCancel onCancel, bool folderMode = false,
+            string initialPath = null, string title = "Save", string saveButtonText = "Save")
+        {
+            return Answer(onSuccess, onCancel);
+        }
+
+        private static bool Answer(OnSuccess onSuccess, OnCancel onCancel)
+        {
+            string[] answer = Player.TakeDialogAnswer();
+            if (answer == null || answer.Length == 0)
+            {
+                onCancel?.Invoke();
+            }
+            else
+            {
+                onSuccess?.Invoke(answer[0]);
+            }
+            return true;
+        }
+    }
+}

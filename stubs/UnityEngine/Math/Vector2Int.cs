@@ -1,0 +1,32 @@
+// Stand-in for the Unity engine's Vector2Int: a 2D integer vector with the engine's semantics.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Vector2Int : IEquatable<Vector2Int>, IFormattable
+    {
+        public int x;
+        public int y;
+
+        public Vector2Int(int x, int y) { this.x = x; this.y = y; }
+
+        public static bool operator ==(Vector2Int lhs, Vector2Int rhs) => lhs.x == rhs.x && lhs.y == rhs.y;
+        public static bool operator !=(Vector2Int lhs, Vector2Int rhs) => !(lhs == rhs);
+
+        public static implicit operator Vector2(Vector2Int v) => new Vector2(v.x, v.y);
+
+        public override bool Equals(object other) => other is Vector2Int v && Equals(v);
+        public bool Equals(Vector2Int other) => x == other.x && y == other.y;
+        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
+
+        public override string ToString() => ToString(null, null);
+        public string ToString(string format) => ToString(format, null);
+        public string ToString(string format, IFormatProvider formatProvider)
+        {
+            if (formatProvider == null) formatProvider = CultureInfo.InvariantCulture.NumberFormat;
+            return string.Format("({0}, {1})", x.ToString(format, formatProvider), y.ToString(format, formatProvider));
+        }
+    }
+}

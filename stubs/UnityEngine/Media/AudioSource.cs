@@ -1,0 +1,61 @@
+// Stand-in for the Unity engine's AudioSource: keeps its clip and settings and plays nothing; its
+// play position follows game time, so isPlaying turns false when a clip (not looping) has run out.
+namespace UnityEngine
+{
+    public sealed class AudioSource : Behaviour
+    {
+        private bool m_Playing;
+        private bool m_Paused;
+        private float m_StartPosition;
+        private float m_StartedAt;
+
+        public AudioClip clip { get; set; }
+        public float volume { get; set; } = 1f;
+        public bool loop { get; set; }
+
+        public bool isPlaying => m_Playing && !m_Paused && clip != null && (loop || Position() < clip.length);
+
+        // Seconds into the clip.
+        public float time
+        {
+            get
+            {
+                if (clip == null || clip.length <= 0f) return 0f;
+                float position = Position();
+                return loop ? position % clip.length : System.Math.Min(position, clip.length);
+            }
+            set
+            {
+                m_StartPosition = value;
+                m_StartedAt = Time.time;
+            }
+        }
+
+        private float Position()
+        {
+            return m_Paused || !m_Playing ? m_StartPosition : m_StartPosition + (Time.time - m_StartedAt);
+        }
+
+        public void Play()
+        {
+            m_Playing = true;
+            m_Paused = false;
+            m_StartPosition = 0f;
+            m_StartedAt = Time.time;
+        }
+
+        public void Pause()
+        {
+            if (!m_Playing || m_Paused) return;
+            m_StartPosition = Position();
+            m_Paused = true;
+        }
+
+        public void Stop()
+        {
+            m_Playing = false;
+            m_Paused = false;
+            m_StartPosition = 0f;
+        }
+    }
+}

@@ -1,0 +1,172 @@
+// Stand-in for TextMesh Pro's TMP_InputField: the text with its content-type validation and character limit,
+// focus (selecting the field activates it, raises onSelect and selects the whole text; deselecting ends the
+// edit), the selection (typing replaces it), and the events as TextMesh Pro raises them: onValueChanged when the
+// text changes (by code or typing; SetTextWithoutNotify does not), onSubmit on Enter, onEndEdit when the edit
+// ends. The placeholder shows while the text is empty. Typing comes from the host (Player.TypeInto).
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public class TMP_InputField : Selectable, IPointerClickHandler
+    {
+        public enum ContentType
+        {
+            Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom
+        }
+
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string> { }
+
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string> { }
+
+        [Serializable]
+        public class SelectionEvent : UnityEvent<string> { }
+
+        [SerializeField] protected Graphic m_Placeholder;
+        [SerializeField] private ContentType m_ContentType = ContentType.Standard;
+        [SerializeField] private int m_CharacterLimit;
+        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
+        [SerializeField] private SubmitEvent m_OnSubmit = new SubmitEvent();
+        [SerializeField] private SelectionEvent m_OnSelect = new SelectionEvent();
+        [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+        [SerializeField] [TextArea(5, 10)] protected string m_Text = string.Empty;
+
+        [NonSerialized] private bool m_AllowInput;
+        [NonSerialized] private int m_SelectionAnchor;
+        [NonSerialized] private int m_SelectionFocus;
+
+        public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; } }
+        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
+        public SubmitEvent onSubmit { get { return m_OnSubmit; } set { m_OnSubmit = value; } }
+        public SelectionEvent onSelect { get { return m_OnSelect; } set { m_OnSelect = value; } }
+        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public bool isFocused { get { return m_AllowInput; } }
+
+        public ContentType contentType
+        {
+            get { return m_ContentType; }
+            set { m_ContentType = value; }
+        }
+
+        public int characterLimit
+        {
+            get { return m_CharacterLimit; }
+            set
+            {
+                m_CharacterLimit = Math.Max(0, value);
+                if (m_CharacterLimit > 0 && m_Text.Length > m_CharacterLimit) text = m_Text.Substring(0, m_CharacterLimit);
+            }
+        }
+
+        public string text
+        {
+            get { return m_Text; }
+            set { SetText(value, true); }
+        }
+
+        public void SetTextWithoutNotify(string input)
+        {
+            SetText(input, false);
+        }
+
+        private CharValidation Validation
+        {
+            get
+            {
+                switch (m_ContentType)
+                {
+                    case ContentType.IntegerNumber: case ContentType.Pin: return CharValidation.Integer;
+                    case ContentType.DecimalNumber: return CharValidation.Decimal;
+                    case ContentType.Alphanumeric: return CharValidation.Alphanumeric;
+                    case ContentType.Name: return CharValidation.Name;
+                    case ContentType.EmailAddress: return CharValidation.EmailAddress;
+                    default: return CharValidation.None;
+                }
+            }
+        }
+
+        private void SetText(string value, bool sendCallback)
+        {
+            if (text == value) return;
+            m_Text = InputValidation.Apply(Validation, m_CharacterLimit, value);
+            m_SelectionAnchor = Mathf.Min(m_SelectionAnchor, m_Text.Length);
+            m_SelectionFocus = Mathf.Min(m_SelectionFocus, m_Text.Length);
+            if (sendCallback) m_OnValueChanged.Invoke(m_Text);
+            UpdateLabel();
+        }
+
+        private void UpdateLabel()
+        {
+            if (m_Placeholder != null) m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
+        }
+
+        public void ActivateInputField()
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            if (EventSystem.current != null && EventSystem.current.currentSelectedGameObject != gameObject)
+                EventSystem.current.SetSelectedGameObject(gameObject);
+            if (m_AllowInput) return;
+            m_AllowInput = true;
+            m_SelectionAnchor = 0;
+            m_SelectionFocus = m_Text.Length;
+        }
+
+        public void DeactivateInputField()
+        {
+            if (!m_AllowInput) return;
+            m_AllowInput = false;
+            if (m_Placeholder != null) m_Placeholder.enabled = string.IsNullOrEmpty(m_Text);
+            if (IsInteractable()) m_OnEndEdit.Invoke(m_Text);
+        }
+
+        public override void OnSelect(BaseEventData eventData)
+        {
+            base.OnSelect(eventData);
+            m_OnSelect.Invoke(m_Text);
+            ActivateInputField();
+        }
+
+        public override void OnDeselect(BaseEventData eventData)
+        {
+            DeactivateInputField();
+            base.OnDeselect(eventData);
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            ActivateInputField();
+        }
+
+        protected override void OnDisable()
+        {
+            DeactivateInputField();
+            base.OnDisable();
+        }
+
+        // Typing by the host: each accepted character replaces the selection and raises onValueChanged; then Enter
+        // submits and ends the edit.
+        internal void Type(string typed)
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            ActivateInputField();
+            if (!m_AllowInput) return;
+            foreach (char ch in typed)
+            {
+                if (ch == '\n' || ch == '\r' || ch == '\0') continue;
+                string value = m_Text;
+                if (!InputValidation.Insert(Validation, m_CharacterLimit, ref value, ref m_SelectionAnchor, ref m_SelectionFocus, ch)) continue;
+                m_Text = value;
+                m_OnValueChanged.Invoke(m_Text);
+                UpdateLabel();
+            }
+            m_OnSubmit.Invoke(m_Text);
+            DeactivateInputField();
+        }
+    }
+}

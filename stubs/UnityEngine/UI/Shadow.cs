@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine's Shadow mesh effect (UnityEngine.UI): its colour. Nothing is drawn.
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Shadow : UIBehaviour
+    {
+        [SerializeField] private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
+
+        public Color effectColor { get { return m_EffectColor; } set { m_EffectColor = value; } }
+    }
+}
