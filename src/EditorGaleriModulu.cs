@@ -173,10 +173,10 @@ public class EditorGaleriModulu : SingletonBase<EditorGaleriModulu>, ITasinabili
     public void CreateWebTextMedia(String text)
     {
         var mediaBoxData = GetNewURLMediaBoxData(text);
-        InstantiateMediaBox(mediaBoxData);
-        // The box is created before the data is added to the scene, and the scene is saved after
-        // both, so the count label and the saved list agree.
+        // The data is added to the scene before the box is created, whose count label reads the
+        // list, and the scene is saved after both, so the count label and the saved list agree.
         SceneListView.ActiveScene.Medias.Add(mediaBoxData);
+        InstantiateMediaBox(mediaBoxData);
         SceneListView.ActiveScene.Save();
     }
     private void OpenFastTextEditor()
@@ -194,8 +194,8 @@ public class EditorGaleriModulu : SingletonBase<EditorGaleriModulu>, ITasinabili
     public void CreateTextMedia(string text, Color backgroundColor, Color foregroundColor)
     {
         var mediaBoxData = GetNewTextMediaBoxData(text, backgroundColor, foregroundColor);
-        InstantiateMediaBox(mediaBoxData);
         SceneListView.ActiveScene.Medias.Add(mediaBoxData);
+        InstantiateMediaBox(mediaBoxData);
         SceneListView.ActiveScene.Save();
     }
 
@@ -352,8 +352,8 @@ public class EditorGaleriModulu : SingletonBase<EditorGaleriModulu>, ITasinabili
             // The import coroutine starts before the box is created and added, so the box and the
             // scene list hold the pasted data while its files are still being imported.
             StartCoroutine(mediaBoxData.ImportDataCoroutine());
-            InstantiateMediaBox(mediaBoxData);
             SceneListView.ActiveScene.Medias.Add(mediaBoxData);
+            InstantiateMediaBox(mediaBoxData);
             SceneListView.ActiveScene.Save();
         }
     }
@@ -401,8 +401,8 @@ public class EditorGaleriModulu : SingletonBase<EditorGaleriModulu>, ITasinabili
             _textEditorCurrentXFile.BackgroundValue = RuntimeTextEditor.Instance.GetSliderValue();
             _textEditorCurrentXFile.SaveData();
             mediaBoxData.MediaDatas.Add(_textEditorCurrentXFile);
-            InstantiateMediaBox(mediaBoxData);
             SceneListView.ActiveScene.Medias.Add(mediaBoxData);
+            InstantiateMediaBox(mediaBoxData);
             SceneListView.ActiveScene.Save();
         }
     }
@@ -428,8 +428,8 @@ public class EditorGaleriModulu : SingletonBase<EditorGaleriModulu>, ITasinabili
             _textEditorCurrentXFile.DataString = TextEditorFileSettings.LastSavedJson;
             _textEditorCurrentXFile.SaveData();
             mediaBoxData.MediaDatas.Add(_textEditorCurrentXFile);
-            InstantiateMediaBox(mediaBoxData);
             SceneListView.ActiveScene.Medias.Add(mediaBoxData);
+            InstantiateMediaBox(mediaBoxData);
             SceneListView.ActiveScene.Save();
         }
     }
@@ -454,8 +454,8 @@ public class EditorGaleriModulu : SingletonBase<EditorGaleriModulu>, ITasinabili
             return;
         }
         var mediaData = ChartEditor.CreateMediaFromActiveChart();
-        InstantiateMediaBox(mediaData);
         SceneListView.ActiveScene.Medias.Add(mediaData);
+        InstantiateMediaBox(mediaData);
         SceneListView.ActiveScene.Save();
     }
     
@@ -653,9 +653,10 @@ public class EditorGaleriModulu : SingletonBase<EditorGaleriModulu>, ITasinabili
                     }
                 }
                 // Images and videos found in the folder are created as two separate batches,
-                // images first.
-                MediaBoxFactory.CreateMediasFromPaths(imagePaths.ToArray(), MediaType.Picture);
-                MediaBoxFactory.CreateMediasFromPaths(videoPaths.ToArray(), MediaType.Video);
+                // images first. An empty batch is not started: it would reset the factory's
+                // running batch.
+                if (imagePaths.Count > 0) MediaBoxFactory.CreateMediasFromPaths(imagePaths.ToArray(), MediaType.Picture);
+                if (videoPaths.Count > 0) MediaBoxFactory.CreateMediasFromPaths(videoPaths.ToArray(), MediaType.Video);
             }
             else
             {

@@ -136,7 +136,7 @@ public static class FileManager
 
     public static float GetFileSize(string filePath)
     {
-        return 0f;
+        return new FileInfo(filePath).Length / (1024f * 1024f);
     }
 
     /// <summary>

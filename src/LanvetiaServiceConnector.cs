@@ -124,7 +124,7 @@ public class LanvetiaServiceConnector : RayBlocker
 
                         if (removedAttributes.Count > 0)
                         {
-                            string removedAttributeList = string.Join(", ", removedAttributes);
+                            string removedAttributeList = string.Join(", ", removedAttributes.ConvertAll(it => it.LanvetiaAttributeName));
                             Tools.WarningMessage(string.Format(STR.Message_RemovedUnusedXAttributes, removedAttributeList));
                             isChanged = true;
                         }
@@ -242,7 +242,7 @@ public class LanvetiaServiceConnector : RayBlocker
         {
             XProgress.End();
             string errorDetails = getFeatureListRequest.Message;
-            Tools.WarningMessage(STR.Error_CannotAccessFeatureList);
+            Tools.WarningMessage(string.Format(STR.Error_CannotAccessFeatureList, errorDetails));
             yield break;
         }
 

@@ -558,7 +558,7 @@ public class PresentBox : MonoBehaviour
                         Static.LoadPresentation(playablePresent);
                     }
                 });
-            }, error => { Tools.WarningMessage(error); });
+            }, error => { XProgress.End(); Tools.WarningMessage(error); });
         }
         else
         {

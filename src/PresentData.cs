@@ -821,7 +821,7 @@ public class PresentData
                     onFailed?.Invoke(error);
                 });
             }
-        });
+        }, onFailed);
     }
 
     /// <summary>
@@ -1067,7 +1067,7 @@ public class PresentData
 
             DataHolder<PresentData> downloadDataHolder = new DataHolder<PresentData>();
 
-            yield return DownloadPresent(presentId, downloadDataHolder);
+            yield return DownloadPresent(presentId, downloadDataHolder, null, onFailed);
 
             if (downloadDataHolder.Status == OperationStatus.COMPLETED)
             {

@@ -353,10 +353,9 @@ public static class STR
     /// </summary>
     public static string UpgradingFromVersionToVersion => IsTurkish ? "{0}. versiyondan {1}. versiyona yükseltme desteklenmemektedir!" : "Upgrading from version {0} to version {1} is not supported!";
     /// <summary>
-    /// Only placeholder {1} appears in both languages. Format calls must pass at least two
-    /// arguments, otherwise string.Format throws a FormatException.
+    /// Takes one argument, the maximum count of medias.
     /// </summary>
-    public static string ComparePictureLimit => IsTurkish ? "Çift fotoğraf ekleyebilmek için En fazla {1} adet medya seçmelisiniz" : "You must select up to {1} medias simultaneously";
+    public static string ComparePictureLimit => IsTurkish ? "Çift fotoğraf ekleyebilmek için En fazla {0} adet medya seçmelisiniz" : "You must select up to {0} medias simultaneously";
     public static string SinglePictureLimit => IsTurkish ? "En fazla {0} adet medya seçmelisiniz" : "You must select up to {0} medias simultaneously";
     public static string YouMustSelectXCountOfMedia => IsTurkish ? " {0}  adet medya seçmelisiniz" : "You must select  {0}  media file(s) to add a Compare Picture";
     public static string YouMustSelectMinimumCountOfMedia => IsTurkish ? "En az {0}   adet medya seçmelisiniz" : "You must select at least {0} media file to add a Compare Picture";

@@ -50,7 +50,7 @@ public class SceneContextMenu : MonoBehaviour
     public void OnClicked_Copy()
     {
         Close();
-        Clipboard.Copy(connectedSceneBox);
+        Clipboard.Copy(connectedSceneBox.SceneData);
     }
 
     public void OnClicked_Paste()
@@ -66,6 +66,7 @@ public class SceneContextMenu : MonoBehaviour
             // Inserted right after the source scene. If the source is not in the list, IndexOf
             // returns -1 and the clone goes to the front.
             int index = connectedSceneBox.SceneData.ParentGroup.Scenes.IndexOf(connectedSceneBox.SceneData);
+            sceneClone.ParentGroup = connectedSceneBox.SceneData.ParentGroup;
             connectedSceneBox.SceneData.ParentGroup.Scenes.Insert(index + 1, sceneClone);
             sceneClone.Save();
         }, () =>
@@ -79,7 +80,7 @@ public class SceneContextMenu : MonoBehaviour
         Close();
         // Flips the state seen when the menu opened: a disabled scene is enabled, and an enabled
         // one is disabled.
-        connectedSceneBox.SetActiveForPresentation(!isDisabled, true);
+        connectedSceneBox.SetActiveForPresentation(isDisabled, true);
     }
 
     public void OnClicked_Delete()

@@ -1134,10 +1134,10 @@ public static partial class XImporter
                 {
                     var splitted = coordInfo.Value.Split(commaSeperator, StringSplitOptions.RemoveEmptyEntries);
                     var gps = new Altevel.GPS_Coordinate();
-                    // Only the first comma-separated coordinate of the placemark is used. Index 1
-                    // is parsed as longitude and index 0 as latitude. The placemark is skipped
+                    // Only the first comma-separated coordinate of the placemark is used. Index 0
+                    // is parsed as longitude and index 1 as latitude. The placemark is skipped
                     // with a warning if either part does not parse.
-                    if (splitted.Length >= 2 && double.TryParse(splitted[1], NumberStyles.Number, CultureInfo.InvariantCulture, out gps.longitude) && double.TryParse(splitted[0], NumberStyles.Number, CultureInfo.InvariantCulture, out gps.latitude))
+                    if (splitted.Length >= 2 && double.TryParse(splitted[0], NumberStyles.Number, CultureInfo.InvariantCulture, out gps.longitude) && double.TryParse(splitted[1], NumberStyles.Number, CultureInfo.InvariantCulture, out gps.latitude))
                     {
                         foreach (SceneData scene in targetScenes)
                         {

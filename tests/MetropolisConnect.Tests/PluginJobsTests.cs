@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Reflection;
 using Altevel.MetropolisConnect.Popup;
+using LicenseServer;
+using MetropolisConnectCommunicationTest.Assets.Scripts.Entities;
 using Start;
 using TMPro;
 using UnityEngine;
@@ -30,6 +32,7 @@ public class PluginJobsTests : IDisposable
         MediaBoxFactory.OnMediaCreated = null;
         Static.ActivePresent = null;
         SceneListView.ActiveScene = null;
+        ApplicationContainer.LicenseLoginData = new LoginResponse();
         StartScenes.RegisterScenes(withLoginController: false);
         SceneManager.LoadScene(0);
         Player.RunFrames(2);

@@ -538,7 +538,7 @@ namespace MetropolisConnect.NewLicenseSystem
                     if (!itemlist[i].IsNullOrEmpty() )
                     {
                         GameObject mailItem = Instantiate(MailItem, KeepingMail.transform);
-                        mailItem.GetComponentInChildren<TextMeshProUGUI>().text = itemlist[i];
+                        mailItem.GetComponentInChildren<TextMeshProUGUI>(true).text = itemlist[i];
                         mailItem.SetActive(true);
                     }
                 }

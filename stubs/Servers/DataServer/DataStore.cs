@@ -125,8 +125,8 @@ namespace Servers
         public static int OwnerOf(JsonObject present) => (int?)present["UserId"] ?? 0;
 
         /// <summary>
-        /// The owner sees a presentation; when it is shared, so do the team members it is shared with
-        /// (every member when no list of users was given).
+        /// The owner sees a presentation; so do the team members it is shared with by list (the share
+        /// window leaves IsShared off), or every member when it is shared with no list of users.
         /// </summary>
         public bool CanSee(User user, JsonObject present)
         {
@@ -138,7 +138,7 @@ namespace Servers
             User ownerUser = FindUser(owner);
             bool sameTeam = ownerUser != null && user.TeamId > 0 && ownerUser.TeamId == user.TeamId;
             List<int> shared = SharedUsersOf(Id(present));
-            return sameTeam && ((bool?)present["IsShared"] ?? false) && (shared.Count == 0 || shared.Contains(user.UserId));
+            return sameTeam && (shared.Contains(user.UserId) || (((bool?)present["IsShared"] ?? false) && shared.Count == 0));
         }
 
         public List<int> SharedUsersOf(int presentId) => sharedUsers.TryGetValue(presentId, out List<int> list) ? list : new List<int>();

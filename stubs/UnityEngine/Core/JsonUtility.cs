@@ -78,6 +78,8 @@ namespace UnityEngine
                 MissingMemberHandling = MissingMemberHandling.Ignore,
                 TypeNameHandling = TypeNameHandling.None,
                 MetadataPropertyHandling = MetadataPropertyHandling.Ignore,
+                // the loop check compares by reference, as the engine does, not through a type's own Equals
+                EqualityComparer = ReferenceEqualityComparer.Instance,
                 Culture = System.Globalization.CultureInfo.InvariantCulture,
                 FloatFormatHandling = FloatFormatHandling.Symbol,
                 Error = (sender, e) =>

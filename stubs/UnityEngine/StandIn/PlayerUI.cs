@@ -91,6 +91,9 @@ namespace UnityEngine.StandIn
 
         public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) => unityEvent.AddPersistentCall(call);
 
+        // A method without parameters on an event with one, as the inspector allows (called without the argument).
+        public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction call) => unityEvent.AddPersistentCall(call);
+
         public static void AddPersistentListener<T0, T1>(UnityEvent<T0, T1> unityEvent, UnityAction<T0, T1> call) => unityEvent.AddPersistentCall(call);
     }
 
