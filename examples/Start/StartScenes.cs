@@ -1,8 +1,12 @@
 // The engine's part of the program's first scenes. Unity would read the first scene (build index 0) and the
 // Login scene from their files and the dialog prefabs from theirs; here they are built in code: the objects, their
 // components and the references and button wiring the files would hold, and no more.
+// The building helpers, the editor scene's progress overlay and its popup manager are public: the tests build
+// their scenes with them.
 using System.Collections.Generic;
 using System.Reflection;
+using Altevel.MetropolisConnect.Popup;
+using Coffee.UIExtensions;
 using MetropolisConnect.NewLicenseSystem;
 using TMPro;
 using UnityEngine;
@@ -163,23 +167,52 @@ namespace Start
             return RegisterPrefab(bar);
         }
 
+        // The editor scene's progress overlay (XProgress), hidden.
+        public static void BuildProgressOverlay()
+        {
+            XProgress progress = Ui<XProgress>("XProgress", null);
+            progress.Root = Ui("Root", progress.transform);
+            progress.Background = Ui<Image>("Background", progress.Root.transform);
+            progress.MessageView = Ui<Text>("Message", progress.Root.transform);
+            progress.InfoView = Ui<Text>("Info", progress.Root.transform);
+            progress.ProgressView = Ui<Image>("Progress", progress.Root.transform);
+            progress.CancelButton = Ui<Button>("Cancel", progress.Root.transform);
+            progress.FullscreenObjects = new List<GameObject>();
+            progress.Root.SetActive(false);
+        }
+
+        // A popup manager on its own root object, which is also the container popups appear in, with its view prefab.
+        public static PopupManager BuildPopupManager()
+        {
+            GameObject viewRoot = PrefabRoot("PopupView");
+            PopupView view = viewRoot.AddComponent<PopupView>();
+            view.ImageBackground = viewRoot.AddComponent<Image>();
+            view.TextTitle = Ui<TextMeshProUGUI>("Title", viewRoot.transform);
+            view.ImageIcon = Ui<Image>("Icon", viewRoot.transform);
+            view.Shiny = viewRoot.AddComponent<UIShiny>();
+            PopupManager manager = Ui<PopupManager>("PopupCanvas", null);
+            SetSerialized(manager, "ViewPrefab", RegisterPrefab(view));
+            SetSerialized(manager, "DefaultContainer", manager.transform);
+            return manager;
+        }
+
         // A prefab is built inactive so that no component wakes up, then registered (which makes it an asset that
         // never runs) and set active again, so that its copies start active.
-        private static GameObject PrefabRoot(string name)
+        public static GameObject PrefabRoot(string name)
         {
             GameObject go = new GameObject(name, typeof(RectTransform));
             go.SetActive(false);
             return go;
         }
 
-        private static T RegisterPrefab<T>(T component) where T : Component
+        public static T RegisterPrefab<T>(T component) where T : Component
         {
             Player.RegisterResource("Prefabs/" + component.gameObject.name, component.gameObject);
             component.gameObject.SetActive(true);
             return component;
         }
 
-        private static GameObject Ui(string name, Transform parent)
+        public static GameObject Ui(string name, Transform parent)
         {
             GameObject go = new GameObject(name, typeof(RectTransform));
             if (parent != null)
@@ -189,19 +222,19 @@ namespace Start
             return go;
         }
 
-        private static T Ui<T>(string name, Transform parent) where T : Component
+        public static T Ui<T>(string name, Transform parent) where T : Component
         {
             return Ui(name, parent).AddComponent<T>();
         }
 
-        private static Button ButtonTo(string name, Transform parent, UnityAction onClick)
+        public static Button ButtonTo(string name, Transform parent, UnityAction onClick)
         {
             Button button = Ui<Button>(name, parent);
             Player.AddPersistentListener(button.onClick, onClick);
             return button;
         }
 
-        private static InputField Field(string name, Transform parent, InputField.ContentType contentType)
+        public static InputField Field(string name, Transform parent, InputField.ContentType contentType)
         {
             InputField field = Ui<InputField>(name, parent);
             field.textComponent = Ui<Text>("Text", field.transform);
@@ -210,7 +243,7 @@ namespace Start
         }
 
         // A [SerializeField] private reference, set as the scene file sets it.
-        private static void SetSerialized(object target, string fieldName, object value)
+        public static void SetSerialized(object target, string fieldName, object value)
         {
             target.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
         }

@@ -19,6 +19,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Start.StartScenes;
 
 /// <summary>
 /// The Editor scene's structure jobs (scenes and groups: add, rename, delete, move, show/hide, copy/paste, unlink,
@@ -1140,13 +1141,6 @@ public class EditorStructureJobsTests : IDisposable
 
     // ---- helpers: building ---------------------------------------------------------------------------------
 
-    private static GameObject PrefabRoot(string name)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.SetActive(false);
-        return go;
-    }
-
     // Registers the built prefab (it leaves the scene) and sets it active again, so that its copies start active.
     private static T Register<T>(T component) where T : Component
     {
@@ -1158,13 +1152,6 @@ public class EditorStructureJobsTests : IDisposable
     {
         Player.RegisterResource("Prefabs/" + prefab.name, prefab);
         prefab.SetActive(true);
-    }
-
-    private static GameObject Ui(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        return go;
     }
 
     private static GameObject ButtonTo(string name, Transform parent, UnityAction onClick)

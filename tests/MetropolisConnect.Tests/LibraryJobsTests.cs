@@ -17,6 +17,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Start.StartScenes;
 
 /// <summary>
 /// The presentation library of the Home scene (jobs J06-J19) through its own controllers (PresentListController,
@@ -694,33 +695,6 @@ public class LibraryJobsTests : IDisposable
         new GameObject("EditorHaritaModulu").AddComponent<EditorHaritaModulu>().tileScanner = scanner;
     }
 
-    private static void BuildProgressOverlay()
-    {
-        XProgress progress = Ui<XProgress>("XProgress", null);
-        progress.Root = Ui("Root", progress.transform);
-        progress.Background = Ui<Image>("Background", progress.Root.transform);
-        progress.MessageView = Ui<Text>("Message", progress.Root.transform);
-        progress.InfoView = Ui<Text>("Info", progress.Root.transform);
-        progress.ProgressView = Ui<Image>("Progress", progress.Root.transform);
-        progress.CancelButton = Ui<Button>("Cancel", progress.Root.transform);
-        progress.FullscreenObjects = new List<GameObject>();
-        progress.Root.SetActive(false);
-    }
-
-    private static void BuildPopupManager()
-    {
-        GameObject viewRoot = PrefabRoot("PopupView");
-        PopupView view = viewRoot.AddComponent<PopupView>();
-        view.ImageBackground = viewRoot.AddComponent<Image>();
-        view.TextTitle = Ui<TextMeshProUGUI>("Title", viewRoot.transform);
-        view.ImageIcon = Ui<Image>("Icon", viewRoot.transform);
-        view.Shiny = viewRoot.AddComponent<UIShiny>();
-        GameObject canvas = Ui("PopupCanvas", null);
-        PopupManager manager = canvas.AddComponent<PopupManager>();
-        SetSerialized(manager, "ViewPrefab", RegisterPrefab(view));
-        SetSerialized(manager, "DefaultContainer", canvas.transform);
-    }
-
     private static BeklemeEkrani LoadingScreenPrefab()
     {
         GameObject go = PrefabRoot("BigLoading");
@@ -829,45 +803,5 @@ public class LibraryJobsTests : IDisposable
         }
         Player.Click((yes ? prompt.onayButonu : prompt.iptalButonu).gameObject);
         Player.RunFrame();
-    }
-
-    // ---- scene-building helpers
-
-    private static GameObject PrefabRoot(string name)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.SetActive(false);
-        return go;
-    }
-
-    private static T RegisterPrefab<T>(T component) where T : Component
-    {
-        Player.RegisterResource("Prefabs/" + component.gameObject.name, component.gameObject);
-        component.gameObject.SetActive(true);
-        return component;
-    }
-
-    private static GameObject Ui(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        if (parent != null)
-        {
-            go.transform.SetParent(parent, false);
-        }
-        return go;
-    }
-
-    private static T Ui<T>(string name, Transform parent) where T : Component => Ui(name, parent).AddComponent<T>();
-
-    private static Button ButtonTo(string name, Transform parent, UnityEngine.Events.UnityAction onClick)
-    {
-        Button button = Ui<Button>(name, parent);
-        Player.AddPersistentListener(button.onClick, onClick);
-        return button;
-    }
-
-    private static void SetSerialized(object target, string fieldName, object value)
-    {
-        target.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 }

@@ -17,6 +17,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Start.StartScenes;
 
 /// <summary>
 /// The Login scene's jobs short of a successful login (the licence stand-in refuses every login): the licence-server
@@ -636,21 +637,6 @@ public class LoginAndSettingsJobsTests : IDisposable
         Player.RegisterResource("Prefabs/" + name, go);
         go.SetActive(true);
         return component;
-    }
-
-    private static void SetSerialized(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
-    }
-
-    private static T Ui<T>(string name, Transform parent) where T : Component
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        if (parent != null)
-        {
-            go.transform.SetParent(parent, false);
-        }
-        return go.AddComponent<T>();
     }
 
     // The history item's toggle calls LoginCanvas.ToogleSelected with the item's label, as its inspector call does.

@@ -23,6 +23,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Start.StartScenes;
 
 /// <summary>
 /// The map jobs of the Editor scene: pins, lines and polygons drawn with the mouse on the map, the marker
@@ -518,7 +519,7 @@ public class MapJobsTests : IDisposable
         SceneData sariyer = District(group, 3, "Sariyer", 29.03, 41.15, 29.07, 41.20);
         Static.ActivePresent = present;
         GroupListView.ActiveGroup = group;
-        Player.RegisterScene(STR.SceneEditor, 2, () => { Ui<Canvas>("Canvas", null); XProgressOverlay(); });
+        Player.RegisterScene(STR.SceneEditor, 2, () => { Ui<Canvas>("Canvas", null); BuildProgressOverlay(); });
         SceneManager.LoadScene(STR.SceneEditor);
         Player.RunFrame();
         Tools.Instance.MBoxSelectQuestionPanel = SelectQuestionPrefab();
@@ -567,7 +568,7 @@ public class MapJobsTests : IDisposable
         var present = new PresentData { Id = 1, Name = "Deprem", UserId = UserId };
         present.RootGroup.Groups.Add(new GroupData { Name = "Eski" });
         Static.ActivePresent = present;
-        Player.RegisterScene(STR.SceneEditor, 2, () => { Ui<Canvas>("Canvas", null); XProgressOverlay(); });
+        Player.RegisterScene(STR.SceneEditor, 2, () => { Ui<Canvas>("Canvas", null); BuildProgressOverlay(); });
         SceneManager.LoadScene(STR.SceneEditor);
         Player.RunFrame();
         // Forms without photos (their photos are only on the ministry's host).
@@ -618,20 +619,6 @@ public class MapJobsTests : IDisposable
     private static string Placemark(string name, string coordinates)
     {
         return "<Placemark><name>" + name + "</name><Point><coordinates>" + coordinates + "</coordinates></Point></Placemark>";
-    }
-
-    // The editor's progress overlay, hidden.
-    private static void XProgressOverlay()
-    {
-        XProgress progress = Ui<XProgress>("XProgress", null);
-        progress.Root = Ui("Root", progress.transform);
-        progress.Background = Ui<Image>("Background", progress.Root.transform);
-        progress.MessageView = Ui<Text>("Message", progress.Root.transform);
-        progress.InfoView = Ui<Text>("Info", progress.Root.transform);
-        progress.ProgressView = Ui<Image>("Progress", progress.Root.transform);
-        progress.CancelButton = Ui<Button>("Cancel", progress.Root.transform);
-        progress.FullscreenObjects = new List<GameObject>();
-        progress.Root.SetActive(false);
     }
 
     // The question box with one toggle row a choice (the row template is the box's own hidden child).
@@ -1096,40 +1083,11 @@ public class MapJobsTests : IDisposable
         return button.gameObject;
     }
 
-    private static GameObject PrefabRoot(string name)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.SetActive(false);
-        return go;
-    }
-
-    private static T RegisterPrefab<T>(T component) where T : Component
-    {
-        Player.RegisterResource("Prefabs/" + component.gameObject.name, component.gameObject);
-        component.gameObject.SetActive(true);
-        return component;
-    }
-
     private static Transform Child(string name, Transform parent)
     {
         Transform child = new GameObject(name).transform;
         child.SetParent(parent, false);
         return child;
-    }
-
-    private static GameObject Ui(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        if (parent != null)
-        {
-            go.transform.SetParent(parent, false);
-        }
-        return go;
-    }
-
-    private static T Ui<T>(string name, Transform parent) where T : Component
-    {
-        return Ui(name, parent).AddComponent<T>();
     }
 
     // A [SerializeField] private reference, set as the scene file sets it.

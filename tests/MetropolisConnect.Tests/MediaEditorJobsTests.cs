@@ -23,6 +23,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Start.StartScenes;
 
 /// <summary>
 /// The editor's media jobs (§E, §F of jobs.md) as the editor scene joins them: the gallery's photo pair, folder
@@ -598,7 +599,7 @@ public class MediaEditorJobsTests : IDisposable
         LoadEditorScene(() =>
         {
             InspectorInScene();
-            popups = PopupManagerInScene();
+            popups = BuildPopupManager();
             GostergeSecimModulu markers = Ui<GostergeSecimModulu>("GostergeSecimModulu", null);
             dataSources = ButtonTo("DataSources", markers.transform, markers.ShowDataSourceWindow);
         });
@@ -645,16 +646,8 @@ public class MediaEditorJobsTests : IDisposable
 
     private static void BuildEditorSceneBase()
     {
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            XProgress progress = Ui<XProgress>("XProgress", null);
-            progress.Root = Ui("Root", progress.transform);
-            progress.Background = Ui<Image>("Background", progress.Root.transform);
-            progress.MessageView = Ui<Text>("Message", progress.Root.transform);
-            progress.InfoView = Ui<Text>("Info", progress.Root.transform);
-            progress.ProgressView = Ui<Image>("Progress", progress.Root.transform);
-            progress.CancelButton = Ui<Button>("Cancel", progress.Root.transform);
-            progress.FullscreenObjects = new List<GameObject>();
-            progress.Root.SetActive(false);
+        new GameObject("EventSystem").AddComponent<EventSystem>();
+        BuildProgressOverlay();
     }
 
     // The gallery of the editor scene with its buttons, the media box and preview box prefabs (their buttons wired
@@ -1128,21 +1121,6 @@ public class MediaEditorJobsTests : IDisposable
         return Object.FindObjectsOfType<InspectWindow>().FirstOrDefault(window => window.WindowName == title);
     }
 
-    // The editor canvas's popup manager with its view prefab.
-    private static PopupManager PopupManagerInScene()
-    {
-        GameObject viewRoot = PrefabRoot("PopupView");
-        PopupView view = viewRoot.AddComponent<PopupView>();
-        view.ImageBackground = viewRoot.AddComponent<Image>();
-        view.TextTitle = Ui<TextMeshProUGUI>("Title", viewRoot.transform);
-        view.ImageIcon = Ui<Image>("Icon", viewRoot.transform);
-        view.Shiny = viewRoot.AddComponent<Coffee.UIExtensions.UIShiny>();
-        PopupManager manager = Ui<PopupManager>("PopupCanvas", null);
-        SetSerialized(manager, "ViewPrefab", RegisterPrefab(view));
-        SetSerialized(manager, "DefaultContainer", manager.transform);
-        return manager;
-    }
-
     // An own presentation with one scene, open in the editor as Static.LoadEditor and the scene list leave it.
     private static SceneData OpenOwnScene()
     {
@@ -1186,42 +1164,6 @@ public class MediaEditorJobsTests : IDisposable
             stream.SetLength(megabytes * 1024L * 1024L);
         }
         return path;
-    }
-
-    private static GameObject PrefabRoot(string name)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.SetActive(false);
-        return go;
-    }
-
-    private static T RegisterPrefab<T>(T component) where T : Component
-    {
-        Player.RegisterResource("Prefabs/" + component.gameObject.name, component.gameObject);
-        component.gameObject.SetActive(true);
-        return component;
-    }
-
-    private static GameObject Ui(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        if (parent != null)
-        {
-            go.transform.SetParent(parent, false);
-        }
-        return go;
-    }
-
-    private static T Ui<T>(string name, Transform parent) where T : Component
-    {
-        return Ui(name, parent).AddComponent<T>();
-    }
-
-    private static Button ButtonTo(string name, Transform parent, UnityAction onClick)
-    {
-        Button button = Ui<Button>(name, parent);
-        Player.AddPersistentListener(button.onClick, onClick);
-        return button;
     }
 
     // A [SerializeField] private reference, set as the scene or prefab file sets it.

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using DataServer;
 using LicenseServer;
 using MetropolisConnectCommunicationTest.Assets.Scripts.Entities;
@@ -15,6 +14,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
+using static Start.StartScenes;
 
 /// <summary>
 /// The rules that the mends of the existing files touch and that a job rests on: the present modes the
@@ -158,12 +158,6 @@ public class MendsTests : IDisposable
         GameObject go = new GameObject(name, typeof(RectTransform));
         go.transform.SetParent(parent.transform, false);
         return go;
-    }
-
-    // A [SerializeField] private reference, set as the prefab file sets it.
-    private static void SetSerialized(object target, string fieldName, object value)
-    {
-        target.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     private static IEnumerator Then(IEnumerator coroutine, Action after)

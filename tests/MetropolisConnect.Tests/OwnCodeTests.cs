@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Reflection;
 using System.Xml.Linq;
 using Start;
 using TMPro;
@@ -12,6 +11,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Start.StartScenes;
 
 /// <summary>
 /// The rules of the program's own helper classes that its jobs rest on: a map file import (XImporter with
@@ -209,18 +209,5 @@ public class OwnCodeTests : IDisposable
         point.PointShape.PinShapeViewHandlerView.ShapeSpriteRenderer = Ui("ShapeSprite", point.PointShape.transform).AddComponent<SpriteRenderer>();
         root.SetActive(true);
         return point;
-    }
-
-    private static GameObject Ui(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        return go;
-    }
-
-    // A [SerializeField] private reference, set as the prefab file sets it.
-    private static void SetSerialized(object target, string fieldName, object value)
-    {
-        target.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 }

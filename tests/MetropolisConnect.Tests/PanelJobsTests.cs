@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Altevel.MetropolisConnect.Popup;
 using ClosedXML.Excel;
 using Coffee.UIExtensions;
@@ -16,6 +15,7 @@ using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Start.StartScenes;
 
 /// <summary>
 /// The media jobs of the program's own panels: a spreadsheet imported and shown as a table, a narration
@@ -207,11 +207,5 @@ public class PanelJobsTests : IDisposable
     private static GameObject Child(Component window, string name)
     {
         return window.transform.Find(name).gameObject;
-    }
-
-    // A [SerializeField] private reference, set as the prefab file sets it.
-    private static void SetSerialized(object target, string fieldName, object value)
-    {
-        target.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 }

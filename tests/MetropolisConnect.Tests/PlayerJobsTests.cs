@@ -23,6 +23,7 @@ using UnityEngine.UI;
 using UnityEngine.Video;
 using Xunit;
 using Object = UnityEngine.Object;
+using static Start.StartScenes;
 
 /// <summary>
 /// The player jobs: playing a presentation from the library (normal, auto-play, recorded), stepping through its
@@ -815,16 +816,6 @@ public class PlayerJobsTests : IDisposable
         return component;
     }
 
-    private static GameObject Ui(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        if (parent != null)
-        {
-            go.transform.SetParent(parent, false);
-        }
-        return go;
-    }
-
     private static Button ButtonTo(string name, GameObject parent, UnityAction onClick)
     {
         Button button = Ui(name, parent.transform).AddComponent<Button>();
@@ -835,11 +826,5 @@ public class PlayerJobsTests : IDisposable
     private static GameObject Child(Component window, string name)
     {
         return window.transform.Find(name).gameObject;
-    }
-
-    // A [SerializeField] private reference, set as the scene or prefab file sets it.
-    private static void SetSerialized(object target, string fieldName, object value)
-    {
-        target.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Reflection;
 using Altevel.MetropolisConnect.Popup;
 using LicenseServer;
 using MetropolisConnectCommunicationTest.Assets.Scripts.Entities;
@@ -12,6 +11,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Start.StartScenes;
 
 /// <summary>
 /// Jobs that rest on the plug-in stand-ins: the double Escape of ChangeSceneOnDoubleClick (UniRx), adding pictures to
@@ -137,7 +137,7 @@ public class PluginJobsTests : IDisposable
         {
             BuildGallery().gameObject.AddComponent<GalleryFileDragHandler>();
             new GameObject("FileDragAndDrop").AddComponent<FileDragAndDrop>();
-            popups = BuildPopupManager();
+            popups = BuildPopupManager().transform;
         });
         SceneData scene = OpenOwnScene();
         scene.UserId = 99;
@@ -215,23 +215,6 @@ public class PluginJobsTests : IDisposable
         return gallery;
     }
 
-    // The popup manager of the editor's canvas with its view prefab; returns the container popups appear in.
-    private static Transform BuildPopupManager()
-    {
-        GameObject viewRoot = PrefabRoot("PopupView");
-        PopupView view = viewRoot.AddComponent<PopupView>();
-        view.ImageBackground = viewRoot.AddComponent<Image>();
-        view.TextTitle = Ui<TextMeshProUGUI>("Title", viewRoot.transform);
-        view.ImageIcon = Ui<Image>("Icon", viewRoot.transform);
-        view.Shiny = viewRoot.AddComponent<Coffee.UIExtensions.UIShiny>();
-
-        GameObject canvas = Ui("PopupCanvas", null);
-        PopupManager manager = canvas.AddComponent<PopupManager>();
-        SetSerialized(manager, "ViewPrefab", RegisterPrefab(view));
-        SetSerialized(manager, "DefaultContainer", canvas.transform);
-        return canvas.transform;
-    }
-
     // An own presentation with one scene, open in the editor as Static.LoadEditor and the scene list leave it.
     private static SceneData OpenOwnScene()
     {
@@ -255,39 +238,5 @@ public class PluginJobsTests : IDisposable
         string path = Path.Combine(dataFolder, name);
         File.WriteAllBytes(path, texture.EncodeToJPG(90));
         return path;
-    }
-
-    private static GameObject PrefabRoot(string name)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.SetActive(false);
-        return go;
-    }
-
-    private static T RegisterPrefab<T>(T component) where T : Component
-    {
-        Player.RegisterResource("Prefabs/" + component.gameObject.name, component.gameObject);
-        component.gameObject.SetActive(true);
-        return component;
-    }
-
-    private static GameObject Ui(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        if (parent != null)
-        {
-            go.transform.SetParent(parent, false);
-        }
-        return go;
-    }
-
-    private static T Ui<T>(string name, Transform parent) where T : Component
-    {
-        return Ui(name, parent).AddComponent<T>();
-    }
-
-    private static void SetSerialized(object target, string fieldName, object value)
-    {
-        target.GetType().GetField(fieldName, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 }
