@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using DG.Tweening;
+using JetBrains.Annotations;
 using UnityEngine;
 using Altevel;
 using Debug = System.Diagnostics.Debug;

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using DataServer;
+using NaughtyAttributes;
 using UnityEngine;
 
 [Serializable]

@@ -9,6 +9,7 @@ using MetropolisConnectCommunicationTest.Assets.Scripts.Entities;
 
 // Targeting the Windows platform.
 #if UNITY_STANDALONE_WIN
+using crass;
 #endif
 
 public class EditorGroupListView : GroupListView

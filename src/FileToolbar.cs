@@ -1,3 +1,5 @@
+using DG.Tweening;
+using Newtonsoft.Json;
 using System;
 using TMPro;
 using UnityEngine;

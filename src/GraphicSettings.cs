@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using NaughtyAttributes;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.Rendering.PostProcessing;
 using Button = UnityEngine.UI.Button;
 
 /// <summary>

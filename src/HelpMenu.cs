@@ -1,4 +1,5 @@
 using System.IO;
+using DG.Tweening;
 using UnityEngine;
 using SFB; //Unity özelliği değil
 

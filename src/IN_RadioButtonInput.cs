@@ -5,6 +5,7 @@ using TMPro;
 using System.Collections.Generic;
 using Lean.Gui;
 using Altevel.MetropolisConnect.UnityEvents;
+using Newtonsoft.Json;
 
 /// <summary>
 /// Row of toggles whose click reports the toggle's index to the OnSelect listeners.

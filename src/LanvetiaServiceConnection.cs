@@ -7,6 +7,8 @@ using System.Xml.Linq;
 using DataServer;
 using UnityEngine;
 using System.Linq;
+using NaughtyAttributes;
+using DG.Tweening;
 using static DataServer.DataServerExtensions;
 
 /// <summary>

@@ -10,20 +10,14 @@ public class LibraryPresentData
     public int Id;
     public string Name;
     public string OwnerName;
-    public string Foundation;
     public DateTime Date;
-    public int Intro;
-    public int Logo;
 
     public LibraryPresentData(PresentInfoWeb info)
     {
         Id = info.Id;
         Name = info.Name;
         OwnerName = info.UserInfo != null ? info.UserInfo.Name : string.Empty;
-        Foundation = info.UserInfo != null ? info.UserInfo.Foundation : string.Empty;
         // A negative file time would throw, so it reads as the earliest date.
         Date = DateTime.FromFileTimeUtc(Math.Max(0, info.Date));
-        Intro = info.Intro;
-        Logo = info.Logo;
     }
 }

@@ -6,6 +6,7 @@ using TMPro;
 using Altevel;
 using System;
 using UnityEngine.UI;
+using Unity.Mathematics;
 using System.Linq;
 using System.Xml.Linq;
 using System.IO;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using NaughtyAttributes;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using DataServer;
 using MetropolisConnectCommunicationTest.Assets.Scripts.Entities;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Altevel.MetropolisConnect.Toolbox.WrapperInterface;
 

@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using DG.Tweening;
+using NaughtyAttributes;
 using UnityEngine;
 using UnityEngine.UI;
 

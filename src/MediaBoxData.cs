@@ -259,8 +259,8 @@ public class MediaBoxData
 		{
 			Id = Id,
 			MediaType = (int)MediaType,
-			MediaIds = Tools.SerializeList(xFileIds),
-			Properties = Tools.SerializeObject(Properties)
+			MediaIds = xFileIds.SerializeList(),
+			Properties = Properties.SerializeObject()
 		};
 
 		// The box is added to the server only while Id is 0. Once the returned Id is stored, a

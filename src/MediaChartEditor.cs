@@ -1,5 +1,6 @@
 using Chart.Scripts.BusinessLogic;
 using DG.Tweening;
+using NaughtyAttributes;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

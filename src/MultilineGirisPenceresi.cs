@@ -1,6 +1,7 @@
 using System;
 using System.Text.RegularExpressions;
 using TMPro;
+using Unity.Mathematics;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,3 +1,5 @@
+using DG.Tweening;
+using NaughtyAttributes;
 using Single;
 using UnityEngine;
 using UnityEngine.Events;

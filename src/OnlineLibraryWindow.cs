@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Lists the online library's presentations; choosing one copies it into the user's own list.
+/// Lists the online library's presentations.
 /// </summary>
 public class OnlineLibraryWindow : MonoBehaviour
 {
@@ -21,11 +21,6 @@ public class OnlineLibraryWindow : MonoBehaviour
         gameObject.SetActive(true);
     }
 
-    public void OnClicked_Close()
-    {
-        gameObject.SetActive(false);
-    }
-
     public void Initialize(List<LibraryPresentData> libraryPresentations)
     {
         foreach (Button row in rows)
@@ -40,24 +35,7 @@ public class OnlineLibraryWindow : MonoBehaviour
             row.gameObject.SetActive(true);
             row.GetComponentInChildren<TMP_Text>().text =
                 data.Name + "\n" + data.OwnerName + "  " + data.Date.ToLocalTime().ToString("dd.MM.yyyy");
-            row.onClick.AddListener(() => CopyToMyPresentations(data));
             rows.Add(row);
         }
-    }
-
-    private void CopyToMyPresentations(LibraryPresentData data)
-    {
-        XProgress.Begin(STR.CopyingPresent);
-        new PresentData { Id = data.Id }.CopyPresentByPresentOnlyInfo(data.Name, false, newPresent =>
-        {
-            PresentListController.LoadedPresentations.Add(newPresent);
-            SingletonBase<PresentListController>.Instance.SpawnPresentation(newPresent);
-            XProgress.End();
-            gameObject.SetActive(false);
-        }, error =>
-        {
-            XProgress.End();
-            Tools.WarningMessage(error);
-        });
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using DataServer;
 using DG.Tweening;
+using NaughtyAttributes;
 using Newtonsoft.Json;
 using SFB;
 using UnityEngine;

@@ -10,6 +10,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Vectrosity;
 using Version;
 using File = System.IO.File;
 using Paths = System.IO.Path;

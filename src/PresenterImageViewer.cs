@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Video;
+using JetBrains.Annotations;
 using Single;
 using UnityEngine;
 using UnityEngine.UI;

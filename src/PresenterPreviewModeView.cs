@@ -1,3 +1,4 @@
+using DG.Tweening;
 using Single;
 using UnityEngine;
 using UnityEngine.UI;

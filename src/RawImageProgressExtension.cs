@@ -3,6 +3,7 @@ using DG.Tweening;
 using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.UI;
+using static DG.Tweening.DOTweenModuleUI;
 
 /// <summary>
 /// Shows a spinning loading icon in a RawImage until the file's texture arrives, then brings the

@@ -1,3 +1,4 @@
+using Lean.Gui;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -3,8 +3,11 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using System.Linq;
 using System;
+using UnityEngine.Rendering.PostProcessing;
+using DG.Tweening;
 using UnityEngine.Video;
 using TMPro;
+using Vectrosity;
 
 /// <summary>
 /// Ear-clipping triangulator for a simple polygon given as an ordered 2D outline; returns indices

@@ -1,7 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Rendering.PostProcessing;
+using DG.Tweening;
 using UnityEngine.Video;
 using TMPro;
+using Vectrosity;
 
 /// <summary>
 /// Modal warning dialog; Space, Escape, Return or keypad Enter closes it, and the optional callback

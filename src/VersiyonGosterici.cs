@@ -1,7 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
+using UnityEngine.Rendering.PostProcessing;
+using DG.Tweening;
 using UnityEngine.Video;
 using TMPro;
+using Vectrosity;
 
 public class VersiyonGosterici : MonoBehaviour
 {

@@ -11,6 +11,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Networking;
 using UnityEngine.Video;
+using Newtonsoft.Json;
 using DataServer;
 
 

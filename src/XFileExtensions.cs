@@ -1,5 +1,6 @@
 using MetropolisConnectCommunicationTest.Assets.Scripts.Entities;
 using UnityEngine;
+using Vectrosity;
 using Altevel;
 
 public static class XFileExtensions

@@ -75,12 +75,12 @@ public class MediaEditorJobsTests : IDisposable
     {
         EditorGaleriModulu gallery = null;
         Button folderButton = null;
+        SceneData scene = OpenOwnScene();
         LoadEditorScene(() =>
         {
             gallery = BuildGallery();
             folderButton = ButtonTo("LoadFolder", gallery.transform, gallery.OpenFolderSelection);
         });
-        SceneData scene = OpenOwnScene();
 
         Player.QueueDialogAnswer(WritePicture("once.jpg"), WritePicture("sonra.jpg"));
         Player.Click(gallery.LoadComparableImagesButton.gameObject);
@@ -113,12 +113,12 @@ public class MediaEditorJobsTests : IDisposable
     {
         EditorGaleriModulu gallery = null;
         Button folderButton = null;
+        SceneData scene = OpenOwnScene();
         LoadEditorScene(() =>
         {
             gallery = BuildGallery();
             folderButton = ButtonTo("LoadFolder", gallery.transform, gallery.OpenFolderSelection);
         });
-        SceneData scene = OpenOwnScene();
         string picture = WritePicture("kent.jpg");
 
         Player.QueueDialogAnswer(picture);
@@ -161,8 +161,8 @@ public class MediaEditorJobsTests : IDisposable
     public void QuickTextSlideAndWebPageLinkAreAddedAsTextFileBoxes_LinkOpensAndItsAddressIsEdited()
     {
         EditorGaleriModulu gallery = null;
-        LoadEditorScene(() => gallery = BuildGallery());
         SceneData scene = OpenOwnScene();
+        LoadEditorScene(() => gallery = BuildGallery());
         Tools.Instance.basicTextEditorInput = BasicTextEditorPrefab();
         Tools.Instance.aciklamaGirisPenceresiTaslak = LongTextPromptPrefab();
 
@@ -218,12 +218,12 @@ public class MediaEditorJobsTests : IDisposable
     public void RichTextSlideIsMadeInTextEditorSceneAndEditedInPlace()
     {
         EditorGaleriModulu gallery = null;
+        SceneData scene = OpenOwnScene();
         LoadEditorScene(() =>
         {
             gallery = BuildGallery();
             InspectorInScene();
         });
-        SceneData scene = OpenOwnScene();
         SetSerialized(RuntimeAssets.Instance, "Fonts", new List<TMP_FontAsset> { ScriptableObject.CreateInstance<TMP_FontAsset>() });
         RegisterTextEditorScene();
 
@@ -263,13 +263,13 @@ public class MediaEditorJobsTests : IDisposable
     public void ChartIsBuiltAsPieSavedAsBoxAndEditedFromItsPreview()
     {
         EditorGaleriModulu gallery = null;
+        SceneData scene = OpenOwnScene();
         LoadEditorScene(() =>
         {
             gallery = BuildGallery();
             ChartEditorInScene(gallery.ChartEditor);
             new GameObject("FileToolbar").AddComponent<FileToolbar>();
         });
-        SceneData scene = OpenOwnScene();
         MediaChartEditor chartEditor = gallery.ChartEditor;
 
         // A new chart: two pieces named and valued, turned into a pie, the first piece recoloured from the
@@ -330,6 +330,7 @@ public class MediaEditorJobsTests : IDisposable
         EditorGaleriModulu gallery = null;
         Button paste = null;
         ToggleContextMenuController animationMenu = null;
+        SceneData scene = OpenOwnScene();
         LoadEditorScene(() =>
         {
             gallery = BuildGallery();
@@ -337,7 +338,6 @@ public class MediaEditorJobsTests : IDisposable
             new GameObject("ObjectPool").AddComponent<ObjectPool>();
             animationMenu = AnimationMenuInScene();
         });
-        SceneData scene = OpenOwnScene();
         Tools.Instance.aciklamaGirisPenceresiTaslak = LongTextPromptPrefab();
         MediaBoxView[] boxes = ImportPictures(gallery, scene, "a", "b", "c");
         XFile a = scene.Medias[0].MediaDatas[0];
@@ -386,8 +386,8 @@ public class MediaEditorJobsTests : IDisposable
     public void MediaBoxNarrationUploadSuspendResumeDeleteAndDeleteAll()
     {
         EditorGaleriModulu gallery = null;
-        LoadEditorScene(() => gallery = BuildGallery());
         SceneData scene = OpenOwnScene();
+        LoadEditorScene(() => gallery = BuildGallery());
         Tools.Instance.AudioRecorderPrefab = AudioRecorderPrefab();
         MediaBoxView[] boxes = ImportPictures(gallery, scene, "a", "b", "c");
         XFile a = scene.Medias[0].MediaDatas[0];
@@ -439,8 +439,8 @@ public class MediaEditorJobsTests : IDisposable
     public void LanvetiaFeatureIsLinkedToDataSourceSceneWithItsAttributesMapped()
     {
         using ServerApp server = SignInBehindLicenceCheck();
-        Button connect = LanvetiaEditorScene();
         SceneData scene = OpenDataSourceScene(DataSourceType.MapMarkers);
+        Button connect = LanvetiaEditorScene();
         Player.RunFrame();
 
         // The service's address typed, its feature list fetched, the stations picked from it.
@@ -479,8 +479,8 @@ public class MediaEditorJobsTests : IDisposable
     public void LanvetiaDialogRestoresSavedLinkReportsWhatIsGone_EmptyOrUnreachableAddressIsRefused()
     {
         using ServerApp server = SignInBehindLicenceCheck();
-        Button connect = LanvetiaEditorScene();
         SceneData scene = OpenDataSourceScene(DataSourceType.MapMarkers);
+        Button connect = LanvetiaEditorScene();
         scene.ExtraData.LanvetiaSetting = new LanvetiaServiceConnection
         {
             Url = server.Url + FeatureService.Path,
@@ -596,14 +596,6 @@ public class MediaEditorJobsTests : IDisposable
         using ServerApp server = SignInBehindLicenceCheck();
         Button dataSources = null;
         PopupManager popups = null;
-        LoadEditorScene(() =>
-        {
-            InspectorInScene();
-            popups = BuildPopupManager();
-            GostergeSecimModulu markers = Ui<GostergeSecimModulu>("GostergeSecimModulu", null);
-            dataSources = ButtonTo("DataSources", markers.transform, markers.ShowDataSourceWindow);
-        });
-        SaveDataSourcePresentationToServer(server);
         // A scene fed by the stations source, filtered to busy stations.
         var present = new PresentData { Id = 8, Name = "Kent Turu", UserId = 7 };
         var scene = new SceneData { Id = 81, Name = "İstanbul", UserId = 7, ParentGroup = present.RootGroup };
@@ -613,6 +605,14 @@ public class MediaEditorJobsTests : IDisposable
         scene.ExtraData.DataSources.Add(metro);
         Static.ActivePresent = present;
         SceneListView.ActiveScene = scene;
+        LoadEditorScene(() =>
+        {
+            InspectorInScene();
+            popups = BuildPopupManager();
+            GostergeSecimModulu markers = Ui<GostergeSecimModulu>("GostergeSecimModulu", null);
+            dataSources = ButtonTo("DataSources", markers.transform, markers.ShowDataSourceWindow);
+        });
+        SaveDataSourcePresentationToServer(server);
 
         Player.Click(dataSources.gameObject);
         Assert.True(Player.RunUntil(() => ListRow("İlçeler") != null));
@@ -640,7 +640,7 @@ public class MediaEditorJobsTests : IDisposable
             BuildEditorSceneBase();
             build();
         });
-        SceneManager.LoadScene(STR.SceneEditor);
+        Static.LoadEditor(Static.ActivePresent);
         Player.RunFrames(2);
     }
 

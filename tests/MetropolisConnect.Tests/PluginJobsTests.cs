@@ -73,8 +73,8 @@ public class PluginJobsTests : IDisposable
     public void PictureChosenInFileDialogAppearsInGalleryWithItsPreview_CancelledDialogAddsNothing()
     {
         EditorGaleriModulu gallery = null;
-        LoadEditorScene(() => gallery = BuildGallery());
         SceneData scene = OpenOwnScene();
+        LoadEditorScene(() => gallery = BuildGallery());
 
         Player.Click(gallery.LoadImagesButton.gameObject);
         Player.RunFrames(5);
@@ -94,10 +94,10 @@ public class PluginJobsTests : IDisposable
     public void PictureChosenAfterEditorIsReopenedReachesTheNewGallery()
     {
         EditorGaleriModulu gallery = null;
+        SceneData scene = OpenOwnScene();
         LoadEditorScene(() => gallery = BuildGallery());
         // Into the editor again (as after Home and Static.LoadEditor): the first gallery is destroyed.
         LoadEditorScene(() => gallery = BuildGallery());
-        SceneData scene = OpenOwnScene();
 
         Player.QueueDialogAnswer(WritePicture("kent.jpg"));
         Player.Click(gallery.LoadImagesButton.gameObject);
@@ -111,13 +111,13 @@ public class PluginJobsTests : IDisposable
     public void PicturesDroppedOnWindowAreAddedToGallery_OtherFilesAreSkipped()
     {
         EditorGaleriModulu gallery = null;
+        SceneData scene = OpenOwnScene();
         LoadEditorScene(() =>
         {
             gallery = BuildGallery();
             new GameObject("FileDragAndDrop").AddComponent<FileDragAndDrop>();
             gallery.gameObject.AddComponent<GalleryFileDragHandler>();
         });
-        SceneData scene = OpenOwnScene();
 
         string notes = Path.Combine(dataFolder, "notlar.txt");
         File.WriteAllText(notes, "not");
@@ -133,13 +133,13 @@ public class PluginJobsTests : IDisposable
     public void DropOnSceneOfAnotherUserShowsRefusalPopupThatGrowsInAndClosesItself()
     {
         Transform popups = null;
+        SceneData scene = OpenOwnScene();
         LoadEditorScene(() =>
         {
             BuildGallery().gameObject.AddComponent<GalleryFileDragHandler>();
             new GameObject("FileDragAndDrop").AddComponent<FileDragAndDrop>();
             popups = BuildPopupManager().transform;
         });
-        SceneData scene = OpenOwnScene();
         scene.UserId = 99;
 
         Player.DropFiles(WritePicture("kent.jpg"));
@@ -167,7 +167,7 @@ public class PluginJobsTests : IDisposable
             new GameObject("EventSystem").AddComponent<EventSystem>();
             build();
         });
-        SceneManager.LoadScene(STR.SceneEditor);
+        Static.LoadEditor(Static.ActivePresent);
         Player.RunFrames(2);
     }
 

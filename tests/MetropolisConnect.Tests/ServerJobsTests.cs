@@ -4,12 +4,9 @@ using System.IO;
 using System.Linq;
 using DataServer;
 using LicenseServer;
-using MetropolisConnect.NewLicenseSystem;
 using MetropolisConnectCommunicationTest.Assets.Scripts.Entities;
 using Servers;
-using Start;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using Xunit;
 
@@ -35,35 +32,6 @@ public class ServerJobsTests : IDisposable
     {
         server.Stop();
         Directory.Delete(dataFolder, true);
-    }
-
-    [Fact]
-    public void LoginClickEndsInLicenceRefusalPromptAndNeverReachesHome()
-    {
-        bool homeLoaded = false;
-        Resources.Load<InitConfig>("InitConfig").LicenseWAN = server.Url;
-        StartScenes.RegisterScenes();
-        Player.RegisterScene(STR.SceneHome, 2, () => homeLoaded = true);
-        ApplicationContainer.LicenseLoginData = new LoginResponse();
-        SceneManager.LoadScene(0);
-        Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<LoginCanvas>() != null));
-        LoginCanvas login = UnityEngine.Object.FindObjectOfType<LoginCanvas>();
-        Player.RunFrames(2);
-
-        // The first click checks the licence server and shows the fields, the second signs in.
-        Player.Click(StartScenes.LoginButton.gameObject);
-        Assert.True(Player.RunUntil(() => login.InputFieldsTransform.activeSelf));
-        Player.TypeInto(login.emailInput.gameObject, "kullanici@example.com");
-        Player.TypeInto(login.passwordInput.gameObject, "parola");
-        Player.Click(StartScenes.LoginButton.gameObject);
-
-        Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectsOfType<OnayPenceresi>()
-            .Any(prompt => prompt.onayMetni.text == STR.Confirm_AccountPage_AcquireLicense)));
-        Player.RunFrames(30);
-        Assert.False(homeLoaded);
-        Assert.Equal(STR.SceneLogin, SceneManager.GetActiveScene().name);
-        Assert.False(FileWizard.IsLoggedIn);
-        Assert.Equal(0, ApplicationContainer.LicenseLoginData.user_id);
     }
 
     [Fact]

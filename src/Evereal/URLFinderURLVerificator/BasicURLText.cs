@@ -1,4 +1,5 @@
 using UnityEngine;
+using DG.Tweening;
 using TMPro;
 using UnityEngine.EventSystems;
 

@@ -5,6 +5,7 @@ using DataServer;
 using LicenseServer;
 using MetropolisConnect.NewLicenseSystem;
 using MetropolisConnectCommunicationTest.Assets.Scripts.Entities;
+using Newtonsoft.Json;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
