@@ -653,10 +653,9 @@ public class EditorGaleriModulu : SingletonBase<EditorGaleriModulu>, ITasinabili
                     }
                 }
                 // Images and videos found in the folder are created as two separate batches,
-                // images first. An empty batch is not started: it would reset the factory's
-                // running batch.
-                if (imagePaths.Count > 0) MediaBoxFactory.CreateMediasFromPaths(imagePaths.ToArray(), MediaType.Picture);
-                if (videoPaths.Count > 0) MediaBoxFactory.CreateMediasFromPaths(videoPaths.ToArray(), MediaType.Video);
+                // images first.
+                MediaBoxFactory.CreateMediasFromPaths(imagePaths.ToArray(), MediaType.Picture);
+                MediaBoxFactory.CreateMediasFromPaths(videoPaths.ToArray(), MediaType.Video);
             }
             else
             {

@@ -334,6 +334,9 @@ public class LanvetiaServiceConnector : RayBlocker
             yield break;
         }
 
+        dateFilters.Clear();
+        numberFilters.Clear();
+        textFilters.Clear();
         var simpleDataElement = featureDocument.Descendants().FirstOrDefault(it => it.Name.LocalName == "SchemaData");
 
         if (simpleDataElement != null)
@@ -344,8 +347,7 @@ public class LanvetiaServiceConnector : RayBlocker
 
             foreach (var lanvetiaSimpleData in lanvetiaSimpleDatas)
             {
-                // Filters are sorted by the type guessed from the sample value. The lists are
-                // never cleared, so selecting again adds more entries.
+                // Filters are sorted by the type guessed from the sample value.
                 FilterBase filter = XTools.GetLanvetiaFilterAdaptorByValue(lanvetiaSimpleData.Value);
                 filter.Name = lanvetiaSimpleData.Name;
 

@@ -5,14 +5,6 @@ public static class MediaBoxFactory
 {
 	public static System.Action<MediaBoxData> OnMediaCreated;
 
-	/// <summary>
-	/// Shared statics: a new call resets them, so only one batch is tracked at a time.
-	/// </summary>
-	private static int selectedMediaCount;
-	private static int loadedMediaCount;
-
-	private static List<MediaBoxData> createdMediaBoxDatas;
-
 	public static void CreateMediasFromPaths(string[] externalMediaPaths, MediaType mediaType)
 	{
 		// More than two paths for a compare picture is refused with a warning.
@@ -22,9 +14,9 @@ public static class MediaBoxFactory
 			return;
 		}
 
-		selectedMediaCount = externalMediaPaths.Length;
-		loadedMediaCount = 0;
-		createdMediaBoxDatas = null;
+		int selectedMediaCount = externalMediaPaths.Length;
+		int loadedMediaCount = 0;
+		List<MediaBoxData> createdMediaBoxDatas = null;
 		// With no paths, nothing starts and createdMediaBoxDatas stays null.
 		if (selectedMediaCount > 0)
 		{
@@ -48,7 +40,7 @@ public static class MediaBoxFactory
 						(xFile) =>
 						{
 							comparePictureMediaBoxData.MediaDatas.Add(xFile);
-							MediaLoaded();
+							MediaLoaded(selectedMediaCount, ref loadedMediaCount, createdMediaBoxDatas);
 						}
 					);
 
@@ -80,7 +72,7 @@ public static class MediaBoxFactory
 
 							createdMediaBoxDatas.Add(singleMediaBoxData);
 
-							MediaLoaded();
+							MediaLoaded(selectedMediaCount, ref loadedMediaCount, createdMediaBoxDatas);
 						},
 						null,
 						null
@@ -101,7 +93,7 @@ public static class MediaBoxFactory
 
 							createdMediaBoxDatas.Add(singleMediaBoxData);
 
-							MediaLoaded();
+							MediaLoaded(selectedMediaCount, ref loadedMediaCount, createdMediaBoxDatas);
 						},
 						null,
 						null
@@ -115,7 +107,7 @@ public static class MediaBoxFactory
 	/// The last callback adds every box at once; with 3 files, calls one and two raise the count to
 	/// 2 and the third sees 3 - 1 == 2.
 	/// </summary>
-	private static void MediaLoaded()
+	private static void MediaLoaded(int selectedMediaCount, ref int loadedMediaCount, List<MediaBoxData> createdMediaBoxDatas)
 	{
 		Tools.Progress_Update();
 

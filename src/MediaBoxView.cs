@@ -85,7 +85,7 @@ public class MediaBoxView : MonoBehaviour, ITasinabilirNesne
         MediaBoxData.Properties.AnimationType = type;
         Static.ActivePresent.Save(true);
         // The listener is removed only after an accepted edit; if editing is refused it stays
-        // attached for the next selection.
+        // attached until the menu is opened again.
         Single.SingletonBase<ToggleContextMenuController>.Instance.OnSelectionCompleted.RemoveListener(OnSelectionCompleted);
     }
 

@@ -19,10 +19,12 @@ public class ToggleContextMenuController : Single.SingletonBase<ToggleContextMen
     }
 
     /// <summary>
-    /// Turns on the row at the given 0-based index; any other value leaves every row off.
+    /// Starts a new selection: drops the listeners of earlier openings, so only the last opener gets
+    /// the choice, and turns on the row at the given 0-based index; any other value leaves every row off.
     /// </summary>
     public void Setup(int selected)
     {
+        OnSelectionCompleted.RemoveAllListeners();
         for (int i = 0; i < Toggles.Count; i++)
         {
             Toggles[i].ToggleValue = i == selected;

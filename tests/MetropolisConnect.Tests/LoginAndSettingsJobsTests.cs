@@ -301,21 +301,18 @@ public class LoginAndSettingsJobsTests : IDisposable
     [Fact]
     public void HelpShowsUntilDeclinedCopiesUserGuideToChosenPathAndReopensFromHelpButton_NotWhenLoggedOut()
     {
-        string guide = Path.Combine(Application.streamingAssetsPath, "Pdf", "user_guide_tr.pdf");
-        Directory.CreateDirectory(Path.GetDirectoryName(guide));
-        File.WriteAllBytes(guide, new byte[] { 37, 80, 68, 70, 45, 49, 46, 52 });
         FileWizard.IsLoggedIn = true;
         OpenHomeWith(BuildHelp);
         Assert.True(help.gameObject.activeSelf);
         Assert.Equal("show", PlayerPrefs.GetString("Help"));
 
-        // A cancelled save dialog writes nothing; a chosen path gets the guide.
+        // A cancelled save dialog writes nothing; a chosen path gets the guide shipped with the program.
         string saved = Path.Combine(dataFolder, "kilavuz.pdf");
         Player.Click(GameObject.Find("ButtonDownloadPdf"));
         Assert.False(File.Exists(saved));
         Player.QueueDialogAnswer(saved);
         Player.Click(GameObject.Find("ButtonDownloadPdf"));
-        Assert.Equal(File.ReadAllBytes(guide), File.ReadAllBytes(saved));
+        Assert.Equal(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "StreamingAssets", "Pdf", "user_guide_tr.pdf")), File.ReadAllBytes(saved));
 
         Player.Click(GameObject.Find("ButtonDontShow"));
         Player.Click(GameObject.Find("ButtonCloseHelp"));

@@ -21,6 +21,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
+using UnityEngine.Video;
 using Xunit;
 using Object = UnityEngine.Object;
 using static Start.StartScenes;
@@ -71,7 +72,7 @@ public class MediaEditorJobsTests : IDisposable
     }
 
     [Fact]
-    public void PhotoPairBecomesOneBoxOfTwoPictures_FolderImportAddsItsJpegs()
+    public void PhotoPairBecomesOneBoxOfTwoPictures_FolderImportAddsItsJpegsAndVideos()
     {
         EditorGaleriModulu gallery = null;
         Button folderButton = null;
@@ -90,22 +91,36 @@ public class MediaEditorJobsTests : IDisposable
         Assert.Equal(new[] { "once", "sonra" }, pair.MediaDatas.Select(xFile => xFile.Name));
         Assert.Equal(2, Boxes(gallery)[0].GetComponentsInChildren<EditorMediaPreviewBox>().Length);
 
-        // The folder's jpg/jpeg files are taken; the png and the text file are not.
+        // The folder's jpg/jpeg and mp4 files are taken, pictures and videos as two batches, one box each; the png
+        // and the text file are not.
+        Tools.Instance.VideoPlayer = Tools.Instance.gameObject.AddComponent<VideoPlayer>();
         string folder = Directory.CreateDirectory(Path.Combine(dataFolder, "klasor")).FullName;
         WritePicture("klasor/a.jpg");
         WritePicture("klasor/b.jpeg");
         WritePicture("klasor/c.png");
         File.WriteAllText(Path.Combine(folder, "notlar.txt"), "not");
+        File.WriteAllBytes(Path.Combine(folder, "tanitim.mp4"), Mp4());
         Player.QueueDialogAnswer(folder);
         Player.Click(folderButton.gameObject);
-        Assert.True(Player.RunUntil(() => scene.Medias.Count == 3));
+        Assert.True(Player.RunUntil(() => scene.Medias.Count >= 4 && !Tools.Instance.VideoPreviewGeneratorBusy));
         Player.RunFrames(10);
 
-        Assert.Equal(3, scene.Medias.Count);
-        Assert.Equal(new[] { "a", "b" }, scene.Medias.Skip(1).Select(box => box.MediaDatas.Single().Name).OrderBy(name => name));
-        Assert.All(scene.Medias.Skip(1), box => Assert.Equal(MediaType.Picture, box.MediaType));
-        Assert.Equal(3, Boxes(gallery).Length);
-        Assert.Equal(string.Format(STR.MediaCount, 3), gallery.MediaToggleText.text);
+        Assert.Equal(new[] { ("a", MediaType.Picture), ("b", MediaType.Picture), ("tanitim", MediaType.Video) },
+            scene.Medias.Skip(1).Select(box => (box.MediaDatas.Single().Name, box.MediaType)).OrderBy(box => box.Name));
+        Assert.Equal(4, Boxes(gallery).Length);
+        Assert.Equal(string.Format(STR.MediaCount, 4), gallery.MediaToggleText.text);
+    }
+
+    // The headers of an MP4 file (no media data): a one-second movie whose one video track is 256 x 256.
+    private static byte[] Mp4()
+    {
+        static byte[] Box(string type, byte[] body) =>
+            new byte[] { 0, 0, (byte)((8 + body.Length) >> 8), (byte)(8 + body.Length) }.Concat(System.Text.Encoding.ASCII.GetBytes(type)).Concat(body).ToArray();
+        var mvhd = new byte[100];
+        mvhd[15] = mvhd[19] = 1; // time scale 1, duration 1
+        var tkhd = new byte[84];
+        tkhd[76] = tkhd[80] = 1; // width and height 256 in 16.16 fixed point
+        return Box("moov", Box("mvhd", mvhd).Concat(Box("trak", Box("tkhd", tkhd))).ToArray());
     }
 
     [Fact]
@@ -362,12 +377,14 @@ public class MediaEditorJobsTests : IDisposable
         Assert.Equal(new[] { "b", "c", "a" }, scene.Medias.Select(box => box.MediaDatas[0].Name));
         Assert.Equal(new[] { "b", "c", "a" }, Boxes(gallery).Select(box => box.MediaBoxData.MediaDatas[0].Name));
 
-        // The animation menu: the third row chosen for box "b".
+        // The animation menu, opened for box "c" and then for box "b": the third row chosen goes to "b" alone.
+        Player.Click(Boxes(gallery)[1].transform.Find("Animation").gameObject);
         Player.Click(Boxes(gallery)[0].transform.Find("Animation").gameObject);
         Assert.True(animationMenu.gameObject.activeSelf);
         Player.Click(animationMenu.transform.GetChild(2).Find("Trigger").gameObject);
         Assert.False(animationMenu.gameObject.activeSelf);
-        Assert.Equal(MediaAnimationType.TopToBottom, scene.Medias[0].Properties.AnimationType);
+        Assert.Equal((MediaAnimationType.TopToBottom, MediaAnimationType.Default),
+            (scene.Medias[0].Properties.AnimationType, scene.Medias[1].Properties.AnimationType));
 
         // Box "a" copied and pasted: a new box whose picture is a new file with the same bytes and caption.
         Player.Click(Boxes(gallery)[2].transform.Find("Copy").gameObject);
@@ -443,16 +460,18 @@ public class MediaEditorJobsTests : IDisposable
         Button connect = LanvetiaEditorScene();
         Player.RunFrame();
 
-        // The service's address typed, its feature list fetched, the stations picked from it.
+        // The service's address typed, its feature list fetched, the parks and then the stations picked from it.
         Player.Click(connect.gameObject);
         LanvetiaServiceConnector connector = Object.FindObjectOfType<LanvetiaServiceConnector>();
         Assert.Equal("Göstergeler için LANVETIA Bağlantısı Kur", connector.Title.text);
         Player.TypeInto(connector.UrlInputField.gameObject, server.Url + FeatureService.Path);
         Player.Click(connector.transform.Find("GetFeatureList").gameObject);
         Assert.True(Player.RunUntil(() => connector.SelectFeaturePanel.activeSelf));
-        Assert.Equal(new[] { STR.SelectFeature, "Metro istasyonları" }, connector.FeaturesDropdown.options.Take(2).Select(option => option.text));
-        connector.FeaturesDropdown.value = 1;
+        Assert.Equal(new[] { STR.SelectFeature, "Metro istasyonları", "Parklar" }, connector.FeaturesDropdown.options.Select(option => option.text));
+        connector.FeaturesDropdown.value = 2;
         Assert.True(Player.RunUntil(() => connector.ConfirmButton.activeSelf));
+        connector.FeaturesDropdown.value = 1;
+        Assert.True(Player.RunUntil(() => connector.ActiveAdaptors.Count == 3));
         LanvetiaAttributeAdaptorView[] rows = connector.ActiveAdaptors.ToArray();
         Assert.Equal(new[] { "Ad", "Ilce", "Yolcu" }, rows.Select(row => row.TextSimpleDataName.text));
 

@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's Application: paths under the folder the host chose (Player.Reset), OpenURL
-// recorded and printed (never opened), Quit recorded (the host stops its loop).
+// Stand-in for the Unity engine's Application: paths under the folder the host chose (Player.Reset), streaming
+// assets in the StreamingAssets folder copied next to the program, OpenURL recorded and printed (never opened),
+// Quit recorded (the host stops its loop).
 using System;
 using System.IO;
 using UnityEngine.StandIn;
@@ -12,7 +13,7 @@ namespace UnityEngine
 
         public static string persistentDataPath => Path.Combine(DataFolder, "PersistentData");
         public static string temporaryCachePath => Path.Combine(DataFolder, "TemporaryCache");
-        public static string streamingAssetsPath => Path.Combine(DataFolder, "Data", "StreamingAssets");
+        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static bool isEditor => false;
         public static bool isPlaying => true;
         public static string version => "1.0";
@@ -34,7 +35,6 @@ namespace UnityEngine
             s_DataFolder = Path.GetFullPath(folder);
             Directory.CreateDirectory(Path.Combine(s_DataFolder, "PersistentData"));
             Directory.CreateDirectory(Path.Combine(s_DataFolder, "TemporaryCache"));
-            Directory.CreateDirectory(Path.Combine(s_DataFolder, "Data", "StreamingAssets"));
         }
 
         public static void OpenURL(string url)
