@@ -108,6 +108,7 @@ public class EditorGroupListView : GroupListView
         {
             Static.ActivePresent.RootGroup.Groups.Add(grup);
             CreateGroupBox(grup, Static.ActivePresent.RootGroup);
+            Static.ActivePresent.Save(true);
         }
     }
 
@@ -121,6 +122,7 @@ public class EditorGroupListView : GroupListView
             // grup linkini basariyla kaldırdı, şimdi eklesen listeye
             Static.ActivePresent.RootGroup.Groups.Add(clipboardGroupData);
             CreateGroupBox(clipboardGroupData, Static.ActivePresent.RootGroup);
+            Static.ActivePresent.Save(true);
         }
 
         void basarisiz()

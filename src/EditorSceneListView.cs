@@ -250,7 +250,7 @@ public class EditorSceneListView : SceneListView
             inputText, 
             "",
             STR.EnteredSceneTitleAlreadyExistInGroup, 
-            GroupListView.ActiveGroup.Scenes.ConvertAll(it => it.Name), 
+            (GroupListView.ActiveGroup ?? Static.ActivePresent.RootGroup).Scenes.ConvertAll(it => it.Name), 
             Confirmed_AddNewScene,
             null,
             false,

@@ -432,7 +432,7 @@ public class PresentBox : MonoBehaviour
         }
         else
         {
-            PlayPresentation();
+            OnClicked_PlayPresentation();
         }
     }
 
@@ -594,7 +594,7 @@ public class PresentBox : MonoBehaviour
                 XProgress.End();
                 Static.LoadEditor(playablePresent);
             });
-        }, error => { Tools.WarningMessage(error); });
+        }, error => { XProgress.End(); Tools.WarningMessage(error); });
     }
 
     private void MapCacheCompleted()
@@ -658,6 +658,7 @@ public class PresentBox : MonoBehaviour
             }, null);
         }, error => {
             Debug.LogError(error);
+            XProgress.End();
             Tools.WarningMessage(STR.Error_DownloadPresentFailedX + PresentData.Name);
         });
     }

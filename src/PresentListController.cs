@@ -113,7 +113,6 @@ public class PresentListController : Single.SingletonBase<PresentListController>
                         : Instantiate(Prefab_RemotePresentationBox, SearchResultContent);
                     Static.IsSearcPresentBox = true;
                     presentBox.LoadPresentation(newPresentationData, this);
-                    newPresentationData.SaveToCache();
                 });
             }
         }, delegate

@@ -86,7 +86,7 @@ public class EditorStructureJobsTests : IDisposable
     // ---- J20 ------------------------------------------------------------------------------------------------
 
     [Fact]
-    public void NewSceneNamedInPromptGetsServerIdJoinsActiveGroupAtCameraViewAndIsCached()
+    public void NewSceneNamedInPromptGetsServerIdJoinsActiveGroupAtCameraViewAndIsCached_WithNoActiveGroupJoinsRoot()
     {
         PresentData present = OpenEditor(Present("Tarih", "Galata", "Topkapı"));
         GroupData group = present.RootGroup.Groups[0];
@@ -107,6 +107,14 @@ public class EditorStructureJobsTests : IDisposable
         Assert.Equal(new[] { "Galata", "Topkapı", "Sultanahmet" }, BoxNames());
         Assert.True(present.IsChanged);
         Assert.Contains("Sultanahmet", File.ReadAllText(present.CachePath));
+
+        // Clicking the active group clears it: the next scene goes into the presentation's root.
+        Player.Click(GroupBoxOf(group).gameObject);
+        Assert.Null(GroupListView.ActiveGroup);
+        Player.Click(Named("AddSceneButton"));
+        Answer("Kız Kulesi");
+        Assert.True(Player.RunUntil(() => present.RootGroup.Scenes.Count == 1));
+        Assert.Equal("Kız Kulesi", present.RootGroup.Scenes[0].Name);
     }
 
     [Fact]
@@ -280,7 +288,7 @@ public class EditorStructureJobsTests : IDisposable
     // ---- J23 ------------------------------------------------------------------------------------------------
 
     [Fact]
-    public void CopiedScenePastesAsNewSceneNotLinked_CopiedGroupPastesLinkedIntoAnotherPresentation()
+    public void CopiedScenePastesAsNewSceneNotLinked_CopiedGroupPastesLinkedOrNotIntoOtherPresentationsAndIsSaved()
     {
         PresentData present = OpenEditor(Present("Tarih", "Galata", "Topkapı"));
         GroupData group = present.RootGroup.Groups[0];
@@ -307,6 +315,14 @@ public class EditorStructureJobsTests : IDisposable
         Assert.Equal("Tarih", linked.Name);
         Assert.Equal(group.Scenes.Select(scene => scene.Id), linked.Scenes.Select(scene => scene.Id));
         Assert.NotNull(linked.GroupBox);
+        Assert.True(other.IsChanged);
+
+        // An unlinked paste gets new scenes from the server and is saved as well.
+        PresentData third = OpenEditor(new PresentData { Id = 43, Name = "Yürüyüş", UserId = UserId, IsEditable = true });
+        Player.Click(Named("PasteGroupButton"));
+        Assert.True(Player.RunUntil(() => third.RootGroup.Groups.Count == 1));
+        Assert.DoesNotContain(third.RootGroup.Groups[0].Scenes[0].Id, group.Scenes.Select(scene => scene.Id));
+        Assert.True(third.IsChanged);
     }
 
     [Fact]

@@ -127,10 +127,10 @@ public class LibraryJobsTests : IDisposable
     }
 
     [Fact]
-    public void SearchListsMatchingVisiblePresentationsOnEnter_ShortQueryClearsThem()
+    public void SearchListsMatchingVisiblePresentationsOnEnter_ShortQueryClearsThem_ResultOpensWithItsScenes()
     {
         AddPresent(UserId, "Kent Sunumu", "Meydan");
-        int shared = AddPresent(TeamMateId, "Kent Turu", "Köprü", isShared: true);
+        AddPresent(TeamMateId, "Kent Turu", "Köprü", isShared: true);
         AddPresent(TeamMateId, "Kent Gizli", "Depo");
         AddPresent(UserId, "Park", "Çim");
         OpenHome();
@@ -139,12 +139,17 @@ public class LibraryJobsTests : IDisposable
         Player.PressKey(KeyCode.Return);
         Assert.True(Player.RunUntil(() => list.SearchResultContent.childCount == 2));
         Assert.Equal(new[] { "Kent Sunumu", "Kent Turu" }, RowNames(list.SearchResultContent).OrderBy(n => n).ToArray());
-        // Each result is kept as a local copy.
-        Assert.True(File.Exists(PathOf.PresentsFolder + shared + ".xprc"));
 
         Player.TypeInto(list.InputField.gameObject, "ke");
         Player.RunFrames(2);
         Assert.Equal(0, list.SearchResultContent.childCount);
+
+        Player.TypeInto(list.InputField.gameObject, "sunumu");
+        Player.PressKey(KeyCode.Return);
+        Assert.True(Player.RunUntil(() => list.SearchResultContent.childCount == 1));
+        Player.Click(list.SearchResultContent.GetChild(0).gameObject);
+        Assert.True(Player.RunUntil(() => SceneManager.GetActiveScene().name == STR.SceneEditor));
+        Assert.Equal("Meydan", Assert.Single(Static.ActivePresent.GetScenes()).Name);
     }
 
     [Fact]
@@ -238,9 +243,10 @@ public class LibraryJobsTests : IDisposable
     }
 
     [Fact]
-    public void ExportFromContextMenuWritesXmtpWithPresentationTreeAndNoOwner()
+    public void ExportFromContextMenuWritesXmtpWithPresentationTreeAndNoOwner_GoneFromServerWarnsAndFreesScreen()
     {
         int id = AddPresent(UserId, "Kent Sunumu", "Meydan");
+        int gone = AddPresent(UserId, "Park", "Çim");
         OpenHome();
         string target = Path.Combine(dataFolder, "kent.xmtp");
 
@@ -256,6 +262,13 @@ public class LibraryJobsTests : IDisposable
         Assert.Equal(("Kent Sunumu", 0, 0, 2), (exported.Name, exported.Id, exported.UserId, exported.Version));
         Assert.Equal("Meydan", Assert.Single(exported.GetScenes()).Name);
         Assert.NotNull(server.Store.FindPresent(id));
+
+        lock (server.Store.Gate) server.Store.RemovePresent(gone);
+        contextMenu.ShowContextMenu(Row("Park"));
+        Player.QueueDialogAnswer(Path.Combine(dataFolder, "park.xmtp"));
+        Player.Click(menuExport.gameObject);
+        Assert.True(Player.RunUntil(() => Dialog<UyariPenceresi>().mesajKutusu.text == STR.Error_DownloadPresentFailedX + "Park"));
+        Assert.False(XProgress.InProgress);
     }
 
     [Fact]
@@ -487,9 +500,10 @@ public class LibraryJobsTests : IDisposable
     }
 
     [Fact]
-    public void MapCachePassFindsEveryTileOfThePresentationInCacheAndMarksItCached_MissingTilesAreOfferedForRetry()
+    public void MapCachePassFindsEveryTileOfThePresentationInCacheAndMarksItCached_MissingTilesAreOfferedForRetry_GoneFromServerWarns()
     {
         int id = AddPresent(UserId, "Kent Sunumu", "Meydan");
+        int gone = AddPresent(UserId, "Park", "Çim");
         // The only provider whose address an asset can set (GoogleTileProvider) first asks an outside host for its
         // version, so no tile is downloaded here: the tiles come from the provider's file cache, and the streamer
         // is offline, so a tile missing there is skipped without any request.
@@ -501,6 +515,17 @@ public class LibraryJobsTests : IDisposable
         Player.RegisterScene(STR.SceneEditor, 3, BuildScanEditor);
         OpenHome();
         int requestsBefore = Tools.TileRequestCounter;
+
+        // A presentation gone from the server since the list was loaded: a warning, and the screen is free again.
+        lock (server.Store.Gate) server.Store.RemovePresent(gone);
+        Player.Click(Row("Park").ButtonCache);
+        AnswerConfirm(true, STR.Confirm_MapScan);
+        AnswerConfirm(true, STR.AskForLinearScan);
+        Assert.True(Player.RunUntil(() => Dialog<UyariPenceresi>() != null));
+        Assert.Equal(STR.PresentRequestFailed, Dialog<UyariPenceresi>().mesajKutusu.text);
+        Assert.False(XProgress.InProgress);
+        Assert.Equal(STR.SceneHome, SceneManager.GetActiveScene().name);
+        Player.Click(Dialog<UyariPenceresi>().transform.Find("ButtonClose").gameObject);
 
         // First pass: nothing cached, every tile of the view is skipped and offered for retry; no.
         Player.Click(Row("Kent Sunumu").ButtonCache);

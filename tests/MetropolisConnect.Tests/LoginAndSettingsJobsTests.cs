@@ -248,11 +248,14 @@ public class LoginAndSettingsJobsTests : IDisposable
         Assert.Equal(new[] { "Kayıtlı Sunum", "Yeni Ad" }, boxes.Select(box => box.adKutusu.text).OrderBy(name => name));
         Assert.All(boxes, box => Assert.Same(list.presentGroupViews.Single().RecentTransform, box.transform.parent));
 
-        // Offline, a click on a presentation plays it instead of opening the editor.
+        // Offline, a click on a presentation plays it instead of opening the editor, as a normal play even after
+        // an auto-play with PDF was left early.
+        Static.AutoRun = Static.IsUsePdfSave = Static.IsScreenRecord = true;
         Player.Click(boxes.Single(box => box.PresentData.Id == 2).gameObject);
         Assert.True(Player.RunUntil(() => presenterLoaded));
         Assert.Equal("Yeni Ad", Static.ActivePresent.Name);
         Assert.False(Static.IsEditor);
+        Assert.False(Static.AutoRun || Static.IsUsePdfSave || Static.IsScreenRecord);
     }
 
     [Fact]
