@@ -219,7 +219,7 @@ public class LoginAndSettingsJobsTests : IDisposable
         Assert.True(Player.RunUntil(() => login == null && UnityEngine.Object.FindObjectOfType<LoginCanvas>() != null));
         login = UnityEngine.Object.FindObjectOfType<LoginCanvas>();
         Player.RunFrames(2);
-        Assert.Equal(1, PlayerPrefs.GetInt("LANGUAGE_PREF_KEY"));
+        Assert.Equal(1, PlayerPrefs.GetInt("LANGUAGE_PREF_KEY", 0));
         Assert.Equal(1, login.LanguageSelectionDropdown.Value);
         Player.Click(StartScenes.LoginButton.gameObject);
         Assert.Equal("Please Wait", login.LoadingText.text);
@@ -347,7 +347,7 @@ public class LoginAndSettingsJobsTests : IDisposable
         Player.Click(GameObject.Find("ButtonDeveloperMode"));
         Assert.Equal("Normal üyelik kullanıyorsunuz.", DeveloperText("Info"));
         Assert.Equal("Geliştirici üyeliğe geç", DeveloperText("ButtonDeveloperMode/Text"));
-        Assert.Equal(0, PlayerPrefs.GetInt("WantDeveloperPrivilege"));
+        Assert.Equal(0, PlayerPrefs.GetInt("WantDeveloperPrivilege", 0));
 
         Player.Click(GameObject.Find("ButtonDebugMode"));
         Assert.True(Player.RunUntil(() => UnityEngine.Object.FindObjectOfType<PopupView>()?.TextTitle.text == "Reporter açıldı. Daire çizerek pencereyi getirin."));
@@ -382,7 +382,7 @@ public class LoginAndSettingsJobsTests : IDisposable
         }
         Assert.Null(GameObject.Find("Info"));
         Assert.Null(GameObject.Find("ButtonDebugMode"));
-        Assert.Equal(0, PlayerPrefs.GetInt("_n0157_FIXED"));
+        Assert.Equal(0, PlayerPrefs.GetInt("_n0157_FIXED", 0));
     }
 
     // ---- helpers ----

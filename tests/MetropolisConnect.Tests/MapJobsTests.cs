@@ -224,7 +224,7 @@ public class MapJobsTests : IDisposable
         Player.RunFrame();
         Player.SetKey(KeyCode.LeftControl, false);
         Player.RunFrames(2);
-        Assert.Equal(4.75f * 1.1f, PlayerPrefs.GetFloat("gb"), 3);
+        Assert.Equal(4.75f * 1.1f, PlayerPrefs.GetFloat("gb", 0f), 3);
         Assert.Equal(scale * 1.1f, point.localScale.x, 3);
 
         // The bucket takes the selected pin's colour; its picker paints the pin.

@@ -140,14 +140,14 @@ public class OwnCodeTests : IDisposable
         marker.AddPoint(point.Initialize(marker));
 
         marker.rengi_guncelle();
-        Assert.Equal(new Color(1f, 0f, 0f, 0.3f), marker.bolge_mesh.material.GetColor(STR.MATERIAL_COLOR_PREFIX));
+        Assert.Equal(new Color(1f, 0f, 0f, 0.3f), marker.bolge_mesh.material.color);
         Assert.Equal(new Color(1f, 0f, 0f, 1f), point.GetColor());
         Assert.Equal(data.Color, point.PointShape.PinShapeViewHandlerView.ShapeSpriteRenderer.color);
 
         data.Color = new Color(0f, 0f, 1f, 0.6f);
         data.IsVisible = false;
         marker.rengi_guncelle();
-        Assert.Equal(new Color(0f, 0f, 1f, 0.1f), marker.bolge_mesh.material.GetColor(STR.MATERIAL_COLOR_PREFIX));
+        Assert.Equal(new Color(0f, 0f, 1f, 0.1f), marker.bolge_mesh.material.color);
         Assert.Equal(new Color(0f, 0f, 1f, 1f), point.GetColor());
     }
 

@@ -25,7 +25,7 @@ public class PlainLogicTests
             Assert.Equal(1, PlayerPrefs.GetInt("LANGUAGE_PREF_KEY", -1));
 
             Relaunch();
-            PlayerPrefs.DeleteAll();
+            PlayerPrefs.DeleteKey("LANGUAGE_PREF_KEY");
             CultureInfo.CurrentCulture = new CultureInfo("tr-TR");
             Assert.True(config.IsTurkish);
             Assert.False(PlayerPrefs.HasKey("LANGUAGE_PREF_KEY"));

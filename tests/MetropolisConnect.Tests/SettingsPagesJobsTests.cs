@@ -77,7 +77,7 @@ public class SettingsPagesJobsTests : IDisposable
         InspectToggle outline = settings.GetComponentsInChildren<InspectToggle>().First(t => t.GetComponentInChildren<TextMeshProUGUI>().text == STR.ShowImageOutlineAtGallery);
         Player.Click(outline.transform.Find("Button").gameObject);
         Assert.True(UserSettings.ShowOutlineOnImages);
-        Assert.Equal(1, PlayerPrefs.GetInt("ShowOutlineOnImages"));
+        Assert.Equal(1, PlayerPrefs.GetInt("ShowOutlineOnImages", 0));
 
         // Choosing Turkish stores it at once and reloads the Home scene, which closes the panel.
         SettingsController controller = UnityEngine.Object.FindObjectOfType<SettingsController>();
@@ -85,7 +85,7 @@ public class SettingsPagesJobsTests : IDisposable
         Assert.Equal(1, language.Value);
         language.GetComponentInChildren<TMP_Dropdown>().value = 0;
         Assert.True(Tools.GetInitConfig().IsTurkish);
-        Assert.Equal(0, PlayerPrefs.GetInt("LANGUAGE_PREF_KEY"));
+        Assert.Equal(0, PlayerPrefs.GetInt("LANGUAGE_PREF_KEY", 0));
         Assert.True(File.Exists(Path.Combine(dataFolder, "PlayerPrefs.json")));
         Assert.True(Player.RunUntil(() => controller == null && UnityEngine.Object.FindObjectOfType<SettingsController>() != null));
         Assert.Empty(UnityEngine.Object.FindObjectsOfType<Settings>());
@@ -127,7 +127,7 @@ public class SettingsPagesJobsTests : IDisposable
         // Closing saves the bindings; a fresh start reads them back.
         Player.Click(settings.transform.Find("ButtonClose").gameObject);
         Player.RunFrame();
-        Assert.Equal(new[] { (int)KeyCode.None, (int)KeyCode.A }, new[] { PlayerPrefs.GetInt("Left_id_1"), PlayerPrefs.GetInt("Left_id_2") });
+        Assert.Equal(new[] { (int)KeyCode.None, (int)KeyCode.A }, new[] { PlayerPrefs.GetInt("Left_id_1", 0), PlayerPrefs.GetInt("Left_id_2", 0) });
         Assert.Contains("\"Left_id_2\"", File.ReadAllText(Path.Combine(dataFolder, "PlayerPrefs.json")));
         SetStatic(typeof(KeyboardSettings), "KeySession", null);
         Assert.True(KeyDown(KeyCode.A));
@@ -141,7 +141,7 @@ public class SettingsPagesJobsTests : IDisposable
         Assert.Equal(STR.AskUserIfWantsToClearKeyboardSettings, confirm.onayMetni.text);
         Player.Click(confirm.onayButonu.gameObject);
         Player.RunFrame();
-        Assert.Equal((int)KeyCode.LeftArrow, PlayerPrefs.GetInt("Left_id_1"));
+        Assert.Equal((int)KeyCode.LeftArrow, PlayerPrefs.GetInt("Left_id_1", 0));
         Assert.Equal(STR.LeftArrowKey, Assert.Single(settings.GetComponentsInChildren<IN_KeySelector>()).GetComponentInChildren<IN_KeyInputView>().FirstInput.Text.text);
     }
 
@@ -156,7 +156,7 @@ public class SettingsPagesJobsTests : IDisposable
         // A vSync count above 0 warns of the cost; back at 0 the warning is blanked.
         vsync.value = 2;
         Assert.Equal(2, QualitySettings.vSyncCount);
-        Assert.Equal(2, PlayerPrefs.GetInt("VsyncCount"));
+        Assert.Equal(2, PlayerPrefs.GetInt("VsyncCount", 0));
         TextMeshProUGUI warning = settings.GetComponentsInChildren<IN_OnlyText>().Single().GetComponentInChildren<TextMeshProUGUI>();
         Assert.Contains("Vsync", warning.text);
         vsync.value = 0;
@@ -170,7 +170,7 @@ public class SettingsPagesJobsTests : IDisposable
         Assert.True(toggles[0].IsOn);
         Player.Click(toggles[1].transform.Find("Button").gameObject);
         Assert.False(GraphicSettings.IsPostProcessingOn);
-        Assert.Equal(0, PlayerPrefs.GetInt("IsPostProcessingOn"));
+        Assert.Equal(0, PlayerPrefs.GetInt("IsPostProcessingOn", 0));
     }
 
     [Fact]
@@ -184,9 +184,9 @@ public class SettingsPagesJobsTests : IDisposable
         Assert.Equal(new[] { 20f, 15f }, sliders.Select(slider => slider.maxValue));
         sliders[0].value = 12;
         sliders[1].value = 7.5f;
-        Assert.Equal(12f, PlayerPrefs.GetFloat("MaxCameraDuration"));
+        Assert.Equal(12f, PlayerPrefs.GetFloat("MaxCameraDuration", 0f));
         Assert.Equal(7.5f, MapSettings.SinglePinCameraViewAltitude);
-        Assert.Equal(7.5f, PlayerPrefs.GetFloat("SinglePinCameraViewAltitude"));
+        Assert.Equal(7.5f, PlayerPrefs.GetFloat("SinglePinCameraViewAltitude", 0f));
 
         InspectToggle rotate = settings.GetComponentInChildren<InspectToggle>();
         Assert.True(rotate.IsOn);

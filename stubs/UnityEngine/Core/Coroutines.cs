@@ -63,12 +63,9 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_IsDone;
-        internal float m_Progress;
         Action<AsyncOperation> m_Completed;
 
         public virtual bool isDone => m_IsDone;
-        public virtual float progress => m_Progress;
-        public bool allowSceneActivation { get; set; } = true;
 
         public event Action<AsyncOperation> completed
         {
@@ -89,7 +86,6 @@ namespace UnityEngine
         {
             if (m_IsDone) return;
             m_IsDone = true;
-            m_Progress = 1f;
             var handler = m_Completed;
             m_Completed = null;
             handler?.Invoke(this);
@@ -99,7 +95,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Routine;
         readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         internal readonly List<Coroutine> m_Waiters = new List<Coroutine>();
@@ -110,7 +105,6 @@ namespace UnityEngine
         Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
-            m_Routine = routine;
             m_Stack.Push(routine);
         }
 
@@ -131,8 +125,6 @@ namespace UnityEngine
             m_Owner.m_Coroutines.Remove(this);
             Engine.s_Coroutines.Remove(this);
         }
-
-        internal bool WaitsForEndOfFrame => !m_Done && m_Wait is WaitForEndOfFrame;
 
         // Whether what the coroutine waits for has come (phase: the normal resume after Update, or end of frame).
         internal bool Ready(bool endOfFrame)

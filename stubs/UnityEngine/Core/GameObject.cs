@@ -97,12 +97,14 @@ namespace UnityEngine
                 return m_Transform;
             }
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-                    if (t != null && GetComponent(t) == null)
-                    {
-                        if (t == typeof(RectTransform)) Transform.ConvertToRectTransform(this);
-                        else if (!t.IsAbstract) AddComponent(t);
-                    }
+            {
+                var t = req.m_Type0;
+                if (t != null && GetComponent(t) == null)
+                {
+                    if (t == typeof(RectTransform)) Transform.ConvertToRectTransform(this);
+                    else if (!t.IsAbstract) AddComponent(t);
+                }
+            }
             var c = (Component)Activator.CreateInstance(componentType, true);
             c.m_GameObject = this;
             m_Components.Add(c);

@@ -1,11 +1,11 @@
 // Stand-in for the Unity engine's Input: key, mouse and scroll state that the host sets (Player.PressKey,
-// SetKey, SetMousePosition, SetMouseButton) and that takes effect at the start of the next frame.
+// SetKey, SetMousePosition) and that takes effect at the start of the next frame.
 // No touch screen is attached, so there are no touches.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Ended = 3 }
 
     public struct Touch
     {

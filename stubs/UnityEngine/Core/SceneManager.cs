@@ -15,7 +15,6 @@ namespace UnityEngine.SceneManagement
         static int s_NextHandle;
         internal readonly int handle = ++s_NextHandle;
         internal string name;
-        internal int buildIndex;
     }
 
     public struct Scene
@@ -25,7 +24,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(SceneData data) { m_Data = data; }
 
         public string name => m_Data?.name;
-        public int buildIndex => m_Data?.buildIndex ?? -1;
 
         public GameObject[] GetRootGameObjects()
         {
@@ -33,8 +31,6 @@ namespace UnityEngine.SceneManagement
             return Engine.s_Roots.Where(t => !t.m_Destroyed && t.m_GameObject.m_Scene == data).Select(t => t.m_GameObject).ToArray();
         }
 
-        public static bool operator ==(Scene a, Scene b) => a.m_Data == b.m_Data;
-        public static bool operator !=(Scene a, Scene b) => a.m_Data != b.m_Data;
         public override bool Equals(object other) => other is Scene s && s.m_Data == m_Data;
         public override int GetHashCode() => m_Data?.handle ?? 0;
     }
@@ -50,7 +46,7 @@ namespace UnityEngine.SceneManagement
 
         internal static readonly List<Registration> s_Registered = new List<Registration>();
         static readonly List<SceneData> s_Loaded = new List<SceneData>();
-        internal static SceneData s_DontDestroyScene = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1 };
+        internal static SceneData s_DontDestroyScene = new SceneData { name = "DontDestroyOnLoad" };
         static SceneData s_Active;
         static SceneData s_Building;
         static readonly List<KeyValuePair<Registration, LoadSceneMode>> s_PendingLoads = new List<KeyValuePair<Registration, LoadSceneMode>>();
@@ -69,7 +65,7 @@ namespace UnityEngine.SceneManagement
             {
                 if (s_Active == null)
                 {
-                    s_Active = new SceneData { name = "", buildIndex = -1 };
+                    s_Active = new SceneData { name = "" };
                     s_Loaded.Add(s_Active);
                 }
                 return s_Active;
@@ -84,9 +80,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => Queue(Find(sceneBuildIndex), "#" + sceneBuildIndex, mode, null);
 
         public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single);
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => QueueAsync(Find(sceneName), sceneName, mode);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => QueueAsync(Find(sceneBuildIndex), "#" + sceneBuildIndex, mode);
 
         static Registration Find(string name) =>
             s_Registered.FirstOrDefault(r => r.name == name)
@@ -124,11 +118,6 @@ namespace UnityEngine.SceneManagement
             for (int i = 0; i < s_PendingLoads.Count; i++)
             {
                 var op = s_PendingOps[i];
-                if (op != null && !op.allowSceneActivation)
-                {
-                    op.m_Progress = 0.9f;
-                    continue;
-                }
                 var load = s_PendingLoads[i];
                 s_PendingLoads.RemoveAt(i);
                 s_PendingOps.RemoveAt(i);
@@ -143,7 +132,7 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Single)
                 foreach (var old in s_Loaded.ToArray())
                     Unload(old);
-            var scene = new SceneData { name = reg.name, buildIndex = reg.buildIndex };
+            var scene = new SceneData { name = reg.name };
             s_Loaded.Add(scene);
             if (mode == LoadSceneMode.Single)
                 s_Active = scene;
@@ -182,7 +171,7 @@ namespace UnityEngine.SceneManagement
             s_PendingOps.Clear();
             s_Active = null;
             s_Building = null;
-            s_DontDestroyScene = new SceneData { name = "DontDestroyOnLoad", buildIndex = -1 };
+            s_DontDestroyScene = new SceneData { name = "DontDestroyOnLoad" };
             sceneLoaded = null;
         }
     }

@@ -46,24 +46,17 @@ namespace UnityEngine
         }
     }
 
-    public enum CursorMode { Auto = 0, ForceSoftware = 1 }
+    public enum CursorMode { Auto = 0 }
 
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        internal static Texture2D s_Texture;
-        internal static Vector2 s_Hotspot;
 
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
-        {
-            s_Texture = texture;
-            s_Hotspot = hotspot;
-        }
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
 
         internal static void Reset()
         {
             visible = true;
-            s_Texture = null;
         }
     }
 

@@ -29,8 +29,6 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes => m_Bytes;
-
         public override string ToString() => text;
     }
 }

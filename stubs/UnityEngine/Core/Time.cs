@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static float s_Time, s_DeltaTime, s_UnscaledTime, s_TimeScale = 1f;
+        internal static float s_Time, s_DeltaTime, s_UnscaledTime;
         internal static int s_FrameCount;
         internal static readonly System.Diagnostics.Stopwatch s_Clock = System.Diagnostics.Stopwatch.StartNew();
         internal static double s_RealOffset;
@@ -13,11 +13,6 @@ namespace UnityEngine
         public static float unscaledTime => s_UnscaledTime;
         public static int frameCount => s_FrameCount;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeScale
-        {
-            get => s_TimeScale;
-            set => s_TimeScale = value < 0f ? 0f : value;
-        }
 
         // Real seconds since the host's reset; never behind the unscaled game clock, so real-time waits end
         // after as many frames as game-time waits do when the host runs frames faster than real time.
@@ -26,7 +21,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_Time = s_DeltaTime = s_UnscaledTime = 0f;
-            s_TimeScale = 1f;
             s_FrameCount = 0;
             fixedDeltaTime = 0.02f;
             s_Clock.Restart();
@@ -37,7 +31,7 @@ namespace UnityEngine
         {
             s_FrameCount++;
             s_UnscaledTime += frameSeconds;
-            s_DeltaTime = frameSeconds * s_TimeScale;
+            s_DeltaTime = frameSeconds;
             s_Time += s_DeltaTime;
             double real = s_RealOffset + s_Clock.Elapsed.TotalSeconds;
             if (real < s_UnscaledTime)

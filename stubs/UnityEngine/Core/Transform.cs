@@ -66,10 +66,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => m_Parent == null ? m_LocalScale : Vector3.Scale(m_Parent.lossyScale, m_LocalScale);
 
-        public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-
         public Matrix4x4 localToWorldMatrix
         {
             get
@@ -98,9 +94,6 @@ namespace UnityEngine
         static Vector3 DivideByScale(Vector3 v, Vector3 s) =>
             new Vector3(s.x == 0f ? 0f : v.x / s.x, s.y == 0f ? 0f : v.y / s.y, s.z == 0f ? 0f : v.z / s.z);
 
-        // Moves along the local axes.
-        public void Translate(Vector3 translation) => position += TransformDirection(translation);
-
         // Moves along relativeTo's axes (world axes when null).
         public void Translate(Vector3 translation, Transform relativeTo)
         {
@@ -110,16 +103,7 @@ namespace UnityEngine
         // Turns about the local axes.
         public void Rotate(Vector3 eulers) => localRotation = m_LocalRotation * Quaternion.Euler(eulers);
 
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
-        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
         public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {
@@ -224,12 +208,6 @@ namespace UnityEngine
             for (var t = this; t != null; t = t.m_Parent)
                 if (t == parent) return true;
             return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (var c in m_Children.ToArray())
-                c.SetParent(null, true);
         }
 
         List<Transform> Siblings => m_Parent != null ? m_Parent.m_Children : Engine.s_Roots;

@@ -39,19 +39,6 @@ namespace UnityEngine
         public int pixelWidth => (int)pixelRect.width;
         public int pixelHeight => (int)pixelRect.height;
 
-        // The enabled camera tagged MainCamera, or null.
-        public static Camera main
-        {
-            get
-            {
-                foreach (var camera in allCameras)
-                {
-                    if (camera.CompareTag("MainCamera")) return camera;
-                }
-                return null;
-            }
-        }
-
         // Enabled cameras on active objects.
         public static Camera[] allCameras
         {

@@ -47,12 +47,8 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) => SetColor(Shader.PropertyToID(name), value);
         public void SetColor(int nameID, Color value) => colors[nameID] = value;
-        public Color GetColor(string name) => GetColor(Shader.PropertyToID(name));
-        public Color GetColor(int nameID) => colors.TryGetValue(nameID, out var c) ? c : new Color(0f, 0f, 0f, 0f);
 
-        public void SetFloat(string name, float value) => SetFloat(Shader.PropertyToID(name), value);
         public void SetFloat(int nameID, float value) => floats[nameID] = value;
-        public float GetFloat(string name) => GetFloat(Shader.PropertyToID(name));
         public float GetFloat(int nameID) => floats.TryGetValue(nameID, out var f) ? f : 0f;
 
         public void SetVector(string name, Vector4 value) => SetVector(Shader.PropertyToID(name), value);
@@ -60,7 +56,6 @@ namespace UnityEngine
         public Vector4 GetVector(string name) => GetVector(Shader.PropertyToID(name));
         public Vector4 GetVector(int nameID) => vectors.TryGetValue(nameID, out var v) ? v : new Vector4(0f, 0f, 0f, 0f);
 
-        public void SetTexture(string name, Texture value) => SetTexture(Shader.PropertyToID(name), value);
         public void SetTexture(int nameID, Texture value) => textures[nameID] = value;
         public Texture GetTexture(int nameID) => textures.TryGetValue(nameID, out var t) ? t : null;
     }

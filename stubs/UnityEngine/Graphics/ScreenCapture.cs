@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine's ScreenCapture: nothing is drawn, so a capture of the screen is a
 // blank (opaque black) Screen.width x Screen.height image.
-using System.IO;
-
 namespace UnityEngine
 {
     public static class ScreenCapture
@@ -12,12 +10,6 @@ namespace UnityEngine
             texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
             texture.Apply();
             return texture;
-        }
-
-        // A relative path is under the working directory, as in a standalone player.
-        public static void CaptureScreenshot(string filename)
-        {
-            File.WriteAllBytes(Path.GetFullPath(filename), CaptureScreenshotAsTexture().EncodeToPNG());
         }
     }
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
     {
         RGB24 = 3,
         RGBA32 = 4,
-        ARGB32 = 5,
     }
 
     public enum RenderTextureFormat
@@ -17,9 +16,7 @@ namespace UnityEngine
 
     public enum FilterMode
     {
-        Point = 0,
         Bilinear = 1,
-        Trilinear = 2,
     }
 
     public enum TextureWrapMode

@@ -20,7 +20,6 @@ namespace UnityEngine
         private static byte ToByte(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255f);
 
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
         public string ToString(string format, IFormatProvider formatProvider)
         {
             if (formatProvider == null) formatProvider = CultureInfo.InvariantCulture.NumberFormat;

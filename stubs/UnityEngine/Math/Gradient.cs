@@ -36,12 +36,6 @@ namespace UnityEngine
         [SerializeField] private GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
         [SerializeField] private GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            m_ColorKeys = Sorted(colorKeys, k => k.time);
-            m_AlphaKeys = Sorted(alphaKeys, k => k.time);
-        }
-
         public Color Evaluate(float time)
         {
             Color c = Color.white;
@@ -77,13 +71,6 @@ namespace UnityEngine
             float span = timeOf(i + 1) - timeOf(i);
             t = span > 0f ? (time - timeOf(i)) / span : 1f;
             return i;
-        }
-
-        private static T[] Sorted<T>(T[] keys, Func<T, float> timeOf)
-        {
-            T[] copy = keys == null ? new T[0] : (T[])keys.Clone();
-            Array.Sort(copy, (p, q) => timeOf(p).CompareTo(timeOf(q)));
-            return copy;
         }
     }
 }

@@ -22,12 +22,6 @@ namespace UnityEngine
             set => m_Normal = value;
         }
 
-        public float distance
-        {
-            get => m_Distance;
-            set => m_Distance = value;
-        }
-
         public float GetDistanceToPoint(Vector3 point) => Vector3.Dot(m_Normal, point) + m_Distance;
 
         // As in the engine: false when the ray is parallel or points away; enter is then 0 (parallel)
@@ -46,7 +40,6 @@ namespace UnityEngine
         }
 
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
         public string ToString(string format, IFormatProvider formatProvider)
         {
             if (string.IsNullOrEmpty(format)) format = "F2";

@@ -13,11 +13,6 @@ namespace UnityEngine
 
         public Vector3Int(int x, int y, int z) { this.x = x; this.y = y; this.z = z; }
 
-        public static bool operator ==(Vector3Int lhs, Vector3Int rhs) => lhs.x == rhs.x && lhs.y == rhs.y && lhs.z == rhs.z;
-        public static bool operator !=(Vector3Int lhs, Vector3Int rhs) => !(lhs == rhs);
-
-        public static implicit operator Vector3(Vector3Int v) => new Vector3(v.x, v.y, v.z);
-
         public override bool Equals(object other) => other is Vector3Int v && Equals(v);
         public bool Equals(Vector3Int other) => x == other.x && y == other.y && z == other.z;
         public override int GetHashCode()
@@ -28,7 +23,6 @@ namespace UnityEngine
         }
 
         public override string ToString() => ToString(null, null);
-        public string ToString(string format) => ToString(format, null);
         public string ToString(string format, IFormatProvider formatProvider)
         {
             if (formatProvider == null) formatProvider = CultureInfo.InvariantCulture.NumberFormat;

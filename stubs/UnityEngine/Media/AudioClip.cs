@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum AudioType
     {
-        UNKNOWN = 0,
         WAV = 20,
     }
 

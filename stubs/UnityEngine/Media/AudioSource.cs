@@ -1,19 +1,17 @@
 // Stand-in for the Unity engine's AudioSource: keeps its clip and settings and plays nothing; its
-// play position follows game time, so isPlaying turns false when a clip (not looping) has run out.
+// play position follows game time, so isPlaying turns false when a clip has run out.
 namespace UnityEngine
 {
     public sealed class AudioSource : Behaviour
     {
         private bool m_Playing;
-        private bool m_Paused;
         private float m_StartPosition;
         private float m_StartedAt;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public bool loop { get; set; }
 
-        public bool isPlaying => m_Playing && !m_Paused && clip != null && (loop || Position() < clip.length);
+        public bool isPlaying => m_Playing && clip != null && Position() < clip.length;
 
         // Seconds into the clip.
         public float time
@@ -22,7 +20,7 @@ namespace UnityEngine
             {
                 if (clip == null || clip.length <= 0f) return 0f;
                 float position = Position();
-                return loop ? position % clip.length : System.Math.Min(position, clip.length);
+                return System.Math.Min(position, clip.length);
             }
             set
             {
@@ -33,28 +31,19 @@ namespace UnityEngine
 
         private float Position()
         {
-            return m_Paused || !m_Playing ? m_StartPosition : m_StartPosition + (Time.time - m_StartedAt);
+            return !m_Playing ? m_StartPosition : m_StartPosition + (Time.time - m_StartedAt);
         }
 
         public void Play()
         {
             m_Playing = true;
-            m_Paused = false;
             m_StartPosition = 0f;
             m_StartedAt = Time.time;
-        }
-
-        public void Pause()
-        {
-            if (!m_Playing || m_Paused) return;
-            m_StartPosition = Position();
-            m_Paused = true;
         }
 
         public void Stop()
         {
             m_Playing = false;
-            m_Paused = false;
             m_StartPosition = 0f;
         }
     }

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's VideoPlayer: nothing is decoded or shown. It reads the length and
 // picture size from an MP4/MOV file's headers, reports prepared on the frame after Prepare or Play,
-// advances its time with game time while playing, and reports the loop point (and stops, unless
-// looping) after the video's length. A frame is a blank texture of the video's size.
+// advances its time with game time while playing, and reports the loop point (and stops) after the
+// video's length. A frame is a blank texture of the video's size.
 using System;
 using System.IO;
 
@@ -9,10 +9,8 @@ namespace UnityEngine.Video
 {
     public enum VideoAudioOutputMode
     {
-        None = 0,
         AudioSource = 1,
         Direct = 2,
-        APIOnly = 3,
     }
 
     // What the headers of a video file tell.
@@ -28,12 +26,9 @@ namespace UnityEngine.Video
     public sealed class VideoPlayer : Behaviour
     {
         public delegate void EventHandler(VideoPlayer source);
-        public delegate void ErrorEventHandler(VideoPlayer source, string message);
 
-        public event EventHandler prepareCompleted;
         public event EventHandler started;
         public event EventHandler loopPointReached;
-        public event ErrorEventHandler errorReceived;
 
         private string m_Url;
         private bool m_Preparing;
@@ -50,7 +45,6 @@ namespace UnityEngine.Video
             set { Stop(); m_Url = value; }
         }
 
-        public bool isLooping { get; set; }
         public RenderTexture targetTexture { get; set; }
         public VideoAudioOutputMode audioOutputMode { get; set; } = VideoAudioOutputMode.Direct;
 
@@ -135,11 +129,9 @@ namespace UnityEngine.Video
                 if (problem != null)
                 {
                     m_PlayRequested = false;
-                    errorReceived?.Invoke(this, problem);
                     return;
                 }
                 isPrepared = true;
-                prepareCompleted?.Invoke(this);
                 if (m_PlayRequested) isPlaying = true;
                 return;
             }
@@ -155,17 +147,10 @@ namespace UnityEngine.Video
             m_Time += Time.deltaTime;
             if (m_Time >= Media.length)
             {
-                if (isLooping)
-                {
-                    m_Time = Media.length > 0 ? m_Time % Media.length : 0.0;
-                }
-                else
-                {
-                    m_Time = Media.length;
-                    isPlaying = false;
-                    m_PlayRequested = false;
-                    m_StartedSent = false;
-                }
+                m_Time = Media.length;
+                isPlaying = false;
+                m_PlayRequested = false;
+                m_StartedSent = false;
                 loopPointReached?.Invoke(this);
             }
         }

@@ -19,7 +19,6 @@ namespace UnityEngine.Networking
             Success,
             ConnectionError,
             ProtocolError,
-            DataProcessingError,
         }
 
         public const string kHttpVerbGET = "GET";

@@ -17,7 +17,6 @@ namespace UnityEngine
             Vector3 min = center - size * 0.5f, max = center + size * 0.5f;
             float tMin = 0f, tMax = maxDistance;
             int axis = -1;
-            float sign = 0f;
             for (int i = 0; i < 3; i++)
             {
                 if (Math.Abs(dir[i]) < 1e-12f)
@@ -26,18 +25,14 @@ namespace UnityEngine
                     continue;
                 }
                 float t1 = (min[i] - o[i]) / dir[i], t2 = (max[i] - o[i]) / dir[i];
-                float entrySign = -1f;
-                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; entrySign = 1f; }
-                if (t1 > tMin) { tMin = t1; axis = i; sign = entrySign; }
+                if (t1 > t2) { float tmp = t1; t1 = t2; t2 = tmp; }
+                if (t1 > tMin) { tMin = t1; axis = i; }
                 if (t2 < tMax) tMax = t2;
                 if (tMin > tMax) return false;
             }
             // A ray starting inside the box does not hit it, as in the engine.
             if (axis < 0) return false;
-            var localNormal = Vector3.zero;
-            localNormal[axis] = sign;
-            Vector3 normal = transform.TransformDirection(localNormal);
-            hit = MakeHit(ray, tMin, normal);
+            hit = MakeHit(ray, tMin);
             return true;
         }
     }

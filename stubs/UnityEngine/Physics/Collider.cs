@@ -20,13 +20,12 @@ namespace UnityEngine
             return transform.InverseTransformPoint(ray.origin + ray.direction) - transform.InverseTransformPoint(ray.origin);
         }
 
-        internal RaycastHit MakeHit(Ray ray, float distance, Vector3 normal)
+        internal RaycastHit MakeHit(Ray ray, float distance)
         {
             return new RaycastHit
             {
                 point = ray.origin + ray.direction * distance,
                 distance = distance,
-                normal = normal.normalized,
                 collider = this,
             };
         }

@@ -24,7 +24,7 @@ namespace UnityEngine
                 {
                     best = d;
                     found = true;
-                    hit = MakeHit(ray, d, Vector3.Cross(b - a, c - a));
+                    hit = MakeHit(ray, d);
                 }
             }
             return found;

@@ -22,8 +22,7 @@ namespace UnityEngine
             float t = -b - (float)Math.Sqrt(disc);
             // A ray starting inside the sphere does not hit it, as in the engine.
             if (t < 0f || t > maxDistance) return false;
-            Vector3 point = ray.origin + ray.direction * t;
-            hit = MakeHit(ray, t, point - c);
+            hit = MakeHit(ray, t);
             return true;
         }
     }

@@ -49,7 +49,6 @@ namespace UnityEngine.StandIn
             Screen.Reset();
             Cursor.Reset();
             QualitySettings.Reset();
-            GUIUtility.systemCopyBuffer = "";
             Application.SetDataFolder(dataFolder);
             Application.targetFrameRate = -1;
             Application.runInBackground = false;
@@ -107,8 +106,6 @@ namespace UnityEngine.StandIn
         }
 
         public static void SetMousePosition(Vector3 position) => Input.s_NextMousePosition = position;
-
-        public static void SetMouseButton(int button, bool held) => SetKey(KeyCode.Mouse0 + button, held);
 
         // The scroll wheel moves by delta during the next frame only.
         public static void ScrollMouse(Vector2 delta) => Input.s_NextScroll = delta;

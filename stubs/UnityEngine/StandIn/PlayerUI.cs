@@ -1,7 +1,7 @@
 // The host's UI side of the Unity engine stand-in (no counterpart in the engine): it plays the EventSystem's input
-// module for the mouse. Click and Drag deliver pointer enter/exit, down, up, click, begin-drag, drag, drop and
-// end-drag to the handlers the engine would call (on the object, or its nearest parent that has one; enabled
-// components of active objects; an object under a CanvasGroup that does not block raycasts cannot be hit);
+// module for the mouse. Click delivers pointer enter/exit, down, up and click to the handlers the engine would
+// call (on the object, or its nearest parent that has one; enabled components of active objects; an object
+// under a CanvasGroup that does not block raycasts cannot be hit);
 // selection changes as a click makes it (a click elsewhere deselects a focused input field, ending its edit).
 // TypeInto types into an InputField or TMP_InputField; PointAt says what lies under the pointer (what
 // EventSystem.RaycastAll and the raycasters report); AddPersistentListener wires an event as the inspector does.
@@ -31,35 +31,6 @@ namespace UnityEngine.StandIn
             PointerState.MoveOver(target, data.position);
             PointerState.Press(target, data);
             PointerState.Release(target, data);
-        }
-
-        // Drags the object from one screen point to another over a few frames (the mouse position and button
-        // follow, so Input agrees): down at from, begin-drag once past the drag threshold, drag at each step,
-        // then up at to: drop on the first object PointAt names (if any), end-drag, and click if released on the
-        // pressed object without another handler taking the drag.
-        public static void Drag(GameObject target, Vector2 from, Vector2 to)
-        {
-            if (target == null) throw new ArgumentNullException(nameof(target));
-            if (!PointerState.CanHit(target)) return;
-            const int steps = 4;
-            PointerEventData data = PointerState.Data(PointerEventData.InputButton.Left);
-            SetMousePosition(from);
-            SetMouseButton(0, true);
-            RunFrame();
-            PointerState.MoveOver(target, from);
-            PointerState.Press(target, data);
-            for (int i = 1; i <= steps; i++)
-            {
-                Vector2 position = Vector2.Lerp(from, to, (float)i / steps);
-                SetMousePosition(position);
-                RunFrame();
-                PointerState.Move(data, position);
-            }
-            SetMouseButton(0, false);
-            RunFrame();
-            List<GameObject> hits = EventSystem.PointedAt();
-            GameObject over = hits.Count > 0 ? hits[0] : null;
-            PointerState.Release(over != null ? over : target, data, over);
         }
 
         // Types into the input field as a person does: it takes focus (which selects the whole text unless it is
@@ -93,14 +64,11 @@ namespace UnityEngine.StandIn
 
         // A method without parameters on an event with one, as the inspector allows (called without the argument).
         public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction call) => unityEvent.AddPersistentCall(call);
-
-        public static void AddPersistentListener<T0, T1>(UnityEvent<T0, T1> unityEvent, UnityAction<T0, T1> call) => unityEvent.AddPersistentCall(call);
     }
 
     // The input module's pointer state for the mouse: one PointerEventData per button, hover on the left one.
     internal static class PointerState
     {
-        private const float kDragThreshold = 10f;
         private const float kDoubleClickTime = 0.3f;
         private static readonly Dictionary<PointerEventData.InputButton, PointerEventData> s_Data =
             new Dictionary<PointerEventData.InputButton, PointerEventData>();
@@ -222,46 +190,18 @@ namespace UnityEngine.StandIn
             data.pointerDrag = ExecuteEvents.GetEventHandler<IDragHandler>(currentOverGo);
         }
 
-        // The engine's drag processing for one pointer move.
-        public static void Move(PointerEventData data, Vector2 position)
-        {
-            data.delta = position - data.position;
-            data.position = position;
-            if (data.pointerDrag == null) return;
-            if (!data.dragging && (!data.useDragThreshold || (data.pressPosition - data.position).sqrMagnitude >= kDragThreshold * kDragThreshold))
-            {
-                ExecuteEvents.Execute<IBeginDragHandler>(data.pointerDrag, h => h.OnBeginDrag(data));
-                data.dragging = true;
-            }
-            if (data.dragging)
-            {
-                if (data.pointerPress != data.pointerDrag)
-                {
-                    ExecuteEvents.Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
-                    data.eligibleForClick = false;
-                    data.pointerPress = null;
-                    data.rawPointerPress = null;
-                }
-                ExecuteEvents.Execute<IDragHandler>(data.pointerDrag, h => h.OnDrag(data));
-            }
-        }
-
-        // The engine's release: pointer-up on the pressed object, click if released over it, drop on what is
-        // under the pointer (dropTarget) when dragging, end-drag; then the pointer hovers what it is over.
-        public static void Release(GameObject currentOverGo, PointerEventData data, GameObject dropTarget = null)
+        // The engine's release: pointer-up on the pressed object, click if released over it; then the pointer
+        // hovers what it is over.
+        public static void Release(GameObject currentOverGo, PointerEventData data)
         {
             data.delta = Vector2.zero;
             ExecuteEvents.Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
             GameObject pointerUpHandler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(currentOverGo);
             if (data.pointerPress != null && data.pointerPress == pointerUpHandler && data.eligibleForClick)
                 ExecuteEvents.Execute<IPointerClickHandler>(data.pointerPress, h => h.OnPointerClick(data));
-            else if (dropTarget != null && data.pointerDrag != null && data.dragging)
-                ExecuteEvents.ExecuteHierarchy<IDropHandler>(dropTarget, h => h.OnDrop(data));
             data.eligibleForClick = false;
             data.pointerPress = null;
             data.rawPointerPress = null;
-            if (data.pointerDrag != null && data.dragging)
-                ExecuteEvents.Execute<IEndDragHandler>(data.pointerDrag, h => h.OnEndDrag(data));
             data.dragging = false;
             data.pointerDrag = null;
             if (data.button == PointerEventData.InputButton.Left && currentOverGo != data.pointerEnter)
