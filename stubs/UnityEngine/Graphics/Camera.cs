@@ -1,6 +1,6 @@
-// Stand-in for the Unity engine's Camera: real perspective and orthographic projection maths
-// between world, viewport and screen space (Screen.width x Screen.height, or the target texture's
-// size), using the camera's position and rotation. Nothing is rendered.
+// Stand-in for the Unity engine's Camera: real perspective projection maths between world, viewport
+// and screen space (Screen.width x Screen.height), using the camera's position and rotation.
+// Nothing is rendered.
 using System;
 using System.Collections.Generic;
 
@@ -11,12 +11,7 @@ namespace UnityEngine
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
-        public RenderTexture targetTexture { get; set; }
-        // Normalised viewport rectangle on the screen.
-        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
         private float? m_Aspect;
 
@@ -26,15 +21,7 @@ namespace UnityEngine
             set => m_Aspect = value;
         }
 
-        public Rect pixelRect
-        {
-            get
-            {
-                float w = targetTexture != null ? targetTexture.width : Screen.width;
-                float h = targetTexture != null ? targetTexture.height : Screen.height;
-                return new Rect(rect.x * w, rect.y * h, rect.width * w, rect.height * h);
-            }
-        }
+        public Rect pixelRect => new Rect(0f, 0f, Screen.width, Screen.height);
 
         public int pixelWidth => (int)pixelRect.width;
         public int pixelHeight => (int)pixelRect.height;
@@ -53,10 +40,10 @@ namespace UnityEngine
             }
         }
 
-        // Half the view's height and width at distance 1 (perspective) or in units (orthographic).
+        // Half the view's height and width at distance 1.
         private void HalfExtents(out float halfWidth, out float halfHeight)
         {
-            halfHeight = orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * 0.5f * Math.PI / 180.0);
+            halfHeight = (float)Math.Tan(fieldOfView * 0.5f * Math.PI / 180.0);
             halfWidth = halfHeight * aspect;
         }
 
@@ -64,15 +51,13 @@ namespace UnityEngine
         {
             Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
             HalfExtents(out float hw, out float hh);
-            float scale = orthographic ? 1f : local.z;
-            return new Vector3(0.5f + local.x / (scale * hw) * 0.5f, 0.5f + local.y / (scale * hh) * 0.5f, local.z);
+            return new Vector3(0.5f + local.x / (local.z * hw) * 0.5f, 0.5f + local.y / (local.z * hh) * 0.5f, local.z);
         }
 
         public Vector3 ViewportToWorldPoint(Vector3 position)
         {
             HalfExtents(out float hw, out float hh);
-            float scale = orthographic ? 1f : position.z;
-            var local = new Vector3((position.x - 0.5f) * 2f * hw * scale, (position.y - 0.5f) * 2f * hh * scale, position.z);
+            var local = new Vector3((position.x - 0.5f) * 2f * hw * position.z, (position.y - 0.5f) * 2f * hh * position.z, position.z);
             return transform.position + transform.rotation * local;
         }
 
@@ -102,7 +87,7 @@ namespace UnityEngine
         public Ray ViewportPointToRay(Vector3 position)
         {
             Vector3 origin = ViewportToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
-            Vector3 direction = orthographic ? transform.rotation * Vector3.forward : origin - transform.position;
+            Vector3 direction = origin - transform.position;
             return new Ray(origin, direction);
         }
 

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         private Vector3[] m_Positions = new Vector3[0];
 
-        public bool useWorldSpace { get; set; } = true;
         public float widthMultiplier { get; set; } = 1f;
 
         public int positionCount
@@ -50,9 +49,8 @@ namespace UnityEngine
             get
             {
                 if (m_Positions.Length == 0) return base.bounds;
-                Vector3 first = useWorldSpace ? m_Positions[0] : transform.TransformPoint(m_Positions[0]);
-                var result = new Bounds(first, Vector3.zero);
-                foreach (var p in m_Positions) result.Encapsulate(useWorldSpace ? p : transform.TransformPoint(p));
+                var result = new Bounds(m_Positions[0], Vector3.zero);
+                foreach (var p in m_Positions) result.Encapsulate(p);
                 return result;
             }
         }

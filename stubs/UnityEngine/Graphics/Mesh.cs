@@ -1,8 +1,6 @@
 // Stand-in for the Unity engine's Mesh: real geometry (vertices, triangles, uv, bounds) kept as data;
 // RecalculateBounds computes what the engine computes. Nothing reads normals or tangents, so they are
 // not kept. Nothing is drawn.
-using System;
-
 namespace UnityEngine
 {
     public sealed class Mesh : Object
