@@ -1,4 +1,4 @@
-// Stand-in for Lean GUI's LeanDrag (Lean.Gui): dragging the object moves its RectTransform (or Target) with the
+// Stand-in for Lean GUI's LeanDrag (Lean.Gui): dragging the object moves its RectTransform with the
 // pointer, its anchored position kept between the Horizontal and Vertical Min/Max when the clamps are on.
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -7,8 +7,6 @@ namespace Lean.Gui
 {
     public class LeanDrag : MonoBehaviour, IDragHandler
     {
-        public RectTransform Target;
-
         public bool HorizontalClamp;
         public float HorizontalMin;
         public float HorizontalMax;
@@ -20,7 +18,7 @@ namespace Lean.Gui
         public void OnDrag(PointerEventData eventData)
         {
             if (!isActiveAndEnabled) return;
-            RectTransform target = Target != null ? Target : transform as RectTransform;
+            RectTransform target = transform as RectTransform;
             if (target == null) return;
             Vector2 position = target.anchoredPosition + eventData.delta;
             if (HorizontalClamp) position.x = Mathf.Clamp(position.x, HorizontalMin, HorizontalMax);

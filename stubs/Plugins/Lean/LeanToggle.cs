@@ -17,10 +17,6 @@ namespace Lean.Gui
             set => Set(value);
         }
 
-        public UnityEvent OnOn => onOn;
-
-        public UnityEvent OnOff => onOff;
-
         public void Set(bool value)
         {
             if (value)

@@ -34,8 +34,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
 
-        public void RemoveListener(UnityAction<T0, T1> call) { RemoveCall(call); }
-
         public void Invoke(T0 arg0, T1 arg1) { InvokeCalls(new object[] { arg0, arg1 }); }
     }
 }

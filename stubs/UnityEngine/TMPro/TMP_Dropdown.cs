@@ -34,8 +34,8 @@ namespace TMPro
         [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
         [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
 
-        public TMP_Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public TMP_Text captionText { get { return m_CaptionText; } }
+        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } }
 
         public List<OptionData> options
         {

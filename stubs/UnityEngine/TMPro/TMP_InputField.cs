@@ -41,10 +41,10 @@ namespace TMPro
         [NonSerialized] private int m_SelectionFocus;
 
         public Graphic placeholder { get { return m_Placeholder; } set { m_Placeholder = value; } }
-        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-        public SubmitEvent onSubmit { get { return m_OnSubmit; } set { m_OnSubmit = value; } }
-        public SelectionEvent onSelect { get { return m_OnSelect; } set { m_OnSelect = value; } }
-        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } }
+        public SubmitEvent onSubmit { get { return m_OnSubmit; } }
+        public SelectionEvent onSelect { get { return m_OnSelect; } }
+        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } }
         public bool isFocused { get { return m_AllowInput; } }
 
         public ContentType contentType
@@ -55,7 +55,6 @@ namespace TMPro
 
         public int characterLimit
         {
-            get { return m_CharacterLimit; }
             set
             {
                 m_CharacterLimit = Math.Max(0, value);

@@ -9,14 +9,11 @@ namespace TMPro
     public abstract class TMP_Text : MaskableGraphic
     {
         [SerializeField] [TextArea(5, 10)] protected string m_text = string.Empty;
-        [SerializeField] protected TMP_FontAsset m_fontAsset;
         [SerializeField] protected float m_fontSize = 36;
-        [SerializeField] protected float m_fontSizeMin;
         [SerializeField] protected float m_fontSizeMax;
         [SerializeField] protected FontStyles m_fontStyle = FontStyles.Normal;
         [SerializeField] protected TextAlignmentOptions m_textAlignment = TextAlignmentOptions.TopLeft;
         [SerializeField] protected Vector4 m_margin = new Vector4(0, 0, 0, 0);
-        [SerializeField] protected bool m_autoSizeTextContainer;
 
         public virtual string text
         {
@@ -29,14 +26,14 @@ namespace TMPro
             text = sourceText;
         }
 
-        public TMP_FontAsset font { get { return m_fontAsset; } set { m_fontAsset = value; } }
+        public TMP_FontAsset font { set { } }
         public float fontSize { get { return m_fontSize; } set { m_fontSize = value; } }
-        public float fontSizeMin { get { return m_fontSizeMin; } set { m_fontSizeMin = value; } }
+        public float fontSizeMin { set { } }
         public float fontSizeMax { get { return m_fontSizeMax; } set { m_fontSizeMax = value; } }
         public FontStyles fontStyle { get { return m_fontStyle; } set { m_fontStyle = value; } }
         public TextAlignmentOptions alignment { get { return m_textAlignment; } set { m_textAlignment = value; } }
         public virtual Vector4 margin { get { return m_margin; } set { m_margin = value; } }
-        public virtual bool autoSizeTextContainer { get { return m_autoSizeTextContainer; } set { m_autoSizeTextContainer = value; } }
+        public virtual bool autoSizeTextContainer { set { } }
 
         public virtual float preferredWidth
         {

@@ -16,13 +16,11 @@ namespace UnityEngine.UI
 
         public AspectMode aspectMode
         {
-            get { return m_AspectMode; }
             set { if (m_AspectMode == value) return; m_AspectMode = value; UpdateRect(); }
         }
 
         public float aspectRatio
         {
-            get { return m_AspectRatio; }
             set { if (m_AspectRatio == value) return; m_AspectRatio = value; UpdateRect(); }
         }
 

@@ -8,16 +8,14 @@ namespace UnityEngine
     public sealed class Canvas : Behaviour
     {
         [SerializeField] private RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
-        [SerializeField] private Camera m_Camera;
         [SerializeField] private float m_ScaleFactor = 1f;
 
         public RenderMode renderMode
         {
             get { return m_RenderMode; }
-            set { m_RenderMode = value; UpdateRootTransform(); }
         }
 
-        public Camera worldCamera { get { return m_Camera; } set { m_Camera = value; } }
+        public Camera worldCamera { set { } }
 
         public float scaleFactor
         {

@@ -15,12 +15,8 @@ namespace UnityEngine.UI
         [SerializeField] protected Vector2 m_ReferenceResolution = new Vector2(800, 600);
         [Range(0, 1)] [SerializeField] protected float m_MatchWidthOrHeight;
 
-        public ScaleMode uiScaleMode { get { return m_UiScaleMode; } set { m_UiScaleMode = value; } }
-        public float matchWidthOrHeight { get { return m_MatchWidthOrHeight; } set { m_MatchWidthOrHeight = value; } }
-
         public Vector2 referenceResolution
         {
-            get { return m_ReferenceResolution; }
             set
             {
                 m_ReferenceResolution = value;

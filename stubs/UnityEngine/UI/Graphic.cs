@@ -9,7 +9,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
 
         public virtual Color color
         {
@@ -19,8 +18,7 @@ namespace UnityEngine.UI
 
         public virtual bool raycastTarget
         {
-            get { return m_RaycastTarget; }
-            set { m_RaycastTarget = value; }
+            set { }
         }
 
         public RectTransform rectTransform

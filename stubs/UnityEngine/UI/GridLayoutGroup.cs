@@ -3,10 +3,6 @@ namespace UnityEngine.UI
 {
     public class GridLayoutGroup : LayoutGroup
     {
-        [SerializeField] protected Vector2 m_CellSize = new Vector2(100, 100);
-
-        public Vector2 cellSize { get { return m_CellSize; } set { m_CellSize = value; } }
-
-        protected GridLayoutGroup() { }
+        public Vector2 cellSize { set { } }
     }
 }

@@ -3,6 +3,5 @@ namespace UnityEngine.UI
 {
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
-        protected HorizontalLayoutGroup() { }
     }
 }

@@ -4,12 +4,8 @@ namespace UnityEngine.UI
 {
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
-        [SerializeField] protected float m_Spacing;
-        [SerializeField] protected bool m_ChildForceExpandWidth = true;
-        [SerializeField] protected bool m_ChildForceExpandHeight = true;
-
-        public float spacing { get { return m_Spacing; } set { m_Spacing = value; } }
-        public bool childForceExpandWidth { get { return m_ChildForceExpandWidth; } set { m_ChildForceExpandWidth = value; } }
-        public bool childForceExpandHeight { get { return m_ChildForceExpandHeight; } set { m_ChildForceExpandHeight = value; } }
+        public float spacing { set { } }
+        public bool childForceExpandWidth { set { } }
+        public bool childForceExpandHeight { set { } }
     }
 }

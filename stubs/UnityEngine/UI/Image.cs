@@ -8,10 +8,7 @@ namespace UnityEngine.UI
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
         [SerializeField] private Sprite m_Sprite;
-        [SerializeField] private Type m_Type = Type.Simple;
         [SerializeField] private bool m_PreserveAspect;
-        [SerializeField] private FillMethod m_FillMethod = FillMethod.Radial360;
-        [Range(0, 1)] [SerializeField] private float m_FillAmount = 1.0f;
 
         public Sprite sprite
         {
@@ -21,8 +18,7 @@ namespace UnityEngine.UI
 
         public Type type
         {
-            get { return m_Type; }
-            set { m_Type = value; }
+            set { }
         }
 
         public bool preserveAspect
@@ -33,14 +29,12 @@ namespace UnityEngine.UI
 
         public FillMethod fillMethod
         {
-            get { return m_FillMethod; }
-            set { m_FillMethod = value; }
+            set { }
         }
 
         public float fillAmount
         {
-            get { return m_FillAmount; }
-            set { m_FillAmount = Mathf.Clamp01(value); }
+            set { }
         }
     }
 }

@@ -36,8 +36,8 @@ namespace UnityEngine.UI
         [NonSerialized] private int m_SelectionFocus;
 
         public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; } }
-        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
-        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } }
+        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } }
         public bool readOnly { get { return m_ReadOnly; } set { m_ReadOnly = value; } }
         public bool isFocused { get { return m_AllowInput; } }
 
@@ -49,7 +49,6 @@ namespace UnityEngine.UI
 
         public int characterLimit
         {
-            get { return m_CharacterLimit; }
             set
             {
                 m_CharacterLimit = Math.Max(0, value);
@@ -60,13 +59,11 @@ namespace UnityEngine.UI
         // Selection ends, as string indices clamped to the text.
         public int selectionAnchorPosition
         {
-            get { return m_SelectionAnchor; }
             set { m_SelectionAnchor = Mathf.Clamp(value, 0, m_Text.Length); }
         }
 
         public int selectionFocusPosition
         {
-            get { return m_SelectionFocus; }
             set { m_SelectionFocus = Mathf.Clamp(value, 0, m_Text.Length); }
         }
 

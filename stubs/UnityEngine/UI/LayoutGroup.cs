@@ -7,8 +7,6 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public abstract class LayoutGroup : UIBehaviour
     {
-        [SerializeField] protected RectOffset m_Padding = new RectOffset();
-
-        public RectOffset padding { get { return m_Padding; } set { m_Padding = value; } }
+        public RectOffset padding { set { } }
     }
 }

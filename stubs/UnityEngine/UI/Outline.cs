@@ -4,6 +4,5 @@ namespace UnityEngine.UI
 {
     public class Outline : Shadow
     {
-        protected Outline() { }
     }
 }

@@ -15,8 +15,8 @@ namespace UnityEngine.UI
         private Bounds m_ViewBounds;
         private readonly Vector3[] m_Corners = new Vector3[4];
 
-        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
+        public RectTransform content { get { return m_Content; } }
+        public RectTransform viewport { get { return m_Viewport; } }
 
         // As ILayoutElement: a ScrollRect asks for no size of its own.
         public virtual float preferredHeight { get { return -1; } }
@@ -28,18 +28,11 @@ namespace UnityEngine.UI
 
         public Vector2 normalizedPosition
         {
-            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
             set
             {
                 SetNormalizedPosition(value.x, 0);
                 SetNormalizedPosition(value.y, 1);
             }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get { return GetNormalizedPosition(0); }
-            set { SetNormalizedPosition(value, 0); }
         }
 
         public float verticalNormalizedPosition

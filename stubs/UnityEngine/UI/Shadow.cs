@@ -5,8 +5,6 @@ namespace UnityEngine.UI
 {
     public class Shadow : UIBehaviour
     {
-        [SerializeField] private Color m_EffectColor = new Color(0f, 0f, 0f, 0.5f);
-
-        public Color effectColor { get { return m_EffectColor; } set { m_EffectColor = value; } }
+        public Color effectColor { set { } }
     }
 }

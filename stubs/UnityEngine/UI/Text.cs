@@ -4,7 +4,6 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] private int m_FontSize = 14;
-        [SerializeField] private TextAnchor m_Alignment = TextAnchor.UpperLeft;
         [TextArea(3, 10)] [SerializeField] protected string m_Text = string.Empty;
 
         public virtual string text
@@ -21,8 +20,7 @@ namespace UnityEngine.UI
 
         public TextAnchor alignment
         {
-            get { return m_Alignment; }
-            set { m_Alignment = value; }
+            set { }
         }
     }
 }

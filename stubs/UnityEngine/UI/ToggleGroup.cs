@@ -16,7 +16,6 @@ namespace UnityEngine.UI
         public bool allowSwitchOff
         {
             get { return m_AllowSwitchOff; }
-            set { m_AllowSwitchOff = value; }
         }
 
         protected override void Start()

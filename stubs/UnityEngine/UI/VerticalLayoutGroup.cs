@@ -3,6 +3,5 @@ namespace UnityEngine.UI
 {
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
-        protected VerticalLayoutGroup() { }
     }
 }
