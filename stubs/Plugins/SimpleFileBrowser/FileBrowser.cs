@@ -7,7 +7,7 @@ namespace SimpleFileBrowser
 {
     public class FileBrowser
     {
-        public enum Permission { Denied = 0, Granted = 1 }
+        public enum Permission { Granted = 1 }
 
         public delegate void OnSuccess(string path);
 
@@ -15,29 +15,18 @@ namespace SimpleFileBrowser
 
         public class Filter
         {
-            public readonly string name;
-            public readonly string[] extensions;
-
             public Filter(string name, string extension)
             {
-                this.name = name;
-                extensions = new[] { extension };
             }
         }
-
-        private static Filter[] filters = new Filter[0];
-        private static bool showAllFilesFilter = true;
 
         public static Permission CheckPermission()
         {
             return Permission.Granted;
         }
 
-        // The filters stay for the dialogs that follow.
         public static void SetFilters(bool showAllFilesFilter, params Filter[] filters)
         {
-            FileBrowser.showAllFilesFilter = showAllFilesFilter;
-            FileBrowser.filters = filters ?? new Filter[0];
         }
 
         public static bool ShowLoadDialog(OnSuccess onSuccess, OnCancel onCancel, bool folderMode = false,

@@ -15,7 +15,7 @@ namespace TMPro
     {
         public enum ContentType
         {
-            Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom
+            Standard, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin
         }
 
         [Serializable]

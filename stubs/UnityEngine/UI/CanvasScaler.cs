@@ -9,7 +9,7 @@ namespace UnityEngine.UI
     [DisallowMultipleComponent]
     public class CanvasScaler : UIBehaviour
     {
-        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
+        public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize }
 
         [SerializeField] private ScaleMode m_UiScaleMode = ScaleMode.ConstantPixelSize;
         [SerializeField] protected Vector2 m_ReferenceResolution = new Vector2(800, 600);

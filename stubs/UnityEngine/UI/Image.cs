@@ -3,9 +3,9 @@ namespace UnityEngine.UI
 {
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum Type { Filled }
 
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+        public enum FillMethod { Horizontal, Radial360 }
 
         [SerializeField] private Sprite m_Sprite;
         [SerializeField] private bool m_PreserveAspect;

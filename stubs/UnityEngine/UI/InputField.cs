@@ -14,7 +14,7 @@ namespace UnityEngine.UI
     {
         public enum ContentType
         {
-            Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom
+            Standard, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin
         }
 
         [Serializable]

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine's VertexHelper (UnityEngine.UI): the vertex and index lists a Graphic fills in
-// OnPopulateMesh. Nothing is drawn from them.
+// Stand-in for the Unity engine's VertexHelper (UnityEngine.UI): the vertices a Graphic fills in OnPopulateMesh.
+// Nothing is drawn from them.
 using System.Collections.Generic;
 
 namespace UnityEngine.UI
@@ -7,7 +7,6 @@ namespace UnityEngine.UI
     public class VertexHelper
     {
         private readonly List<UIVertex> m_Vertices = new List<UIVertex>();
-        private readonly List<int> m_Indices = new List<int>();
 
         public int currentVertCount
         {
@@ -17,7 +16,6 @@ namespace UnityEngine.UI
         public void Clear()
         {
             m_Vertices.Clear();
-            m_Indices.Clear();
         }
 
         public void AddVert(UIVertex v)
@@ -27,9 +25,6 @@ namespace UnityEngine.UI
 
         public void AddTriangle(int idx0, int idx1, int idx2)
         {
-            m_Indices.Add(idx0);
-            m_Indices.Add(idx1);
-            m_Indices.Add(idx2);
         }
     }
 }
