@@ -1,8 +1,9 @@
 // The start: the shortest host that plays the engine's part for the program's first scenes.
 // Usage: Start <licence server address> [<e-mail> <password>] [--data <folder>]
 // It resets the engine stand-in with the data folder (default ./StartData), points the InitConfig asset's licence
-// address at the given server, registers the first and Login scenes, then starts at scene index 0 and delivers
-// the e-mail, password and login clicks. It prints every dialog text the program shows and every URL it opens.
+// address at the given server, sends the requests for outside hosts to the same servers, registers the first and
+// Login scenes, then starts at scene index 0 and delivers the e-mail, password and login clicks. It prints every
+// dialog text the program shows and every URL it opens.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,6 +39,7 @@ namespace Start
             Directory.CreateDirectory(dataFolder);
             Player.Reset(dataFolder);
             Resources.Load<InitConfig>("InitConfig").LicenseWAN = licenceServer.TrimEnd('/');
+            Player.OutsideHostsAddress = licenceServer;
             StartScenes.RegisterScenes();
 
             var session = new StartSession(print);

@@ -1,7 +1,8 @@
 // Stand-in for the hosts the program talks to: one ASP.NET Core app on a 127.0.0.1 port that serves
 // the data-server replacement (/api/...), the licence-server stand-in (/api/license/...) and the
-// feature-service stand-in (/wfs). Tests start it in-process on a free port with
-// ServerApp.Start("http://127.0.0.1:0").
+// feature-service stand-in (/wfs), and the stand-ins for the outside hosts under each host's name
+// (/nominatim.openstreetmap.org/..., /uyts.yts.gov.tr/..., any other host: the tile servers). Tests start it
+// in-process on a free port with ServerApp.Start("http://127.0.0.1:0").
 using System;
 using System.IO;
 using System.Linq;
@@ -39,9 +40,10 @@ namespace Servers
         /// <summary>
         /// Starts the servers on url (host 127.0.0.1; port 0 picks a free one). Uploaded files go to
         /// filesFolder (a new temporary folder, deleted on stop, when null); the feature service reads the KML/GML files
-        /// of featureFolder (the shipped FeatureService/Data when null).
+        /// of featureFolder (the shipped FeatureService/Data when null); the damage-photo host answers the
+        /// &lt;id&gt;.jpg files of photosFolder (none when null).
         /// </summary>
-        public static ServerApp Start(string url, string filesFolder = null, string featureFolder = null)
+        public static ServerApp Start(string url, string filesFolder = null, string featureFolder = null, string photosFolder = null)
         {
             var uri = new Uri(url);
             if (uri.Host != "127.0.0.1" || uri.Scheme != "http")
@@ -72,6 +74,9 @@ namespace Servers
             DataServerEndpoints.Map(app, store);
             LicenseServerEndpoints.Map(app);
             FeatureService.Map(app, featureFolder);
+            PlaceSearch.Map(app, Path.Combine(AppContext.BaseDirectory, "PlaceSearch", "places.json"));
+            DamagePhotoHost.Map(app, photosFolder);
+            TileServers.Map(app, Path.Combine(AppContext.BaseDirectory, "TileServers", "blank.png"));
 
             app.StartAsync().GetAwaiter().GetResult();
             string address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();

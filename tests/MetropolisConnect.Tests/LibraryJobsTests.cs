@@ -504,15 +504,10 @@ public class LibraryJobsTests : IDisposable
     {
         int id = AddPresent(UserId, "Kent Sunumu", "Meydan");
         int gone = AddPresent(UserId, "Park", "Çim");
-        // The only provider whose address an asset can set (GoogleTileProvider) first asks an outside host for its
-        // version, so no tile is downloaded here: the tiles come from the provider's file cache, and the streamer
-        // is offline, so a tile missing there is skipped without any request.
-        var provider = ScriptableObject.CreateInstance<WikiMapProvider.WikiTileProvider>();
-        provider.name = "Wiki";
-        provider.Id = 2;
-        Player.RegisterResource("TileProviders/Wiki", provider);
-        typeof(MapsConfig).GetField("isTileProvidersCollected", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-        Player.RegisterScene(STR.SceneEditor, 3, BuildScanEditor);
+        // The streamer is offline: the tiles come from the provider's file cache, and a tile missing there is
+        // skipped without any request.
+        RegisterWikiTileProvider();
+        Player.RegisterScene(STR.SceneEditor, 3, () => BuildScanEditor(online: false));
         OpenHome();
         int requestsBefore = Tools.TileRequestCounter;
 
@@ -560,7 +555,42 @@ public class LibraryJobsTests : IDisposable
         Assert.Equal(requestsBefore, Tools.TileRequestCounter);
     }
 
+    [Fact]
+    public void OnlineMapCachePassDownloadsEveryTileOfThePresentationIntoTheEmptyCacheAndMarksItCached()
+    {
+        int id = AddPresent(UserId, "Kent Sunumu", "Meydan");
+        // The tiles come from the tile servers' stand-in.
+        RegisterWikiTileProvider();
+        Player.OutsideHostsAddress = server.Url;
+        Player.RegisterScene(STR.SceneEditor, 3, () => BuildScanEditor(online: true));
+        OpenHome();
+        int requestsBefore = Tools.TileRequestCounter;
+
+        Player.Click(Row("Kent Sunumu").ButtonCache);
+        AnswerConfirm(true, STR.Confirm_MapScan);
+        AnswerConfirm(true, STR.AskForLinearScan);
+        list = null;
+        WaitForHome();
+
+        Assert.Null(Dialog<OnayPenceresi>());
+        Assert.Contains(id, MapCacheData.Get().presentationsID);
+        Assert.False(Row("Kent Sunumu").ButtonCache.activeSelf);
+        string[] cached = Directory.GetFiles(PathOf.Maps, "*.png", SearchOption.AllDirectories);
+        Assert.NotEmpty(cached);
+        Assert.Equal(Tools.TileRequestCounter - requestsBefore, cached.Length);
+        Assert.True(File.Exists(new TileIdentifier { ZoomLevel = 8, Coordinates = new Vector2Int(0, 0), MapType = 2 }.GetFilePath()));
+    }
+
     // ---- the session, the server's data and the Home scene
+
+    private static void RegisterWikiTileProvider()
+    {
+        var provider = ScriptableObject.CreateInstance<WikiMapProvider.WikiTileProvider>();
+        provider.name = "Wiki";
+        provider.Id = 2;
+        Player.RegisterResource("TileProviders/Wiki", provider);
+        typeof(MapsConfig).GetField("isTileProvidersCollected", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+    }
 
     /// <summary>What a successful licence login would have left; the licence stand-in never gives it.</summary>
     private void SignIn(int userId, string sessionToken)
@@ -675,9 +705,9 @@ public class LibraryJobsTests : IDisposable
     /// <summary>
     /// The Editor scene as far as the map cache pass uses it: the map module with its tile scanner, the editor
     /// camera rig and the scanner rig whose camera looks straight down at the map's ground collider, the map
-    /// streamer (disabled: it only measures the view; offline), the maps config and the progress overlay.
+    /// streamer (disabled: it only measures the view), the maps config and the progress overlay.
     /// </summary>
-    private static void BuildScanEditor()
+    private static void BuildScanEditor(bool online)
     {
         BuildProgressOverlay();
         GameObject ground = new GameObject("Map") { tag = "Map" };
@@ -704,7 +734,7 @@ public class LibraryJobsTests : IDisposable
 
         Altevel.MapStreamer streamer = new GameObject("MapStreamer").AddComponent<Altevel.MapStreamer>();
         streamer.enabled = false;
-        streamer.use_online = false;
+        streamer.use_online = online;
         // Camera distance to zoom level: every view of this pass is at zoom 8.
         streamer.ratios = new AnimationCurve(new Keyframe(10f, 8f), new Keyframe(100000f, 8f));
         streamer.tarayici_kamera = scanCamera;

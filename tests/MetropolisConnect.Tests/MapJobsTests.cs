@@ -311,17 +311,11 @@ public class MapJobsTests : IDisposable
     public void MapLinkTypedInLocationSearchFliesTheCameraThere_MalformedLinkIsRefused()
     {
         MapEditor map = LoadMapEditor();
-        // The search box of the editor's map bar (Nominatim searches need an outside host: not run here).
-        LocationSearcher searcher = Ui<LocationSearcher>("LocationSearcher", map.Module.ViewSceneGameObject.transform);
-        searcher.InputField = Ui<TMP_InputField>("Input", searcher.transform);
-        searcher.SearchResultContent = Ui("Results", searcher.transform).transform;
-        searcher.Shiny = Ui<Coffee.UIExtensions.UIShiny>("Shiny", searcher.transform);
-        Button go = Ui<Button>("Go", searcher.transform);
-        Player.AddPersistentListener(go.onClick, searcher.OnClickedGo);
-        Player.RunFrame();
+        LocationSearcher searcher = LocationSearchBox(map);
+        GameObject go = searcher.transform.Find("Go").gameObject;
 
         Player.TypeInto(searcher.InputField.gameObject, "https://www.google.com/maps/@41.0082,28.9784,13z");
-        Player.Click(go.gameObject);
+        Player.Click(go);
         Player.RunFrames(40);
         Vector2 istanbul = GPSCalculator.Find_Meters(new GPS_Coordinate { latitude = 41.0082, longitude = 28.9784 });
         Vector3 camera = map.Camera.GetCameraTransform();
@@ -330,8 +324,49 @@ public class MapJobsTests : IDisposable
         Assert.Equal(1000f, camera.y, 0);
 
         Player.TypeInto(searcher.InputField.gameObject, "@kadikoy");
-        Player.Click(go.gameObject);
+        Player.Click(go);
         Assert.Equal(STR.UrlError, CloseWarning());
+    }
+
+    [Fact]
+    public void PlaceSearchListsMatchingPlaces_AdministrativeRowAddsItsBoundary_RowClickFitsTheCamera_NoMatchSaysSo()
+    {
+        using ServerApp server = ServerApp.Start("http://127.0.0.1:0");
+        MapEditor map = LoadMapEditor();
+        Player.OutsideHostsAddress = server.Url;
+        LocationSearcher searcher = LocationSearchBox(map);
+        new GameObject("InfoBox");
+
+        // Typed and submitted: the places of the place-search stand-in whose name holds the text.
+        Player.TypeInto(searcher.InputField.gameObject, "ankara");
+        Assert.True(Player.RunUntil(() => !searcher.Shiny.gameObject.activeSelf));
+        LocationSearchResultView[] rows = searcher.SearchResultContent.GetComponentsInChildren<LocationSearchResultView>();
+        Assert.Equal(new[] { "Ankara Kalesi, Altındağ, Ankara, Türkiye", "Ankara, İç Anadolu Bölgesi, Türkiye" }, rows.Select(it => it.Title.text));
+        Assert.Equal(new[] { false, true }, rows.Select(it => it.AddKml.gameObject.activeSelf));
+
+        // The administrative row's boundary becomes a polygon of the active scene.
+        Player.Click(rows[1].AddKml.gameObject);
+        Assert.True(Player.RunUntil(() => map.Scene.MapData.MapMarkers.Count > 0 && !searcher.Shiny.gameObject.activeSelf));
+        MapMarkerData boundary = Assert.Single(map.Scene.MapData.MapMarkers);
+        Assert.Equal("Ankara, İç Anadolu Bölgesi, Türkiye", boundary.Name);
+        Assert.Equal(MarkerType.Polygon, boundary.MarkerType);
+        Assert.Equal(GPSCalculator.Find_Meters(new GPS_Coordinate { longitude = 33.00, latitude = 40.05 }), boundary.Coordinates[2]);
+        Assert.False(GameObject.Find("InfoBox"));
+
+        // A row click fits the camera to the place's box.
+        Player.Click(rows[0].Button.gameObject);
+        Player.RunFrames(40);
+        Vector2 southWest = GPSCalculator.Find_Meters(new GPS_Coordinate { longitude = 32.8615, latitude = 39.9395 });
+        Vector2 northEast = GPSCalculator.Find_Meters(new GPS_Coordinate { longitude = 32.8660, latitude = 39.9430 });
+        Vector3 camera = map.Camera.GetCameraTransform();
+        Assert.InRange(camera.x, southWest.x, northEast.x);
+        Assert.InRange(camera.z, southWest.y, northEast.y);
+
+        Player.TypeInto(searcher.InputField.gameObject, "Atlantis");
+        Assert.True(Player.RunUntil(() => !searcher.Shiny.gameObject.activeSelf));
+        Player.RunFrame();
+        Assert.Empty(searcher.SearchResultContent.GetComponentsInChildren<LocationSearchResultView>());
+        Assert.Equal("NothingFound(Clone)", Assert.Single(searcher.SearchResultContent.GetComponentsInChildren<TMP_Text>()).name);
     }
 
     [Fact]
@@ -340,8 +375,7 @@ public class MapJobsTests : IDisposable
         MapEditor map = LoadMapEditor();
         LocationSearcher searcher = Ui<LocationSearcher>("LocationSearcher", map.Module.ViewSceneGameObject.transform);
         searcher.InputField = Ui<TMP_InputField>("Input", searcher.transform);
-        // Nominatim's reverse answer with polygon_kml (the request itself needs the outside host): one ring of
-        // lon,lat pairs and one of lon,lat,height triples.
+        // Nominatim's reverse answer with polygon_kml: one ring of lon,lat pairs and one of lon,lat,height triples.
         string kml = "<reversegeocode><result>Kadikoy</result><geokml><MultiGeometry>" +
             "<Polygon><outerBoundaryIs><LinearRing><coordinates>29.02,40.97 29.06,40.97 29.06,41.00 29.02,40.97</coordinates></LinearRing></outerBoundaryIs></Polygon>" +
             "<Polygon><outerBoundaryIs><LinearRing><coordinates>29.07,40.95,0 29.08,40.95,0 29.08,40.96,0 29.07,40.95,0</coordinates></LinearRing></outerBoundaryIs></Polygon>" +
@@ -571,7 +605,7 @@ public class MapJobsTests : IDisposable
         Player.RegisterScene(STR.SceneEditor, 2, () => { Ui<Canvas>("Canvas", null); BuildProgressOverlay(); });
         SceneManager.LoadScene(STR.SceneEditor);
         Player.RunFrame();
-        // Forms without photos (their photos are only on the ministry's host).
+        // Forms without photos (their download is a job of its own).
         string forms = Path.Combine(dataFolder, "ListYigmTespitFormu.json");
         File.WriteAllText(forms, "{\"object\":{\"list\":[" +
             Form("Agir Hasarli", "Kadikoy", 5, "Moda", "Konut", "40.98,29.03") + "," +
@@ -599,11 +633,48 @@ public class MapJobsTests : IDisposable
         Assert.Equal(3, new[] { konut.Id, unknown.Id, okul.Id }.Where(id => id > 0).Distinct().Count());
     }
 
-    private static string Form(string damage, string district, int districtId, string neighbourhood, string use, string coordinate)
+    [Fact]
+    public void DamageFormPhotosAreDownloadedIntoDamageProvinceDistrictAndNeighbourhoodFolders_OneMissingOnTheHostIsSkipped()
     {
+        // The damage-photo host's stand-in has photo 7, not photo 8.
+        string photos = Directory.CreateDirectory(Path.Combine(dataFolder, "HostPhotos")).FullName;
+        var picture = new Texture2D(64, 48);
+        for (int x = 0; x < 64; x++)
+        {
+            for (int y = 0; y < 48; y++)
+            {
+                picture.SetPixel(x, y, new Color(0.2f, 0.5f, 0.8f));
+            }
+        }
+        File.WriteAllBytes(Path.Combine(photos, "7.jpg"), picture.EncodeToJPG());
+        using ServerApp server = ServerApp.Start("http://127.0.0.1:0", photosFolder: photos);
+        Player.OutsideHostsAddress = server.Url;
+        Player.RegisterScene(STR.SceneEditor, 2, () => { Ui<Canvas>("Canvas", null); BuildProgressOverlay(); });
+        SceneManager.LoadScene(STR.SceneEditor);
+        Player.RunFrame();
+        string forms = Path.Combine(dataFolder, "ListYigmTespitFormu.json");
+        File.WriteAllText(forms, "{\"object\":{\"list\":[" + Form("Agir Hasarli", "Kadikoy", 5, "Moda", "Konut", "40.98,29.03", "7,8") + "]}}");
+
+        Player.QueueDialogAnswer(forms);
+        XImporter.DownloadListYigmTespitFormuPhotos();
+        Assert.True(XProgress.InProgress);
+        Assert.True(Player.RunUntil(() => !XProgress.InProgress));
+
+        string folder = Path.Combine(dataFolder, "ListYigmTespitFormu_Photos", "Agir Hasarli", "Istanbul", "Kadikoy", "Moda");
+        Assert.Equal(new[] { "7.jpg" }, Directory.GetFiles(folder).Select(Path.GetFileName));
+        var saved = new Texture2D(2, 2);
+        Assert.True(saved.LoadImage(File.ReadAllBytes(Path.Combine(folder, "7.jpg"))));
+        Assert.Equal((64, 48), (saved.width, saved.height));
+        Assert.Equal(0.5f, saved.GetPixel(10, 10).g, 1);
+    }
+
+    private static string Form(string damage, string district, int districtId, string neighbourhood, string use, string coordinate, string photoIds = "")
+    {
+        string photoLink = photoIds == "" ? "" : "<a target=\\\"_blank\\\" href=\\\"https://uyts.yts.gov.tr/yigm/gallery.jsp?ids=" + photoIds + "\\\">Fotograflar</a>";
         return "{\"onHasarDurumu\":\"" + damage + "\",\"ilce\":{\"dsc\":\"" + district + "\",\"id\":" + districtId + "},\"il\":{\"dsc\":\"Istanbul\",\"id\":34}," +
             "\"mahalle\":\"" + neighbourhood + "\",\"sokak\":\"Bahariye\",\"kullanimAmaciGenel\":{\"dsc\":\"" + use + "\",\"id\":1}," +
-            "\"aciklama\":\"Catlak\",\"memurAdi\":\"Ayse\",\"koordinat\":\"" + coordinate + "\",\"fotoCount\":0,\"fotograflarLink\":\"\"}";
+            "\"aciklama\":\"Catlak\",\"memurAdi\":\"Ayse\",\"koordinat\":\"" + coordinate + "\",\"fotoCount\":" + photoIds.Split(',', StringSplitOptions.RemoveEmptyEntries).Length +
+            ",\"fotograflarLink\":\"" + photoLink + "\"}";
     }
 
     private static SceneData District(GroupData group, int id, string name, double west, double south, double east, double north)
@@ -1057,6 +1128,29 @@ public class MapJobsTests : IDisposable
         Key(key);
         Player.SetKey(KeyCode.LeftControl, false);
         Player.RunFrame();
+    }
+
+    // The search box of the editor's map bar with its Go button, result row and nothing-found prefabs.
+    private static LocationSearcher LocationSearchBox(MapEditor map)
+    {
+        LocationSearcher searcher = Ui<LocationSearcher>("LocationSearcher", map.Module.ViewSceneGameObject.transform);
+        searcher.InputField = Ui<TMP_InputField>("Input", searcher.transform);
+        searcher.SearchResultContent = Ui("Results", searcher.transform).transform;
+        searcher.Shiny = Ui<Coffee.UIExtensions.UIShiny>("Shiny", searcher.transform);
+        ButtonTo("Go", searcher.transform, searcher.OnClickedGo);
+        GameObject rowRoot = PrefabRoot("SearchResultView");
+        LocationSearchResultView row = rowRoot.AddComponent<LocationSearchResultView>();
+        row.Title = Ui<TextMeshProUGUI>("Title", rowRoot.transform);
+        row.SceneIsNotSelectedHelperText = Ui<TextMeshProUGUI>("SceneIsNotSelected", rowRoot.transform);
+        row.SceneIsNotSelectedHelperText.gameObject.SetActive(false);
+        row.Button = Ui<Button>("Button", rowRoot.transform);
+        row.AddKml = Ui<Button>("AddKml", rowRoot.transform);
+        row.AddKml.gameObject.SetActive(false);
+        searcher.SearchResultViewPrefab = RegisterPrefab(row);
+        GameObject nothingFound = PrefabRoot("NothingFound");
+        searcher.NothingFoundPrefab = RegisterPrefab(nothingFound.AddComponent<TextMeshProUGUI>());
+        Player.RunFrame();
+        return searcher;
     }
 
     private static MapMarkerData Pin(string name, float x, float y)

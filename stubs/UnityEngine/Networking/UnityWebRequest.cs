@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine's UnityWebRequest: real HTTP through HttpClient, run in the
 // background so the frame loop never blocks, and file:// URLs read from disk. Its state (isDone,
 // result, error, responseCode, the handlers' data) changes when the response is in, as in the
-// engine; a coroutine that yields SendWebRequest() resumes then.
+// engine; a coroutine that yields SendWebRequest() resumes then. While Player.OutsideHostsAddress is set, an
+// http(s) request for a host other than the loopback goes there instead, with the host as the first path
+// segment: https://a.example/b?c -> http://127.0.0.1:5080/a.example/b?c.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -131,6 +133,11 @@ namespace UnityEngine.Networking
             {
                 ReadFile(target);
                 return;
+            }
+            string outsideHosts = StandIn.Player.OutsideHostsAddress;
+            if (outsideHosts != null && !target.IsLoopback)
+            {
+                target = new Uri(outsideHosts.TrimEnd('/') + "/" + target.Host + target.PathAndQuery);
             }
 
             try

@@ -1,6 +1,7 @@
 // The host's side of the Unity engine stand-in (no counterpart in the engine): reset the engine state, register
 // scene builders and resources, run frames, set input for the next frame, answer the operating system's dialogs,
-// drop files, and read what was logged, opened and whether the program quit.
+// drop files, and read what was logged, opened and whether the program quit. OutsideHostsAddress sends the web
+// requests for outside hosts to the servers that stand in for them.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -22,6 +23,10 @@ namespace UnityEngine.StandIn
         public static event Action<string[]> FilesDropped;
 
         public static float FrameDeltaTime { get; set; } = 1f / 30f;
+
+        // The address of the servers that stand in for outside hosts (e.g. http://127.0.0.1:5080); null sends
+        // requests to the hosts themselves. See UnityWebRequest.
+        public static string OutsideHostsAddress { get; set; }
 
         public static IReadOnlyList<string> Log
         {
@@ -54,6 +59,7 @@ namespace UnityEngine.StandIn
             Application.runInBackground = false;
             PlayerPrefs.Load();
             FrameDeltaTime = 1f / 30f;
+            OutsideHostsAddress = null;
             lock (s_LogLock) s_Log.Clear();
             s_OpenedUrls.Clear();
             s_QuitRequested = false;
