@@ -31,7 +31,7 @@ namespace Servers
         public const int FeatureServiceError = 5002;
 
         /// <summary>Text as is (quotes as \", Turkish letters unescaped), as the program's JsonUtility writes it.</summary>
-        private static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
+        internal static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         private static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 

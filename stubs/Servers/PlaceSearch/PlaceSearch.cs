@@ -5,8 +5,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Text.Encodings.Web;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using System.Xml.Linq;
@@ -19,8 +17,6 @@ namespace Servers
     public static class PlaceSearch
     {
         public const string Host = "nominatim.openstreetmap.org";
-
-        private static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         public static void Map(IEndpointRouteBuilder app, string placesFile)
         {
@@ -49,7 +45,7 @@ namespace Servers
             }
             var collection = new JsonObject { ["type"] = "FeatureCollection", ["licence"] = "Places of the local stand-in", ["features"] = features };
             context.Response.ContentType = "application/json; charset=utf-8";
-            return context.Response.WriteAsync(collection.ToJsonString(JsonOptions));
+            return context.Response.WriteAsync(collection.ToJsonString(DataServerEndpoints.JsonOptions));
         }
 
         private static Task Reverse(HttpContext context, JsonArray places)
