@@ -193,7 +193,7 @@ namespace Altevel
         {
             // Each frame removes at most 3 tiles from each level above the current zoom. Tiles
             // still loading are left in place, so the cleanup is spread over several frames.
-            for (int i = currentZoomLevel; i < max_zoom_level; i++)
+            for (int i = currentZoomLevel; i <= max_zoom_level; i++)
             {
                 if (i > currentZoomLevel && tile_matrix.ContainsKey(i))
                 {
@@ -292,10 +292,10 @@ namespace Altevel
 
             for (int x = grid_top_left.x; x < grid_top_right.x; x++)
             {
-                if (x < -maxVal || x > maxVal) { continue; }
+                if (x < -maxVal || x > maxVal - 1) { continue; }
                 for (int y = grid_bot_center.z; y < grid_top_left.z; y++)
                 {
-                    if (y < -maxVal || y > maxVal) { continue; }
+                    if (y < -maxVal + 1 || y > maxVal) { continue; }
                     // Sort key is the distance, in tiles at this zoom, from the tile coordinate to
                     // this transform's local position.
                     new_sorted.Add(new SortableCoordinate(new Vector2Int(x, y), new Vector2(transform.localPosition.x, transform.localPosition.z) / Scales[currentZoomLevel]));
