@@ -98,7 +98,10 @@ namespace Altevel
         {
             // The tile is removed from the grid first, so the same coordinate can be requested
             // again.
-            MapStreamer.Instance.tile_matrix[zoom_level].Remove(unity_tile_coord);
+            if (MapStreamer.Instance.tile_matrix[zoom_level].TryGetValue(unity_tile_coord, out var registered) && registered == this)
+            {
+                MapStreamer.Instance.tile_matrix[zoom_level].Remove(unity_tile_coord);
+            }
 
             if(this != null && isMarkedForDestroy == false)
             {
@@ -158,6 +161,10 @@ namespace Altevel
         private void OnDestroy()
         {
             isMarkedForDestroy = true;
+            if (mesh_renderer != null)
+            {
+                Destroy(mesh_renderer.material);
+            }
         }
     }
 }
