@@ -49,6 +49,10 @@ namespace Altevel.MetropolisConnect.GroupPin
 
         public void DestroyPins()
         {
+            for (int i = 0; i < instantiatedEntities.Count; i++)
+            {
+                Destroy(instantiatedEntities[i].Material);
+            }
             instantiatedEntities.Clear();
         }
 
@@ -65,6 +69,7 @@ namespace Altevel.MetropolisConnect.GroupPin
                 if (instantiatedEntities[i].Id == marker.TempId)
                 {
                     // Removing inside a forward loop skips the element that shifts into slot i.
+                    Destroy(instantiatedEntities[i].Material);
                     instantiatedEntities.Remove(instantiatedEntities[i]);
                 }
             }
