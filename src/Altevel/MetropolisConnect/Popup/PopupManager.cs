@@ -33,6 +33,8 @@ namespace Altevel.MetropolisConnect.Popup
 
         private float _totalTime;
 
+        private bool _infinite;
+
         /// <summary>
         /// Every Pop adds its wait to _totalTime, and the popup only closes once all pending waits
         /// have run out. For example, a Pop for 2s followed 1s later by a Pop for 2s closes at 3s,
@@ -41,11 +43,12 @@ namespace Altevel.MetropolisConnect.Popup
         private IEnumerator WaitCoroutine(float waitTime)
         {
             _totalTime += waitTime;
+            _infinite = waitTime == -1f;
             yield return new WaitForSeconds(waitTime);
             _totalTime -= waitTime;
-            // A Time of -1 never closes the popup on its own, though its wait still adds to and
-            // later subtracts from _totalTime.
-            if (Mathf.Abs(_totalTime) < float.Epsilon && waitTime != -1f) FinishPopup();
+            // A Time of -1 never closes the popup, and earlier waits do not close it while it is
+            // showing, though its wait still adds to and later subtracts from _totalTime.
+            if (Mathf.Abs(_totalTime) < float.Epsilon && !_infinite) FinishPopup();
         }
 
         #region Pop For Text
@@ -128,6 +131,7 @@ namespace Altevel.MetropolisConnect.Popup
         static void ForceFinishPopup()
         {
             Instance.StopAllCoroutines();
+            Instance._totalTime = 0;
             if (popupView != null) Destroy(popupView.gameObject);
             foreach (GameObject go in _destroyedPopups)
             {
