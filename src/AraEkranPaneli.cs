@@ -31,9 +31,9 @@ public class AraEkranPaneli : MonoBehaviour
 
     void Start()
     {
-        // Maps font size back to the slider's 0..1 range; e.g. size 60 gives 0.6, though the
-        // slider drives a 20..100 range.
-        slider.value = metin.fontSize * 0.01f;    
+        // Maps font size back to the slider's 0..1 range; e.g. size 60 gives 0.5, matching the
+        // slider's 20..100 range.
+        slider.value = Mathf.InverseLerp(minimum, maximum, metin.fontSize);    
     }
 
     public void sliderValueChanged()
