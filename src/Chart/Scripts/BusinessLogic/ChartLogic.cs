@@ -559,7 +559,9 @@ namespace Chart.Scripts.BusinessLogic
                 ChartType = _chartType,
                 XAxisName = xAxisNameInput.text,
                 YAxisName = yAxisNameInput.text,
-                YAxisPieceCount = int.Parse(pieceValueAngle.text, CultureInfo.InvariantCulture),
+                YAxisPieceCount = float.TryParse(pieceValueAngle.text, NumberStyles.Float, CultureInfo.InvariantCulture, out var angle)
+                    ? Mathf.RoundToInt(angle)
+                    : _pieceAngleValue,
                 ChartPieces = pieces,
                 ColumnWidthMultiplier = columnWidthMultiplier
             };
