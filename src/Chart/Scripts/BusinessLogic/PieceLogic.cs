@@ -155,11 +155,11 @@ namespace Chart.Scripts.BusinessLogic
                 {
                     degerarr[0] = inputValue.Substring(0, virguldecindex);
                     degerarr[1] = inputValue.Substring(virguldecindex);
-                    degerarr[0] += ","+ degerarr[1];
+                    degerarr[0] += "."+ degerarr[1];
                 }
-                // The rebuilt string puts ',' before the decimals and is parsed with the current
+                // The rebuilt string puts '.' before the decimals and is parsed with the invariant
                 // culture.
-                parsedValue = double.Parse(degerarr[0], CultureInfo.CurrentCulture);
+                parsedValue = double.Parse(degerarr[0], CultureInfo.InvariantCulture);
 
                 Value = negativmu*parsedValue;
 
