@@ -127,7 +127,7 @@ public class CizgiSunum : CizgiBase
         for (int i = 0; i < PinList.Count; i++)
         {
             Vector2 xy = pathPoints[i].Coordinate;
-            PinList[i].transform.position = new Vector3(xy.x, 0, xy.y);
+            PinList[i].transform.position = new Vector3(xy.x + MapStreamer.Instance.Origin.position.x, 0, xy.y + MapStreamer.Instance.Origin.position.z);
         }
     }
 
@@ -284,13 +284,12 @@ public class CizgiSunum : CizgiBase
 
     public void SetVisibility(bool isVisible)
     {
-        // The line and shadow are toggled only when a mesh renderer exists. Without one,
-        // visibility is left unchanged.
+        // The line and shadow are always toggled. The mesh renderer is toggled only when it exists.
         if (MeshRenderer != null)
         {
             MeshRenderer.gameObject.SetActive(isVisible);
-            lineRenderer.gameObject.SetActive(isVisible);
-            shadowLineRenderer.gameObject.SetActive(isVisible);
         }
+        lineRenderer.gameObject.SetActive(isVisible);
+        shadowLineRenderer.gameObject.SetActive(isVisible);
     }
 }
