@@ -172,7 +172,7 @@ using UnityEngine.Events;
 
                      XCache.ResetShortTermCaches();
 
-                     // Filters arrive through a callback; on failure the error is only logged.
+                     // Filters arrive through a callback; on failure the error is logged and progress ended.
                      dataSource.GetAvailableFilters(delegate (
                      List<DateFilter> dateFilters, 
                      List<NumberFilter> numberFilters, 
@@ -186,6 +186,7 @@ using UnityEngine.Events;
                                                                     delegate (string error)
                                                                     {
                                                                         Debug.Log("Get Lanvetia Conditions Failed: " + error);
+                                                                        XProgress.End();
                                                                     });
                  });
              }
