@@ -21,7 +21,7 @@ public class DestroyValidator : MonoBehaviour
 
 		if (OnlyDisable)
 			gameObject.SetActive(isValid);
-		else
+		else if (!isValid)
 			Destroy(gameObject);
 	}
 }
