@@ -615,7 +615,7 @@ public class EditorCamera : SingletonBase<EditorCamera>
 				if (!onTargetInViewportCalled)
 				{
 					//Check when the target is in the viewport
-					Vector3 targetInView = Camera.WorldToViewportPoint(new Vector3(targetPlanarPosition.x, 0, targetPlanarPosition.y));
+					Vector3 targetInView = Camera.WorldToViewportPoint(Altevel.MapStreamer.Instance.Origin.TransformPoint(new Vector3(targetPlanarPosition.x, 0, targetPlanarPosition.y)));
 					if (new Rect(0, 0, 1, 1).Contains(targetInView))
 					{
 						EventManager.OnCameraTargetInViewport?.Invoke();

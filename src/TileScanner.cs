@@ -274,7 +274,7 @@ public class TileScanner : SingletonBase<TileScanner>
 
 		CalculatedZoomCurve = new AnimationCurve();
 			
-		Vector3 pointOnScreen = ScanCamera.WorldToViewportPoint(new Vector3(targetPlanar.x, 0, targetPlanar.y));
+		Vector3 pointOnScreen = ScanCamera.WorldToViewportPoint(mapStreamer.Origin.TransformPoint(new Vector3(targetPlanar.x, 0, targetPlanar.y)));
 		// A target outside the current viewport gets the four-key climb through the peak. A
 		// visible target gets a direct two-key blend between altitudes. Both cases need
 		// editorCamera.ZoomCurve to have at least four keys.
