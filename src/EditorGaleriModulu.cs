@@ -70,6 +70,7 @@ public class EditorGaleriModulu : SingletonBase<EditorGaleriModulu>, ITasinabili
     private void OnDestroy()
     {
         EventManager.OnSceneChanged -= OnSceneChanged_EventHandler;
+        ChartEditor.OnCreatedBeforeExit -= OnChartSaved;
         MediaBoxFactory.OnMediaCreated -= InstantiateMediaBox;
     }
 
@@ -537,14 +538,19 @@ public class EditorGaleriModulu : SingletonBase<EditorGaleriModulu>, ITasinabili
         var minFileCount = type == MediaType.ComparePicture ? 2 : 1;
 
         // On mobile the phone gallery is used, and only pictures, pairs and videos are handled
-        // there, so choosing a spreadsheet does nothing. The count limits are passed to the image
-        // picker but are not checked again here.
+        // there, so choosing a spreadsheet does nothing. The maximum is passed to the image
+        // picker and the minimum is checked in its callback.
         if (Static.IsMobile)
         {
             if (type == MediaType.ComparePicture || type == MediaType.Picture)
             {
                 NativeGallery.GetImagesFromGallery(imagePaths =>
                 {
+                    if (imagePaths != null && imagePaths.Length > 0 && imagePaths.Length < minFileCount)
+                    {
+                        Tools.WarningMessage(string.Format(STR.YouMustSelectXCountOfMedia, minFileCount));
+                        return;
+                    }
                     MediaBoxFactory.CreateMediasFromPaths(imagePaths, type);
                 }, panelTitle, "image/*", maxFileCount);
             }
