@@ -196,7 +196,7 @@ public class EditorHaritaModulu : SingletonBase<EditorHaritaModulu>, IPinDrawHan
         if (SceneListView.ActiveScene.TryToEdit)
         {
             kopyala();
-            sil();
+            if (Static.ActiveMapMarkerSelections.Count > 0) sil();
         }
     }
 
@@ -316,7 +316,11 @@ public class EditorHaritaModulu : SingletonBase<EditorHaritaModulu>, IPinDrawHan
 
     public void onaylandi_adlandir(string girilen_metin)
     {
-        if (!SceneListView.ActiveScene.TryToEdit) return;
+        if (!SceneListView.ActiveScene.TryToEdit)
+        {
+            panelMesgul = false;
+            return;
+        }
         if (Static.ActiveMapMarkerSelections.Count > 0)
         {
             if (Static.ActiveMapMarkerSelections.Count > 1)
