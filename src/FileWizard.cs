@@ -405,6 +405,10 @@ public partial class FileWizard : MonoBehaviour
 	{
 		xFile.WriteData();
 		yield return Instance.GenerateVideoPreview(xFile.ReadDataPath, xFile);
+		if (xFile.PreviewTexture == null)
+		{
+			yield break;
+		}
 		xFile.PreviewTexture  = Tools.DownsizeImage(xFile.PreviewTexture, 256, 256);
 		xFile.PreviewBytes    = xFile.PreviewTexture.EncodeToJPG(70);
 		xFile.WritePreviewData();
@@ -576,11 +580,22 @@ public partial class FileWizard : MonoBehaviour
 		Tools.Instance.VideoPlayer.url = videoPath;
 		Tools.Instance.VideoPlayer.time = 0;
 		
+		var videoError = false;
+		VideoPlayer.ErrorEventHandler onVideoError = (source, message) => videoError = true;
+		Tools.Instance.VideoPlayer.errorReceived += onVideoError;
 		Tools.Instance.VideoPlayer.Play();
 		
-		while (!Tools.Instance.VideoPlayer.isPlaying)
+		while (!Tools.Instance.VideoPlayer.isPlaying && !videoError)
 		{
 			yield return new WaitForEndOfFrame();
+		}
+		Tools.Instance.VideoPlayer.errorReceived -= onVideoError;
+		if (videoError)
+		{
+			Debug.LogWarning("Video preview failed: " + videoPath);
+			Tools.Instance.VideoPlayer.Stop();
+			Tools.Instance.VideoPreviewGeneratorBusy = false;
+			yield break;
 		}
 		
 		int width = Tools.Instance.VideoPlayer.texture.width;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's VideoPlayer: nothing is decoded or shown. It reads the length and
-// picture size from an MP4/MOV file's headers, reports prepared on the frame after Prepare or Play,
+// picture size from an MP4/MOV file's headers, reports prepared (or an error) on the frame after Prepare or Play,
 // advances its time with game time while playing, and reports the loop point (and stops) after the
 // video's length. A frame is a blank texture of the video's size.
 using System;
@@ -26,9 +26,11 @@ namespace UnityEngine.Video
     public sealed class VideoPlayer : Behaviour
     {
         public delegate void EventHandler(VideoPlayer source);
+        public delegate void ErrorEventHandler(VideoPlayer source, string message);
 
         public event EventHandler started;
         public event EventHandler loopPointReached;
+        public event ErrorEventHandler errorReceived;
 
         private string m_Url;
         private bool m_Preparing;
@@ -129,6 +131,7 @@ namespace UnityEngine.Video
                 if (problem != null)
                 {
                     m_PlayRequested = false;
+                    errorReceived?.Invoke(this, problem);
                     return;
                 }
                 isPrepared = true;
