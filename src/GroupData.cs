@@ -552,6 +552,7 @@ public class GroupData : IComparable<GroupData>
 
     public IEnumerator GetForWeb(DataHolder<GroupDataWeb> groupWebDataHolder)
     {
+        groupWebDataHolder.Status = OperationStatus.COMPLETED;
         var groupWebDatas = new List<GroupDataWeb>();
         foreach (var groupData in Groups)
         {
@@ -565,8 +566,8 @@ public class GroupData : IComparable<GroupData>
             else
             {
                 Debug.LogWarning("GroupWebData not produced!");
-                // A failed child still lets the loop continue, but the status set to COMPLETED at
-                // the end replaces this FAILED value.
+                // A failed child still lets the loop continue, and this FAILED value is kept at
+                // the end.
                 groupWebDataHolder.Status = OperationStatus.FAILED;
             }
         }
@@ -603,8 +604,6 @@ public class GroupData : IComparable<GroupData>
             DisabledScenes = Tools.SerializeList(DisabledScenes),
             ExtraData = Tools.SerializeObject(ExtraData)
         };
-
-        groupWebDataHolder.Status = OperationStatus.COMPLETED;
     }
 
     public bool HasAnySubscene()
