@@ -94,9 +94,9 @@ public class InspectMediaSelector : InspectElement, Interactable
             // A fresh XFile replaces the old one but keeps its format, so a later SelectFile or
             // ShowMedia still knows image from video.
             var tempFormat = XFile.Format;
+            XFile.TryDelete();
             XFile = new XFile();
             XFile.Format = tempFormat;
-            XFile.TryDelete();
             OnXFileChanged?.Invoke(XFile);
             RefreshContext(XFile);
         });
@@ -123,7 +123,11 @@ public class InspectMediaSelector : InspectElement, Interactable
                     XFile.AsyncLoadPreviewAt(PreviewImage, MediaType.Picture, true, null);
                     RefreshContext(XFile);
                     OnXFileChanged?.Invoke(XFile);
-                }, delegate { Debug.LogWarning("File import failed: " + filepaths[0]); });
+                }, delegate
+                {
+                    Debug.LogWarning("File import failed: " + filepaths[0]);
+                    RuntimeInspectEditor.InstantiatedWindows.ForEach(t => { t.CanClose = true; });
+                });
             }
             else
             {
