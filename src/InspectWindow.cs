@@ -271,6 +271,12 @@ public class InspectWindow : InspectContainer
 
     public void OnDestroy()
     {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+        if (!safelyClosed)
+        {
+            safelyClosed = true;
+            OnBeforeDestroy();
+        }
     }
 
     private void OnApplicationQuit()
