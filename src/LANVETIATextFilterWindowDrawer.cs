@@ -121,9 +121,8 @@ public class LANVETIATextFilterWindowDrawer : InspectWindowDrawer
             textFilter.IfAny = false;
         }
 
-        // IfAll is set to true even when the toggle is turned off, so unchecking does not clear
-        // the flag.
-        textFilter.IfAll = true;
+        // IfAll follows the toggle, so unchecking clears the flag.
+        textFilter.IfAll = useEquals;
         Refresh();
     }
 
@@ -136,8 +135,8 @@ public class LANVETIATextFilterWindowDrawer : InspectWindowDrawer
             textFilter.IfAll = false;
         }
 
-        // IfAny is set to true even when the toggle is turned off.
-        textFilter.IfAny = true;
+        // IfAny follows the toggle.
+        textFilter.IfAny = newContainsToggle;
         Refresh();
     }
 }

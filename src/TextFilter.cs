@@ -59,7 +59,7 @@ public class TextFilter : FilterBase
 
 	public override bool HasValue()
 	{
-		return Values != null && Values.Count > 0;
+		return Values != null && Values.Count > 0 && (IfAny || IfAll);
 	}
 
 	public void SetMatchCase(bool matchCase)
