@@ -288,15 +288,15 @@ public class LanvetiaServiceConnection
                 polygonFilter = string.Format("BBOX({0}, {1}, {2}, {3}, {4}, 'EPSG:4326')",
                     FeatureType.GeometryPropertyType,
                     filterBBOX.MinX,
-                    filterBBOX.MaxX,
                     filterBBOX.MinY,
+                    filterBBOX.MaxX,
                     filterBBOX.MaxY);
             }
 
             if (isThereAnyFilter && polygonFilterAdded)
             {
                 filterText = LanvetiaFilterBuilder.Group(filterText);
-                resultFilter = filterText;
+                resultFilter = filterText + " AND " + polygonFilter;
             }
             else if (isThereAnyFilter)
             {

@@ -2,8 +2,8 @@
 // /api/lanvetia/* endpoints call. Each KML or GML file of its folder is a feature type (named after the
 // file; a type may come in both formats). GET /wfs?service=WFS&request=GetCapabilities lists the types,
 // DescribeFeatureType gives a type's attributes and geometry property, GetFeature returns a type's
-// features in the asked format, narrowed by bbox, cql_filter (=, <>, <, >, <=, >=, LIKE, BETWEEN, AND,
-// OR, NOT, () and [] grouping) and count.
+// features in the asked format, narrowed by bbox, cql_filter (=, <>, <, >, <=, >=, LIKE, BETWEEN, BBOX,
+// AND, OR, NOT, () and [] grouping) and count.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -160,7 +160,7 @@ namespace Servers
                 }
             }
             string filterText = Parameter(query, "cql_filter");
-            Func<Dictionary<string, string>, bool> filter = filterText.Length > 0 ? new CqlParser(filterText).Parse() : null;
+            Func<XElement, bool> filter = filterText.Length > 0 ? new CqlParser(filterText).Parse() : null;
             int count = int.TryParse(Parameter(query, "count", "maxFeatures"), out int n) && n > 0 ? n : int.MaxValue;
 
             XDocument document = XDocument.Load(file.FilePath);
@@ -168,8 +168,8 @@ namespace Servers
             foreach (XElement feature in Features(document).ToList())
             {
                 bool keep = kept < count
-                            && (box == null || Coordinates(feature).Any(c => c[0] >= box[0] && c[0] <= box[2] && c[1] >= box[1] && c[1] <= box[3]))
-                            && (filter == null || filter(Attributes(feature)));
+                            && (box == null || InBox(feature, box))
+                            && (filter == null || filter(feature));
                 if (keep)
                 {
                     kept++;
@@ -182,6 +182,10 @@ namespace Servers
             string contentType = file.Format == "KML" ? "application/vnd.google-earth.kml+xml" : "text/xml; subtype=gml/3.1.1";
             return Write(context, 200, contentType, document.Declaration + document.ToString());
         }
+
+        /// <summary>Whether a point of the feature lies in the box (minx, miny, maxx, maxy).</summary>
+        private static bool InBox(XElement feature, double[] box) =>
+            Coordinates(feature).Any(c => c[0] >= box[0] && c[0] <= box[2] && c[1] >= box[1] && c[1] <= box[3]);
 
         /// <summary>KML Placemarks, or the GML featureMember/member elements.</summary>
         private static IEnumerable<XElement> Features(XDocument document) =>
@@ -290,8 +294,9 @@ namespace Servers
         /// <summary>
         /// The CQL subset the program's LanvetiaFilterBuilder writes: attr op value (=, &lt;&gt;, &lt;, &gt;,
         /// &lt;=, &gt;=), attr LIKE pattern (% and _; a pattern without them matches as a part of the value;
-        /// case is ignored, as the program's TextFilter does), attr BETWEEN a AND b, AND, OR, NOT, and grouping
-        /// with () or []. Values are 'quoted' text, numbers or bare words; two numbers compare as numbers.
+        /// case is ignored, as the program's TextFilter does), attr BETWEEN a AND b, BBOX(geometry, minx, miny,
+        /// maxx, maxy[, crs]), AND, OR, NOT, and grouping with () or []. Values are 'quoted' text, numbers or
+        /// bare words; two numbers compare as numbers.
         /// </summary>
         private sealed class CqlParser
         {
@@ -335,7 +340,7 @@ namespace Servers
                         }
                         tokens.Add(value.ToString());
                     }
-                    else if ("()[]".IndexOf(c) >= 0)
+                    else if ("()[],".IndexOf(c) >= 0)
                     {
                         tokens.Add(c.ToString());
                         i++;
@@ -352,7 +357,7 @@ namespace Servers
                     else
                     {
                         int start = i;
-                        while (i < text.Length && !char.IsWhiteSpace(text[i]) && "()[]<>=!'".IndexOf(text[i]) < 0)
+                        while (i < text.Length && !char.IsWhiteSpace(text[i]) && "()[],<>=!'".IndexOf(text[i]) < 0)
                         {
                             i++;
                         }
@@ -361,9 +366,9 @@ namespace Servers
                 }
             }
 
-            public Func<Dictionary<string, string>, bool> Parse()
+            public Func<XElement, bool> Parse()
             {
-                Func<Dictionary<string, string>, bool> expression = Or();
+                Func<XElement, bool> expression = Or();
                 if (position != tokens.Count)
                 {
                     throw new WfsException("InvalidParameterValue", "Unexpected '" + tokens[position] + "' in cql_filter");
@@ -371,7 +376,7 @@ namespace Servers
                 return expression;
             }
 
-            private Func<Dictionary<string, string>, bool> Or()
+            private Func<XElement, bool> Or()
             {
                 var left = And();
                 while (IsKeyword("OR"))
@@ -384,7 +389,7 @@ namespace Servers
                 return left;
             }
 
-            private Func<Dictionary<string, string>, bool> And()
+            private Func<XElement, bool> And()
             {
                 var left = Factor();
                 while (IsKeyword("AND"))
@@ -397,7 +402,7 @@ namespace Servers
                 return left;
             }
 
-            private Func<Dictionary<string, string>, bool> Factor()
+            private Func<XElement, bool> Factor()
             {
                 string token = Next();
                 if (token == "(" || token == "[")
@@ -412,6 +417,24 @@ namespace Servers
                     return a => !inner(a);
                 }
 
+                if (token.Equals("BBOX", StringComparison.OrdinalIgnoreCase))
+                {
+                    Expect("(");
+                    Next();
+                    var box = new double[4];
+                    for (int k = 0; k < 4; k++)
+                    {
+                        Expect(",");
+                        box[k] = TryNumber(Next(), out double d) ? d : throw new WfsException("InvalidParameterValue", "BBOX needs four numbers in cql_filter");
+                    }
+                    if (IsKeyword(","))
+                    {
+                        position += 2;
+                    }
+                    Expect(")");
+                    return f => InBox(f, box);
+                }
+
                 string attribute = token;
                 if (IsKeyword("LIKE") || IsKeyword("ILIKE"))
                 {
@@ -422,7 +445,7 @@ namespace Servers
                         pattern = "%" + pattern + "%";
                     }
                     var regex = new Regex("^" + Regex.Escape(pattern).Replace("%", ".*").Replace("_", ".") + "$", RegexOptions.Singleline);
-                    return a => a.TryGetValue(attribute, out string v) && regex.IsMatch(Fold(v));
+                    return f => Attributes(f).TryGetValue(attribute, out string v) && regex.IsMatch(Fold(v));
                 }
                 if (IsKeyword("BETWEEN"))
                 {
@@ -434,7 +457,7 @@ namespace Servers
                     }
                     position++;
                     string high = Value(Next());
-                    return a => a.TryGetValue(attribute, out string v) && Compare(v, low) >= 0 && Compare(v, high) <= 0;
+                    return f => Attributes(f).TryGetValue(attribute, out string v) && Compare(v, low) >= 0 && Compare(v, high) <= 0;
                 }
 
                 string op = Next();
@@ -450,7 +473,7 @@ namespace Servers
                     ">=" => r => r >= 0,
                     _ => throw new WfsException("InvalidParameterValue", "Unknown operator '" + op + "' in cql_filter")
                 };
-                return a => a.TryGetValue(attribute, out string v) && test(Compare(v, operand));
+                return f => Attributes(f).TryGetValue(attribute, out string v) && test(Compare(v, operand));
             }
 
             /// <summary>LIKE ignores case, the Turkish dotted and dotless i included.</summary>
