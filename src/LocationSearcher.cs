@@ -337,6 +337,11 @@ public class LocationSearcher : MonoBehaviour
 
         var descendants = document.Descendants();
         var geokml = descendants.FirstOrDefault(it => it.Name.LocalName == "geokml");
+        if (geokml == null)
+        {
+            Tools.WarningMessage(STR.AnErrorOccuredWhileCreatingPolygonPleaseTryAgain);
+            return;
+        }
         var coords = geokml.Descendants().Where(it => it.Name.LocalName == "coordinates");
 
         foreach (var item in coords)
