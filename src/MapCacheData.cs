@@ -1,6 +1,7 @@
 using NaughtyAttributes;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml;
@@ -104,9 +105,11 @@ public class MapCacheData
             FileManager.DeleteFile(PathOf.MapCacheListFile);
         }
 
-        // The in-memory list is left unchanged, so the rescan events report every ID that was
-        // cached.
-        foreach (int item in presentationsID)
+        // The in-memory list is cleared after its IDs are copied, so the rescan events report
+        // every ID that was cached.
+        List<int> removedIDs = new List<int>(presentationsID);
+        presentationsID.Clear();
+        foreach (int item in removedIDs)
         {
             EventManager.OnRescanRequired?.Invoke(item);
         }
@@ -135,11 +138,11 @@ public class MapCacheData
                         kmlDocument = XDocument.Load(reader);
                     }
                     IEnumerable<XElement> items = from item in kmlDocument.Descendants() where item.Name.LocalName == "Placemark" select item;
-                    // Declared outside the loop, so a placemark without a Point reuses the
-                    // coordinates of the previous placemark.
+                    // Reset for each placemark; a placemark without a Point is skipped.
                     XElement pointEL = null;
                     foreach (XElement element in items)
                     {
+                        pointEL = null;
                         IEnumerable<XElement> placemarkElements = element.Descendants();
                         XElement nameEL = placemarkElements.FirstOrDefault(it => it.Name.LocalName == "name");
                         string iconName = string.Empty;
@@ -178,6 +181,7 @@ public class MapCacheData
                             pointEL = pointElement.Descendants()
                                 .FirstOrDefault(it => it.Name.LocalName == "coordinates");
                         }
+                        if (pointEL == null) continue;
                         XGeometry item2 = new XGeometry();
                         item2.ParentPlacemarkName = iconName;
                         string[] coordLines = pointEL.Value.Trim()
@@ -196,8 +200,8 @@ public class MapCacheData
                         {
                             item2.Points.Add(GPSCalculator.Find_Meters(new GPS_Coordinate
                             {
-                                longitude = Convert.ToDouble(array2[i - 1].Replace(".", ",")),
-                                latitude = Convert.ToDouble(array2[i].Replace(".", ","))
+                                longitude = Convert.ToDouble(array2[i - 1], CultureInfo.InvariantCulture),
+                                latitude = Convert.ToDouble(array2[i], CultureInfo.InvariantCulture)
                             }));
                         }
                         // The points are computed even for placemarks that this line then skips.
