@@ -239,9 +239,8 @@ public class MapDataImporter : MonoBehaviour
                     break;
 
                 case TargetNode.ForEachSceneInPresent:
-                    // This reads Static.ActivePresent without a null check, unlike the
-                    // ActivePresent case above.
-                    if (!Static.ActivePresent.RootGroup.HasAnySubscene())
+                    // Rejected when there is no active presentation or it holds no scenes.
+                    if (Static.ActivePresent == null || !Static.ActivePresent.RootGroup.HasAnySubscene())
                     {
                         message = STR.NoScenesFoundInPresentationForCurrentTarget;
                         
