@@ -64,8 +64,10 @@ public class MapFactory : MonoBehaviour
 	/// </summary>
 	private IEnumerator ActiveMovementStopElementsCoroutine()
 	{
-		foreach (var mapPoint in mapElements)
+		for (var i = 0; i < mapElements.Count; i++)
 		{
+			var mapPoint = mapElements[i];
+
 			if (mapPoint.OnCameraStop)
 			{
 				yield return new WaitForSeconds(0.1f);
