@@ -184,8 +184,8 @@ public class MapFixedPointController : Single.PrivateSingletonBase<MapFixedPoint
 
         foreach (var mapFixedPoint in MapFixedPoints)
         {
-            // Unlike CheckPlayAnimationOn, this reads ActiveScene without a null check.
-            if (mapFixedPoint.ZoomDependent && SceneListView.ActiveScene.ExtraData.POIVisibility)
+            // Like CheckPlayAnimationOn, with no active scene everything may show.
+            if (mapFixedPoint.ZoomDependent && (SceneListView.ActiveScene == null || SceneListView.ActiveScene.ExtraData.POIVisibility))
             {
                 mapFixedPoint.ChildBackground.gameObject.SetActive(true);
             }
