@@ -259,15 +259,14 @@ public class MapMarker : OtomatikBoyut, ISelectable
                 paths.Clear();
 
                 // In the editor the first point stays as the handle of the polygon; in
-                // presentation it is destroyed too, yet Points[0] is still read on the line after
-                // the loop.
+                // presentation it is destroyed too, so no point is kept.
                 int firstI = Static.IsEditor ? 1 : 0;
                 for (int i = firstI; i < Points.Count; i++)
                 {
                     Points[i].gameObject.SetActive(false);
                     Destroy(Points[i].gameObject);
                 }
-                Points = new List<Nokta>() { Points[0] };
+                Points = firstI == 1 ? new List<Nokta>() { Points[0] } : new List<Nokta>();
                 break;
             case MarkerType.PathPoint:
                 noktalarin_rengini_degistir(MapMarkerData.ParentMapMarker.MapMarkerData.Color);
