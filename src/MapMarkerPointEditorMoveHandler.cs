@@ -132,6 +132,8 @@ public class MapMarkerPointEditorMoveHandler : MonoBehaviour, IPointerEnterHandl
                 Static.ActivePresent.Save(true);
                 return;
             }
+            selectedMarker.Coordinates[0] = new Vector2(position.x, position.z);
+            SceneListView.ActiveScene.Save();
         }
         else
         {
