@@ -252,7 +252,15 @@ public class MediaBoxData
 		{
 			DataHolder<int> xFileIdHolder = new DataHolder<int>();
 			yield return Properties.AudioXFile.GetForWeb(xFileIdHolder);
-			Properties.AudioXFile.Id = xFileIdHolder.Data;
+			if (xFileIdHolder.Status == OperationStatus.COMPLETED)
+			{
+				Properties.AudioXFile.Id = xFileIdHolder.Data;
+			}
+			else
+			{
+				mediaBoxWebDataHolder.Status = OperationStatus.FAILED;
+				Debug.LogWarning("XFileAudio Id not produced!");
+			}
 		}
 
 		MediaBoxDataWeb mediaBoxWebData = new MediaBoxDataWeb
