@@ -269,7 +269,7 @@ public partial class FileWizard : MonoBehaviour
 	{
 		foreach (var externalPath in externalPaths)
 		{
-			yield return ImportFileCoroutine(fileFormat, externalPath, onEachFileImported);
+			yield return ImportFileCoroutine(fileFormat, externalPath, onEachFileImported, onFailed);
 		}
 
 		onFilesImported?.Invoke();

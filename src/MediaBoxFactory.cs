@@ -23,6 +23,11 @@ public static class MediaBoxFactory
 			Tools.Progress_Start(STR.ProcessingMedias, selectedMediaCount, false, null, false);
 
 			createdMediaBoxDatas = new List<MediaBoxData>();
+			System.Action onMediaFailed = () =>
+			{
+				Tools.WarningMessage(STR.AnErrorOccuredWhileAddingMedia);
+				MediaLoaded(selectedMediaCount, ref loadedMediaCount, createdMediaBoxDatas);
+			};
 
 			switch (mediaType)
 			{
@@ -41,7 +46,9 @@ public static class MediaBoxFactory
 						{
 							comparePictureMediaBoxData.MediaDatas.Add(xFile);
 							MediaLoaded(selectedMediaCount, ref loadedMediaCount, createdMediaBoxDatas);
-						}
+						},
+						null,
+						onMediaFailed
 					);
 
 					createdMediaBoxDatas.Add(comparePictureMediaBoxData);
@@ -75,7 +82,7 @@ public static class MediaBoxFactory
 							MediaLoaded(selectedMediaCount, ref loadedMediaCount, createdMediaBoxDatas);
 						},
 						null,
-						null
+						onMediaFailed
 					);
 
 					break;
@@ -96,7 +103,7 @@ public static class MediaBoxFactory
 							MediaLoaded(selectedMediaCount, ref loadedMediaCount, createdMediaBoxDatas);
 						},
 						null,
-						null
+						onMediaFailed
 					);
 					break;
 			}
@@ -115,7 +122,10 @@ public static class MediaBoxFactory
 		{
 			foreach (var mediaBoxData in createdMediaBoxDatas)
 			{
-				// Boxes are added in completion order, which may differ from the path order.
+				// Boxes are added in completion order, which may differ from the path order. A
+				// photo pair whose pictures all failed has no media and is left out.
+				if (mediaBoxData.MediaDatas.Count == 0)
+					continue;
 				SceneListView.ActiveScene.Medias.Add(mediaBoxData);
 				OnMediaCreated(mediaBoxData);
 			}
