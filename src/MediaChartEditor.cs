@@ -191,6 +191,7 @@ public class MediaChartEditor : SingletonBase<MediaChartEditor>
         ExitButton.gameObject.SetActive(true);
         SaveButton.gameObject.SetActive(interactable);
         ChartContainer.gameObject.SetActive(true);
+        RaycastHitTarget.gameObject.SetActive(true);
         currentChartLogic = Instantiate(ChartLogicPrefab, ChartContainer);
         currentChartLogic.transform.SetSiblingIndex(1);
 
