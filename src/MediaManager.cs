@@ -322,8 +322,8 @@ public class MediaManager : MonoBehaviour
             if (open)
             {
                 // Relies on MoveNext reaching index 0. With an empty list MoveNext never changes
-                // Index, so this loop would not end.
-                while (MediaList.Index < 0)
+                // Index, so it stays at -1.
+                if (MediaList.Index < 0)
                     MediaList.MoveNext();
 
                 OnOpen?.Invoke();
