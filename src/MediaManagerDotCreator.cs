@@ -40,8 +40,11 @@ public class MediaManagerDotCreator : MonoBehaviour
             obj.gameObject.SetActive(true);
             dots.Add(obj);
         }
-        // Throws when MediaCount is 0, because the list is empty.
-        dots[_MediaManager.MediaList.Index].color = Color.blue;
+        // Skipped when MediaCount is 0, because the list is empty.
+        if (dots.Count > 0)
+        {
+            dots[_MediaManager.MediaList.Index].color = Color.blue;
+        }
 
     }
 
