@@ -16,6 +16,8 @@ public class MoveGroupButton : MonoBehaviour
     public GameObject Tabber;
     private EditorGroupBox TargetedGroupBox;
     public GroupData originalParent;
+    private Transform originalBoxParent;
+    private int originalBoxIndex;
     private GraphicRaycaster graphicRaycaster;
     private PointerEventData m_pointerEventData;
     private EventSystem eventSystem;
@@ -25,6 +27,8 @@ public class MoveGroupButton : MonoBehaviour
         this.groupListView = groupListView;
         GroupData = groupBox.GroupData;
         this.groupBox = groupBox;
+        originalBoxParent = this.groupBox.transform.parent;
+        originalBoxIndex = this.groupBox.transform.GetSiblingIndex();
         this.groupBox.transform.SetParent(transform);
         this.groupBox.gameObject.SetActive(false);
 
@@ -66,6 +70,9 @@ public class MoveGroupButton : MonoBehaviour
     }
     public void OnClicked_Cancel()
     {
+        transform.SetParent(null);
+        groupBox.transform.SetParent(originalBoxParent);
+        groupBox.transform.SetSiblingIndex(originalBoxIndex);
         gameObject.DisableAndDestroy();
         groupBox.gameObject.SetActive(true);
     }
