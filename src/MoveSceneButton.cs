@@ -100,6 +100,8 @@ public class MoveSceneButton : MonoBehaviour
 
         // The moved scene becomes the active scene.
         SceneListView.ActiveScene = SceneData;
+
+        sceneListView.MoveMode = false;
     }
 
     private bool GetTargetSceneBox(out EditorSceneBox target)
