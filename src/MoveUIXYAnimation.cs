@@ -45,9 +45,12 @@ public class MoveUIXYAnimation : AnimationBehaviour<RectTransform>
 
     public override void ResetAnimation(RectTransform target)
     {
-        // Both Begin values are written, so the axis that is not animated is also reset to its
-        // Begin value (0 by default).
-        target.anchoredPosition = new Vector2(BeginX, BeginY);
+        // Only the animated axis is reset to its Begin value; the other axis keeps its
+        // current position.
+        var position = target.anchoredPosition;
+        if (MoveX) position.x = BeginX;
+        if (MoveY) position.y = BeginY;
+        target.anchoredPosition = position;
     }
 
     public void Awake()
