@@ -16,6 +16,7 @@ public class AciklamaGirisPenceresi : RayBlocker
     public Button SubmitButton, CancelButton;
 
     private bool ciftSatir = false;
+    private bool zorunlu;
 
     /// <summary>
     /// karakterSiniri limits input length; zorunlu removes the cancel button; ciftSatir turns
@@ -25,6 +26,7 @@ public class AciklamaGirisPenceresi : RayBlocker
     {
         this.metinText.characterLimit = karakterSiniri;
         this.ciftSatir = ciftSatir;
+        this.zorunlu = zorunlu;
         if (zorunlu)
         {
             // Destroy takes effect after this frame, so the listener added below still attaches to
@@ -49,8 +51,8 @@ public class AciklamaGirisPenceresi : RayBlocker
 
     void Update()
     {
-        // Escape closes the dialog even when zorunlu removed the cancel button.
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // Escape closes the dialog unless zorunlu removed the cancel button.
+        if (!zorunlu && Input.GetKeyDown(KeyCode.Escape))
         {
             OnCancel();
         }

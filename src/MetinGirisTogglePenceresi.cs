@@ -11,6 +11,7 @@ public class MetinGirisTogglePenceresi : RayBlocker
     private UnityAction<string, bool> metinGirildiginde;
     private UnityAction iptalEdildiginde;
     private string varsayilan;
+    private bool zorunlu;
 
     public TMP_Text baslikText;
     public TMP_InputField metinText;
@@ -21,7 +22,8 @@ public class MetinGirisTogglePenceresi : RayBlocker
 
     public void Hazirla(string baslik, string varsayilan, string toggleMetni, UnityAction<string, bool> metinGirildiginde, UnityAction iptalEdildiginde = null, bool zorunlu = false)
     {
-        // A mandatory dialog loses its cancel button, but Escape still cancels through Update.
+        // A mandatory dialog loses its cancel button, and Escape is ignored in Update.
+        this.zorunlu = zorunlu;
         if (zorunlu)
         {
             Destroy(iptalButonu.gameObject);
@@ -40,7 +42,7 @@ public class MetinGirisTogglePenceresi : RayBlocker
 
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape))
+        if (!zorunlu && Input.GetKeyDown(KeyCode.Escape))
         {
             iptalEt();
         }

@@ -15,6 +15,7 @@ public class MultilineGirisPenceresi : MonoBehaviour
     private UnityAction metinGirildiginde;
     private UnityAction iptalEdildiginde;
     private string varsayilan;
+    private bool zorunlu;
     public static string kayitliMetin;
     [SerializeField]
     public TMP_Text baslikText;
@@ -27,8 +28,8 @@ public class MultilineGirisPenceresi : MonoBehaviour
 
     public void Hazirla(string baslik, string varsayilan, UnityAction metinGirildiginde, bool zorunlu = false, UnityAction iptalEdildiginde = null)
     {
-        // A required prompt removes its cancel button, but Escape still calls iptalEt through
-        // Update.
+        // A required prompt removes its cancel button, and Escape is ignored in Update.
+        this.zorunlu = zorunlu;
         if (zorunlu)
         {
             Destroy(iptalButonu.gameObject);
@@ -43,7 +44,7 @@ public class MultilineGirisPenceresi : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape)) iptalEt();
+        if (!zorunlu && Input.GetKeyDown(KeyCode.Escape)) iptalEt();
     }
 
     public void iptalEt()

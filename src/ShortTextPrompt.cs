@@ -13,6 +13,7 @@ public class ShortTextPrompt : RayBlocker
     private UnityAction<string> metinGirildiginde;
     private UnityAction iptalEdildiginde;
     private string varsayilan;
+    private bool zorunlu;
 
     public Text baslikText;
     public InputField metinText;
@@ -25,7 +26,8 @@ public class ShortTextPrompt : RayBlocker
 
     public void Hazirla(string baslik, string varsayilan, string cakismaMesaji, List<string> yasakliListe, UnityAction<string> metinGirildiginde, UnityAction iptalEdildiginde, bool zorunlu, int karakterSiniri, int minimum_karakter)
     {
-        // A mandatory prompt loses its cancel button. Escape still calls iptalEt through Update.
+        // A mandatory prompt loses its cancel button, and Escape is ignored in Update.
+        this.zorunlu = zorunlu;
         if (zorunlu)
         {
             Destroy(iptalButonu.gameObject);
@@ -62,7 +64,7 @@ public class ShortTextPrompt : RayBlocker
                 onayla();
                 return;
             }
-            if (Input.GetKeyDown(KeyCode.Escape))
+            if (!zorunlu && Input.GetKeyDown(KeyCode.Escape))
             {
                 iptalEt();
                 return;
