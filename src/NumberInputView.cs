@@ -97,6 +97,7 @@ public class NumberInputView<T> : ViewContext<GenericInputData<T>>, IFocusable, 
             {
                 // Text that does not parse, including empty text, resets both the field and the
                 // reported value to Min.
+                stringValue = stringValue.Replace(",", ".");
                 var value = (T) Convert.ChangeType(stringValue, typeof(T), CultureInfo.InvariantCulture);
                 inputData.OnValueChanged?.Invoke(value);
             }
