@@ -23,10 +23,11 @@ public class NumberTextDragHandler : MonoBehaviour, IPointerEnterHandler, IPoint
     public void OnBeginDrag(PointerEventData eventData)
     {
         if (!CanWork()) return;
-        // Invariant culture matches how the field text is written. float.Parse throws if the text
-        // is not a number.
-        initialInputValue = float.Parse(InputField.text, NumberStyles.AllowLeadingSign | NumberStyles.Float,
-            CultureInfo.InvariantCulture);
+        // Invariant culture matches how the field text is written; a typed comma is read as the
+        // decimal separator, as NumberInputView reads it. Text that is not a number counts as 0.
+        if (!float.TryParse(InputField.text.Replace(",", "."), NumberStyles.AllowLeadingSign | NumberStyles.Float,
+            CultureInfo.InvariantCulture, out initialInputValue))
+            initialInputValue = 0f;
         currentValue = initialInputValue;
         initialMouseX = eventData.position.x;
 
