@@ -16,6 +16,7 @@ public class Imlec : OtomatikBoyut
 
 	void OnEnable()
 	{
+		base.OnEnable ();
 		boyutuGuncelle ();
 	}
 

@@ -251,6 +251,7 @@ public class Nokta : OtomatikBoyut
 
     private void OnEnable()
     {
+        base.OnEnable();
         transform.localScale = (scaleMultiply * MarkerScaleRatio) * baslangicBoyutu;
         boyutuGuncelle();
     }

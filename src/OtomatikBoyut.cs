@@ -42,11 +42,21 @@ public class OtomatikBoyut : MonoBehaviour
     public virtual void Start()
     {
         hepsi.Add(this);
+        eklendi = true;
+    }
+
+    private bool eklendi;
+
+    protected void OnEnable()
+    {
+        if (eklendi && !hepsi.Contains(this))
+        {
+            hepsi.Add(this);
+        }
     }
 
     /// <summary>
-    /// Instances are added in Start but removed in OnDisable, so a re-enabled object is not
-    /// re-added.
+    /// Instances are added in Start, removed in OnDisable and added again in OnEnable.
     /// </summary>
     void OnDisable()
     {
