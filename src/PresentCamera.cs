@@ -222,7 +222,7 @@ public class PresentCamera : SingletonBase<PresentCamera>
         }
 
         calculatedZoomCurve = new AnimationCurve();
-        Vector3 viewportPointOfTarget = Camera.WorldToViewportPoint(new Vector3(targetPlanarPosition.x, 0f, targetPlanarPosition.y));
+        Vector3 viewportPointOfTarget = Camera.WorldToViewportPoint(MapStreamer.Instance.Origin.TransformPoint(new Vector3(targetPlanarPosition.x, 0f, targetPlanarPosition.y)));
         bool isTargetInViewport = new Rect(0f, 0f, 1f, 1f).Contains(viewportPointOfTarget);
         // A target off screen gets a four-key arc through the transition altitude. One already in
         // view zooms directly. ZoomCurve must have four keys.
