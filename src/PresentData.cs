@@ -78,12 +78,11 @@ public class PresentData
     }
 
     /// <summary>
-    /// The hash stays per-instance, so hash-based collections will not match two instances with the
-    /// same Id.
+    /// The hash is taken from Id, as equality is.
     /// </summary>
     public override int GetHashCode()
     {
-        return base.GetHashCode();
+        return Id.GetHashCode();
     }
 
     public void StackMediasAndPolygons()

@@ -51,9 +51,8 @@ public class PresentDataWeb
 
 	public override int GetHashCode()
 	{
-		// Equality compares Id only, but the hash is reference-based, so two equal instances can
-		// land in different hash buckets.
-		return base.GetHashCode();
+		// Equality compares Id only, so the hash is taken from Id as well.
+		return Id.GetHashCode();
 	}
 
 

@@ -195,6 +195,6 @@ public class SceneDataWeb
 
 	public override int GetHashCode()
 	{
-		return base.GetHashCode();
+		return Id.GetHashCode();
 	}
 }
