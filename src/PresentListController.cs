@@ -159,6 +159,8 @@ public class PresentListController : Single.SingletonBase<PresentListController>
                 }, error =>
                 {
                     Debug.LogError(error);
+                    XProgress.End();
+                    Tools.WarningMessage(STR.PresentationListsCannotBeDownloaded);
                 });
             }
            
@@ -220,6 +222,7 @@ public class PresentListController : Single.SingletonBase<PresentListController>
         {
             Tools.WarningMessage(STR.PresentationListsCannotBeDownloaded);
             Debug.LogError(error);
+            XProgress.End();
         }, IsMain);
     }
 
@@ -355,6 +358,7 @@ public class PresentListController : Single.SingletonBase<PresentListController>
             }, error =>
             {
                 Debug.LogError(error);
+                XProgress.End();
                 Tools.WarningMessage(STR.CreatingPresentFailed);
             });
         }
@@ -393,6 +397,7 @@ public class PresentListController : Single.SingletonBase<PresentListController>
             }, error =>
             {
                 Debug.LogError(error);
+                XProgress.End();
                 Tools.WarningMessage(STR.CreatingPresentFailed);
             });
 
@@ -505,9 +510,12 @@ public class PresentListController : Single.SingletonBase<PresentListController>
                 Version = Tools.GetInitConfig().DataModelVersion
         };
 
+            bool addDone = false;
+            bool addFailed = false;
             DataServer_AddPresent requestAddPresent = new DataServer_AddPresent(newPresentationWebData);
             requestAddPresent.Send(response =>
             {
+                addDone = true;
                 newPresentationWebData.ApplyInfoData(response.PresentInfo);
                 newPresentationWebData.GetForEdit(delegate(PresentData newPresentationData)
                 {
@@ -521,7 +529,16 @@ public class PresentListController : Single.SingletonBase<PresentListController>
             }, error =>
             {
                 Debug.Log("Hata");
+                Tools.WarningMessage(STR.CreatingPresentFailed);
+                addFailed = true;
+                addDone = true;
             });
+            yield return new WaitUntil(() => addDone);
+            if (addFailed)
+            {
+                XProgress.End();
+                yield break;
+            }
             yield return new WaitForEndOfFrame();
             yield return importingPresentData.ImportDataCoroutine();
             importingPresentData.SaveToCache();
@@ -654,13 +671,16 @@ public class PresentListController : Single.SingletonBase<PresentListController>
                                 }, null);
                             }, delegate (string error) {
                                 Tools.WarningMessage(STR.DataSourceError_TableSourceList);
+                                onFailed?.Invoke(error);
                             });
                         }, delegate (string error) {
                             Tools.WarningMessage(STR.DataSourceError_GroupingSourceList);
+                            onFailed?.Invoke(error);
                         });
                     }, delegate (string error)
                     {
                         Tools.WarningMessage(STR.DataSourceError_MarkerSourceList);
+                        onFailed?.Invoke(error);
                     });
                 }
                 else
