@@ -47,7 +47,7 @@ public static class RawImageProgressExtension
         
         xFile.GetData<Texture2D>((hasTexture, texture) => {
 
-            if (hasTexture) {
+            if (hasTexture && image != null) {
                 image.texture               = texture;
                 if (!hasAspectMode)
                 {
