@@ -54,9 +54,9 @@ public class SceneDataWeb
         {
 			extraData = Tools.DeserializeObject<SceneExtraData>(ExtraData);
 		}
-		// Array indexed by sorting position. Ids at positions beyond Medias.Count throw, and
-		// duplicate ids overwrite each other.
-		var editableMediaBoxDatas = new MediaBoxData[Medias.Count];
+		// Array indexed by sorting position, sized to cover every sorted id; duplicate ids
+		// overwrite each other.
+		var editableMediaBoxDatas = new MediaBoxData[Math.Max(Medias.Count, extraData.MediaSorting.Count)];
 		var editableMediaBoxDatasMain = new List<MediaBoxData>();
 		var editableMediaBoxDatasLeft = new List<MediaBoxData>();
 
