@@ -199,7 +199,8 @@ public class SelectionPropertyDrawer : MonoBehaviour
   {
     // Remembers whichever tab was on before the selection tab takes over, so Hide can switch back
     // to it.
-    lastActiveToggle = SelectionTab.group.ActiveToggles().FirstOrDefault();
+    if (!SelectionTab.isOn)
+      lastActiveToggle = SelectionTab.group.ActiveToggles().FirstOrDefault();
 
     SelectionTab.gameObject.SetActive(true);
     Container.Container.gameObject.SetActive(true);
@@ -679,7 +680,7 @@ public class SelectionPropertyDrawer : MonoBehaviour
       alwaysShow.OnToggleChanged.AddListener(delegate (bool newValue)
       {
         // Matches each active POI against the present's POIs by value equality of its converted
-        // form. This change is not followed by a save.
+        // form. The present is saved after the change.
         for (int i = 0; i < Static.ActivePOISelections.Count; i++)
         {
           MapMarkerData marker = Static.ActivePOISelections[i];
@@ -692,6 +693,7 @@ public class SelectionPropertyDrawer : MonoBehaviour
             }
           }
         }
+        Static.ActivePresent.Save();
       });
     }
 
