@@ -38,6 +38,8 @@ public class SliderView : ViewContext<SliderData>
     /// </summary>
     private string roundFormat = "F2";
 
+    private UnityAction<float> _valueListener;
+
     public void UpdateData()
     {
         ApplyData(_sliderData);
@@ -59,7 +61,9 @@ public class SliderView : ViewContext<SliderData>
         Slider.value = data.Value;
         // Round affects only the reported value; the slider keeps the raw position, e.g. 2.6
         // reports 3.
-        Slider.onValueChanged.AddListener(delegate(float f)
+        if (_valueListener != null)
+            Slider.onValueChanged.RemoveListener(_valueListener);
+        _valueListener = delegate(float f)
         {
             if (data.Round)
             {
@@ -67,7 +71,8 @@ public class SliderView : ViewContext<SliderData>
             }
 
             data.OnValueChanged?.Invoke(f);
-        });
+        };
+        Slider.onValueChanged.AddListener(_valueListener);
 
         SliderValueChanged(data.Value);
     }
@@ -81,8 +86,9 @@ public class SliderView : ViewContext<SliderData>
     public void OnInputFieldValueChanged(string stringValue)
     {
         float value;
-        // float.TryParse here uses the current culture.
-        if (float.TryParse(stringValue, out var result))
+        // float.TryParse here uses the invariant culture, matching the displayed text; a typed
+        // comma is read as the decimal separator.
+        if (float.TryParse(stringValue.Replace(",", "."), NumberStyles.Float, CultureInfo.InvariantCulture, out var result))
         {
             // Typed values are clamped to the range, e.g. 0..10 with 12 gives 10. Unparsable or
             // empty text gives Min.
