@@ -405,7 +405,11 @@ public static class Static
                     XCache.DataSourcePresent = editableDataSource;
                     PresentToDataSources(Filter, onSuccess, editableDataSource);
 
-                }, null);
+                }, (editError) =>
+                {
+                    if (onFailed != null)
+                        onFailed(editError);
+                });
             }
         }, (error) =>
         {
