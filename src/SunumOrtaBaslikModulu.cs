@@ -17,6 +17,8 @@ public class SunumOrtaBaslikModulu : SingletonBase<SunumOrtaBaslikModulu> {
                 isNull = false;
                 // groupTexts must have at least as many entries as ActiveGroups.
                 groupTexts[i].text = GroupListView.ActiveGroups[i].Name;
+            } else {
+                groupTexts[i].text = string.Empty;
             }
         }
 
