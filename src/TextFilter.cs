@@ -90,7 +90,7 @@ public class TextFilter : FilterBase
 
 	public void Reset()
 	{
-		Values = null;
+		Values = new List<string>();
 		IfAny = false;
 		MatchCase = false;
 	}
