@@ -50,6 +50,7 @@ public class TextMeshProMovable : MonoBehaviour
             Text.rectTransform.offsetMin = new Vector2(0, 0);
             Text.rectTransform.offsetMax = new Vector2(0, 0);
             Text.alignment = TextAlignmentOptions.Center;
+            _move = false;
         }
     }
 
@@ -71,6 +72,8 @@ public class TextMeshProMovable : MonoBehaviour
         while (_move)
         {
             yield return new WaitForSeconds(0.1f);
+            // A short text set during the wait stops the loop before it moves the centred text.
+            if (!_move) yield break;
 
             var currentPos = Text.rectTransform.offsetMin;
             var newPos = new Vector2(currentPos.x -
