@@ -81,21 +81,21 @@ public class TileIdentifier
     }
 
     /// <summary>
-    /// Equality compares zoom and coordinates only, so tiles of different map types count as equal.
+    /// Equality compares map type, zoom and coordinates, so the same tile of two map types is kept twice.
     /// </summary>
     public override bool Equals(object obj)
     {
         if(obj is TileIdentifier)
         {
             var other = (TileIdentifier) obj;
-            return ZoomLevel == other.ZoomLevel && Coordinates == other.Coordinates;
+            return MapType == other.MapType && ZoomLevel == other.ZoomLevel && Coordinates == other.Coordinates;
         }
         return false;
     }
 
     public override int GetHashCode()
     {
-        // A zero zoom or zero map type makes every hash zero.
-        return MapType*ZoomLevel*Coordinates.GetHashCode();
+        // Uses the fields that Equals compares.
+        return (MapType * 31 + ZoomLevel) * 31 + Coordinates.GetHashCode();
     }
 }

@@ -73,7 +73,7 @@ public class PlainLogicTests
         var tile = new TileIdentifier { ZoomLevel = 3, Coordinates = new Vector2Int(-4, 3), MapType = 1 };
         Assert.Equal(0, tile.GetTileX());
         Assert.Equal(1, tile.GetTileY());
-        Assert.Equal(tile, new TileIdentifier { ZoomLevel = 3, Coordinates = new Vector2Int(-4, 3), MapType = 2 });
+        Assert.NotEqual(tile, new TileIdentifier { ZoomLevel = 3, Coordinates = new Vector2Int(-4, 3), MapType = 2 });
         Assert.NotEqual(tile, new TileIdentifier { ZoomLevel = 4, Coordinates = new Vector2Int(-4, 3), MapType = 1 });
     }
 
