@@ -240,7 +240,7 @@ public class TileScanner : SingletonBase<TileScanner>
 			{
 				AltitudeTransform.SetLocalY(altitude);
 				PlanarTransform.SetLocalPlanarPosition(planar);
-				PlanarTransform.localEulerAngles = new Vector3(ScanAngle, targetCameraTransforms[i].Rotation, PlanarTransform.localEulerAngles.y);
+				PlanarTransform.localEulerAngles = new Vector3(ScanAngle, targetCameraTransforms[i].Rotation, 0);
 				CollectTilesInViewport(mapType);
 			}
 			else
