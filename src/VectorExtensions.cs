@@ -1,13 +1,14 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public static class VectorExtensions
 {
     public static string GetAsString(this Vector2 vector2)
     {
-        // Uses the current culture's float format, so in some locales the decimal separator is
-        // also a comma.
-        return vector2.x + "," + vector2.y;
+        // Uses the invariant culture's float format, so the decimal separator is always a
+        // period.
+        return vector2.x.ToString(CultureInfo.InvariantCulture) + "," + vector2.y.ToString(CultureInfo.InvariantCulture);
     }
 
     /// <summary>
