@@ -251,7 +251,8 @@ public class VideoView : MediaElement, IVideoPlayer
 
     public void Restart()
     {
-        Player.DORestart(true);
+        Player.time = 0;
+        Player.Play();
     }
 
     public void Stop()
