@@ -11,7 +11,7 @@ namespace WikiMapProvider
         /// <summary>
         /// Public and serialized, so an asset may override this template.
         /// </summary>
-        public string baseUrl = "https://mt2.googleapis.com/vt/lyrs=y&hl=en&x={0}&y={1}&z={2}";
+        public string baseUrl = "https://mt2.googleapis.com/vt/lyrs=y&hl=en&x={1}&y={2}&z={3}";
 
         public GoogleTileProvider()
         {
@@ -36,8 +36,8 @@ namespace WikiMapProvider
             }
             else
             {
-                // baseUrl reads {0}=x, {1}=y, {2}=z, but serverCode is passed first, so the shown
-                // template takes serverCode, x and y.
+                // baseUrl reads {1}=x, {2}=y, {3}=z; serverCode is passed first as {0}, so the shown
+                // template takes x, y and zoom.
                 return string.Format(baseUrl, serverCode, x, y, zoom);
             }
         }
