@@ -494,7 +494,7 @@ public class XFile
         var texture2DResult = result as Action<bool, Texture2D>;
         if (texture2DResult != null)
         {
-            texture2DResult(true, this.PreviewTexture);
+            texture2DResult(this.PreviewTexture != null, this.PreviewTexture);
             return;
         }
 
@@ -502,7 +502,7 @@ public class XFile
         if (spriteResult != null)
         {
             // The sprite is built once and reused; the pivot at the lower left is (0,0).
-            if (this.PreviewSprite == null)
+            if (this.PreviewSprite == null && this.PreviewTexture != null)
             {
                 this.PreviewSprite = Sprite.Create(
                     this.PreviewTexture,
@@ -513,7 +513,7 @@ public class XFile
                         this.PreviewTexture.height),
                     new Vector2(0.0f, 0.0f));
             }
-            spriteResult(true, this.PreviewSprite);
+            spriteResult(this.PreviewSprite != null, this.PreviewSprite);
             return;
         }
 
@@ -746,8 +746,12 @@ public class XFile
 
                 yield return new WaitUntil(() => !wait);
 
-                // If no texture arrived, PreviewTexture may be null or stale here. The copy needs
+                // If no texture arrived, no preview is built. The copy needs
                 // matching size and format, which the allocation above provides.
+                if (this.DataTexture == null)
+                {
+                    yield break;
+                }
                 Graphics.CopyTexture(this.DataTexture, this.PreviewTexture);
                 // Example: the data is downsized to 128x128 and saved as JPEG at quality 50.
                 this.PreviewTexture = Tools.DownsizeImage(this.PreviewTexture, 128, 128);
@@ -798,8 +802,8 @@ public class XFile
         var stringResult = result as Action<bool, string>;
         if (stringResult != null)
         {
-            // The string is reported as present only when it is non-empty; bytes and textures
-            // always report true, even when null.
+            // The string is reported as present only when it is non-empty, a texture only when it
+            // is not null; bytes always report true, even when null.
             stringResult(this.DataString.HasValue(), this.DataString);
             if (disposeAfter)
             {
@@ -824,7 +828,7 @@ public class XFile
         var texture2DResult = result as Action<bool, Texture2D>;
         if (texture2DResult != null)
         {
-            texture2DResult(true, this.DataTexture);
+            texture2DResult(this.DataTexture != null, this.DataTexture);
             if (disposeAfter)
             {
                 this.DataTexture = null;
@@ -839,7 +843,7 @@ public class XFile
             // in DataSprite.
             this.GetData<Texture2D>((hasTexture, textureData) =>
             {
-                if (this.DataSprite == null)
+                if (this.DataSprite == null && textureData != null)
                 {
                     this.DataSprite = Sprite.Create(
                         textureData,
