@@ -116,13 +116,13 @@ public class XFlow:MonoBehaviour
             yield return new WaitUntil(() => { return tasksInProgress <= 0; });
 
             // A batch holds at most MaxParallelProcess tasks taken from the front of the queue.
-            // Items prioritized in the middle of a batch shift the indices of that batch.
             tasksInProgress = Mathf.Min(tasks.Count, MaxParallelProcess);
             if (tasksInProgress > 0)
             {
-                for (int i = 0; i < tasksInProgress; i++)
+                var batch = tasks.GetRange(0, tasksInProgress);
+                for (int i = 0; i < batch.Count; i++)
                 {
-                    StartCoroutine(tasks[i]);
+                    StartCoroutine(batch[i]);
                 }
             }
 
