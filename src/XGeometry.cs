@@ -96,7 +96,7 @@ public class XGeometry
     }
 
     /// <summary>
-    /// Equality compares only the points, but the hash uses the placemark name. Objects that are
+    /// Equality and the hash both use only the points. Objects that are
     /// not XGeometry throw on the cast.
     /// </summary>
     public override bool Equals(object obj)
@@ -120,6 +120,14 @@ public class XGeometry
 
     public override int GetHashCode()
     {
-        return ParentPlacemarkName.GetHashCode();
+        unchecked
+        {
+            int hash = 17;
+            foreach (Vector2 point in Points)
+            {
+                hash = hash * 31 + point.GetHashCode();
+            }
+            return hash;
+        }
     }
 }
