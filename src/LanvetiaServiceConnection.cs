@@ -168,7 +168,7 @@ public class LanvetiaServiceConnection
     /// </summary>
     public List<MapMarkerData> ShowLanvetiaPlacemark(XElement placemark, string name, List<Vector2> filtererPolygon = null)
     {
-        char[] seperators = { ',' };
+        char[] seperators = { ',', ' ', '\n', '\r', '\t' };
         List<MapMarkerData> markers = new List<MapMarkerData>();
 
         var descendants = placemark.Descendants();
@@ -197,7 +197,7 @@ public class LanvetiaServiceConnection
                 
                 // Tuples are space separated and values comma separated; the first tuple's value
                 // count sets the stride, e.g. "29,41,0 30,42,0" gives 3.
-                string[] coordinateLine = geometry.Value.Trim().Split(' ');
+                string[] coordinateLine = geometry.Value.Trim().Split(new char[] { ' ', '\n', '\r', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 
                 int count = 2;
                 if(coordinateLine.Length > 0)

@@ -265,7 +265,7 @@ public static class XTools
         {
             var dividerChars = new char[]
                     {
-                    ','
+                    ',', ' ', '\n', '\r', '\t'
                     };
             foreach (var coordinatesElement in coordinatesElements)
             {
@@ -273,7 +273,7 @@ public static class XTools
                 geom.ParentPlacemarkName = name;
 
                 // Finding the data container size to locat latitude and longitude data with the same count in between. 
-                string[] coordinatesCuttedBySpaceArray = coordinatesElement.Value.Trim().Split(' ');
+                string[] coordinatesCuttedBySpaceArray = coordinatesElement.Value.Trim().Split(new char[] { ' ', '\n', '\r', '\t' }, StringSplitOptions.RemoveEmptyEntries);
                 int dataContainerSize = 2;
                 if (coordinatesCuttedBySpaceArray.Length != 0)
                 {
