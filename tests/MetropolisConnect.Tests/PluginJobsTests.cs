@@ -140,6 +140,10 @@ public class PluginJobsTests : IDisposable
             new GameObject("FileDragAndDrop").AddComponent<FileDragAndDrop>();
             popups = BuildPopupManager().transform;
         });
+        // A progress popup killed within its second leaves no wait behind that would keep the next popup open.
+        Popup.New().Text("%50").Time(1).Pop();
+        Popup.Kill();
+        Player.RunFrame();
         scene.UserId = 99;
 
         Player.DropFiles(WritePicture("kent.jpg"));
