@@ -125,6 +125,16 @@ public class MapJobsTests : IDisposable
         Assert.Equal(new[] { path }, Static.ActiveMapMarkerSelections);
         MoveMouseTo(map, 200f, 510f);
         Assert.True(map.Module.imlec.gameObject.activeSelf);
+        // Hidden off the path and shown again, the cursor still follows the marker size (Ctrl + wheel).
+        MoveMouseTo(map, 200f, 2000f);
+        Assert.False(map.Module.imlec.gameObject.activeSelf);
+        MoveMouseTo(map, 200f, 510f);
+        Player.SetKey(KeyCode.LeftControl, true);
+        Player.ScrollMouse(new Vector2(0f, 1f));
+        Player.RunFrame();
+        Player.SetKey(KeyCode.LeftControl, false);
+        Player.RunFrames(2);
+        Assert.Equal(OtomatikBoyut.MarkerScaleRatio, map.Module.imlec.transform.localScale.x, 3);
         RightClickAt(map, 200f, 510f);
         PathPointData stop = Assert.Single(path.PathPoints);
         Assert.Equal(200f, stop.Coordinate.x, 0);
