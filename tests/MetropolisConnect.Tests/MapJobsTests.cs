@@ -552,6 +552,32 @@ public class MapJobsTests : IDisposable
     }
 
     [Fact]
+    public void TileLeftAtTheTopZoomLevelIsRemovedWhileTheViewIsAtALowerLevel()
+    {
+        OSMMapProvider.OSMTileProvider osm = Provider("OSM", 1, "OpenStreetMap");
+        typeof(MapsConfig).GetField("isTileProvidersCollected", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        MapEditor map = LoadMapEditor();
+        Static.ActivePresent.Properties.MapType = osm.Id;
+        new GameObject("MapsConfig").AddComponent<MapsConfig>();
+        MapStreamer streamer = MapStreamer.Instance;
+        streamer.tarayici_kamera = map.Camera.Camera;
+        streamer.tile_transform = streamer.Origin;
+        streamer.mesh_streamer_prefab = Tile();
+        streamer.enabled = true;
+        Player.RunFrames(31);
+        Assert.True(streamer.currentZoomLevel < MapStreamer.max_zoom_level);
+
+        // A tile of level 18, as zooming in left it, loads from the cache and is then cleared.
+        string cached = osm.GetCacheFile(256, 18, 131072, 131071);
+        Directory.CreateDirectory(Path.GetDirectoryName(cached));
+        File.WriteAllBytes(cached, new Texture2D(256, 256).EncodeToPNG());
+        MeshStreamer top = Tile().Initialize(new Vector2Int(0, 1), new Vector2Int(131072, 131071), 18);
+        top.gameObject.SetActive(true);
+        Assert.True(Player.RunUntil(() => top == null));
+        Assert.Empty(streamer.tile_matrix[18]);
+    }
+
+    [Fact]
     public void KmlPointsAreDistributedToTheGroupScenesWhosePolygonHoldsThem()
     {
         // A group of district scenes, each led by its district's polygon; the third holds none of the points.
@@ -720,6 +746,17 @@ public class MapJobsTests : IDisposable
         row.gameObject.SetActive(false);
         SetSerialized(box, "TogglePrefab", row);
         return RegisterPrefab(box);
+    }
+
+    // A map tile as the streamer's prefab holds it: the tile and its renderer, inactive until placed.
+    private static MeshStreamer Tile()
+    {
+        GameObject go = new GameObject("Tile");
+        go.SetActive(false);
+        MeshStreamer tile = go.AddComponent<MeshStreamer>();
+        tile.mesh_renderer = go.AddComponent<MeshRenderer>();
+        tile.mesh_renderer.sharedMaterial = new Material(Shader.Find("Unlit/Transparent"));
+        return tile;
     }
 
     private static OSMMapProvider.OSMTileProvider Provider(string assetName, int id, string name)
