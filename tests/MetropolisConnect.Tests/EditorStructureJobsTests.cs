@@ -182,6 +182,20 @@ public class EditorStructureJobsTests : IDisposable
         Assert.Same(parks, GroupListView.ActiveGroup);
         Assert.Equal(new[] { nature, parks, null }, GroupListView.ActiveGroups);
 
+        // A move cancelled with Escape puts the row back in its place, its subgroups folded; selecting it opens them.
+        Player.Click(Row(GroupBoxOf(nature), "Move"));
+        Player.PressKey(KeyCode.Escape);
+        Player.RunFrames(2);
+        Transform rows = Object.FindObjectOfType<EditorGroupListView>().GroupsTransform;
+        Assert.Equal(new[] { "Tarih", "Doğa" }, Enumerable.Range(0, rows.childCount)
+            .Select(i => rows.GetChild(i).GetComponent<EditorGroupBox>()).Where(box => box != null && box.gameObject.activeSelf).Select(box => box.TextGroupName.text));
+        Player.Click(GroupBoxOf(nature).gameObject);
+        Player.RunFrame();
+        Assert.True(GroupBoxOf(parks) != null && GroupBoxOf(parks).gameObject.activeInHierarchy);
+        Assert.Same(GroupBoxOf(nature).SubgroupsTransform, GroupBoxOf(parks).transform.parent);
+        Player.Click(GroupBoxOf(parks).gameObject);
+        Player.RunFrame();
+
         Player.Click(Row(GroupBoxOf(parks), "Rename"));
         Answer("Bahçeler");
         Assert.Equal("Bahçeler", parks.Name);
