@@ -330,12 +330,15 @@ public class MediaEditorJobsTests : IDisposable
         pieces = Pieces(chart);
         Assert.Equal(new[] { "Ankara", "İzmir" }, pieces.Select(piece => piece.Name));
         Assert.False(chartEditor.SaveButton.interactable);
+        Assert.True(chartEditor.RaycastHitTarget.activeSelf); // the stored backdrop is shown behind it
+        Player.TypeInto(pieces[0].transform.Find("Value").gameObject, "2,5"); // the comma is the decimal point
         chart.DeleteChartPiece(pieces[1]); // the piece's delete button, wired in its prefab with the piece as argument
         Player.Click(chartEditor.SaveButton.gameObject);
         Player.RunFrame();
 
         Assert.Same(box, Assert.Single(scene.Medias));
         Assert.Equal(new[] { "Ankara" }, ChartHelper.CreateChartModelFromJson(File.ReadAllText(file.ReadDataPath)).ChartPieces.Select(piece => piece.Name));
+        Assert.Equal(2.5, ChartHelper.CreateChartModelFromJson(File.ReadAllText(file.ReadDataPath)).ChartPieces[0].Value);
         Assert.True(File.Exists(Static.ActivePresent.CachePath));
     }
 
