@@ -218,6 +218,18 @@ public class MapJobsTests : IDisposable
         CtrlKey(KeyCode.X);
         Assert.Equal(new[] { "Bir", "Iki" }, markers.Select(it => it.Name));
         Assert.Equal(new[] { "Kopru" }, Static.CopiedMapMarkers.Select(it => it.Name));
+
+        // In another user's scene the rename is refused, and the map keys still answer.
+        map.Scene.UserId = UserId + 1;
+        LeftClickAt(map, 100f, 100f);
+        Key(KeyCode.F2);
+        prompt = Object.FindObjectOfType<ShortTextPrompt>();
+        Player.TypeInto(prompt.metinText.gameObject, "Baska");
+        Player.Click(prompt.onayButonu.gameObject);
+        Player.RunFrames(2);
+        Assert.Equal("Bir", bir.Name);
+        Key(KeyCode.Escape);
+        Assert.Empty(selection);
     }
 
     [Fact]
@@ -280,6 +292,10 @@ public class MapJobsTests : IDisposable
         Assert.Equal(new[] { poiView.MapMarkerData }, Static.ActivePOISelections);
         Player.Click(map.PriorityToggle);
         Assert.True(poi.IsPrior);
+        // Cut cannot copy a fixed pin, so it keeps it.
+        CtrlKey(KeyCode.X);
+        Assert.Equal(STR.POIsCannotBeCopied, CloseWarning());
+        Assert.Single(pois);
         Key(KeyCode.Delete);
         Assert.Empty(pois);
         Assert.True(Static.ActivePresent.IsChanged);
@@ -402,6 +418,11 @@ public class MapJobsTests : IDisposable
         Assert.All(markers, it => Assert.NotNull(it.MapMarker));
         Vector3 camera = map.Camera.GetCameraTransform();
         Assert.InRange(camera.x, markers[0].Coordinates[0].x, markers[1].Coordinates[1].x);
+
+        // An answer without a boundary is refused with a warning.
+        searcher.ParseGeoKml("<reversegeocode><error>Unable to geocode</error></reversegeocode>", "Yok");
+        Assert.Equal(STR.AnErrorOccuredWhileCreatingPolygonPleaseTryAgain, CloseWarning());
+        Assert.Equal(2, markers.Count);
     }
 
     [Fact]
