@@ -86,6 +86,15 @@ public class MediaJobsTests : IDisposable
         Assert.Equal((128, 72), (preview.width, preview.height));
         Assert.False(Tools.Instance.VideoPreviewGeneratorBusy);
         Assert.False(Tools.Instance.VideoPlayer.isPlaying);
+
+        // A file the video player cannot read ends its import too, without a preview, and frees the generator.
+        string unreadable = Path.Combine(dataFolder, "bozuk.mp4");
+        File.WriteAllText(unreadable, "video değil");
+        XFile unreadableImport = null;
+        FileWizard.ImportFile(FileFormat.mp4, unreadable, xFile => unreadableImport = xFile);
+        Assert.True(Player.RunUntil(() => unreadableImport != null), "the import of an unreadable video did not end");
+        Assert.False(Tools.Instance.VideoPreviewGeneratorBusy);
+        Assert.False(FileWizard.IsImporting);
     }
 
     [Fact]
