@@ -109,6 +109,11 @@ public class MediaEditorJobsTests : IDisposable
             scene.Medias.Skip(1).Select(box => (box.MediaDatas.Single().Name, box.MediaType)).OrderBy(box => box.Name));
         Assert.Equal(4, Boxes(gallery).Length);
         Assert.Equal(string.Format(STR.MediaCount, 4), gallery.MediaToggleText.text);
+
+        // A picture that is gone by the time it is read is warned about; the rest of its batch is still added.
+        MediaBoxFactory.CreateMediasFromPaths(new[] { WritePicture("iskele.jpg"), Path.Combine(dataFolder, "silinen.jpg") }, MediaType.Picture);
+        Assert.True(Player.RunUntil(() => scene.Medias.Count == 5), "the batch with a missing picture was not added");
+        Assert.Equal("iskele", scene.Medias[4].MediaDatas.Single().Name);
     }
 
     // The headers of an MP4 file (no media data): a one-second movie whose one video track is 256 x 256.
