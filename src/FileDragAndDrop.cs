@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using TELVOZO.Win32;
+using B83.Win32;
 
 public class FileDragAndDrop : MonoBehaviour
 {

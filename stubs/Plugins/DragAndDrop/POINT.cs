@@ -1,6 +1,6 @@
-// Stand-in for the Win32 POINT struct of the drag-and-drop hook (B83.Win32, here TELVOZO.Win32): a position in
+// Stand-in for the Win32 POINT struct of the drag-and-drop hook (B83.Win32): a position in
 // window pixels, y counted from the top.
-namespace TELVOZO.Win32
+namespace B83.Win32
 {
     public struct POINT
     {

@@ -1,11 +1,11 @@
-// Stand-in for the drag-and-drop hook of B83.Win32 (here TELVOZO.Win32): while installed, files dropped on the
+// Stand-in for the drag-and-drop hook of B83.Win32: while installed, files dropped on the
 // window (the host's Player.DropFiles) raise OnDroppedFiles with their paths and the mouse position, in window
 // pixels from the top left.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.StandIn;
 
-namespace TELVOZO.Win32
+namespace B83.Win32
 {
     public delegate void DroppedFilesEvent(List<string> aPathNames, POINT aDropPoint);
 

@@ -1,6 +1,6 @@
-// Stand-in for the Win32 window-message enum of the drag-and-drop hook (B83.Win32, here TELVOZO.Win32): only the
+// Stand-in for the Win32 window-message enum of the drag-and-drop hook (B83.Win32): only the
 // message the hook listens for.
-namespace TELVOZO.Win32
+namespace B83.Win32
 {
     public enum WM : uint
     {

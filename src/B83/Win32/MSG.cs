@@ -1,7 +1,7 @@
 using System;
 using Microsoft.Win32;
 
-namespace TELVOZO.Win32
+namespace B83.Win32
 {
     /// <summary>
     /// https://msdn.microsoft.com/en-us/library/windows/desktop/ms644998%28v=vs.85%29.aspx

@@ -1,7 +1,7 @@
 using System;
 using Microsoft.Win32;
 
-namespace TELVOZO.Win32
+namespace B83.Win32
 {
     /// <summary>
     /// lParam arrives by ref as MSG, as in a GetMsgProc hook.
