@@ -83,7 +83,7 @@ public class EditorStructureJobsTests : IDisposable
         Directory.Delete(dataFolder, true);
     }
 
-    // ---- J20 ------------------------------------------------------------------------------------------------
+    // ---- Add a scene ----------------------------------------------------------------------------------------
 
     [Fact]
     public void NewSceneNamedInPromptGetsServerIdJoinsActiveGroupAtCameraViewAndIsCached_WithNoActiveGroupJoinsRoot()
@@ -158,7 +158,7 @@ public class EditorStructureJobsTests : IDisposable
         Assert.True(present.IsChanged);
     }
 
-    // ---- J21 ------------------------------------------------------------------------------------------------
+    // ---- Groups and subgroups -------------------------------------------------------------------------------
 
     [Fact]
     public void GroupIsAddedGetsRenamedSubgroupWhichIsDeletedThenGroupIsMovedToTheTop()
@@ -223,7 +223,7 @@ public class EditorStructureJobsTests : IDisposable
         Assert.Contains("Doğa", File.ReadAllText(present.CachePath));
     }
 
-    // ---- J22 ------------------------------------------------------------------------------------------------
+    // ---- Rename, delete, move, show and hide a scene --------------------------------------------------------
 
     [Fact]
     public void SceneIsRenamedHiddenMovedAndDeleted()
@@ -299,7 +299,7 @@ public class EditorStructureJobsTests : IDisposable
         Assert.DoesNotContain(Player.Log, line => line.StartsWith("Exception"));
     }
 
-    // ---- J23 ------------------------------------------------------------------------------------------------
+    // ---- Copy and paste -------------------------------------------------------------------------------------
 
     [Fact]
     public void CopiedScenePastesAsNewSceneNotLinked_CopiedGroupPastesLinkedOrNotIntoOtherPresentationsAndIsSaved()
@@ -355,7 +355,7 @@ public class EditorStructureJobsTests : IDisposable
         Assert.False(File.Exists(PathOf.ClipboardFile));
     }
 
-    // ---- J24 ------------------------------------------------------------------------------------------------
+    // ---- Unlink ---------------------------------------------------------------------------------------------
 
     [Fact]
     public void UnlinkedSceneOfAnotherUserBecomesOwnWithClonedPictureAndStaysHidden_UnlinkedGroupRenewsEveryScene()
@@ -392,7 +392,7 @@ public class EditorStructureJobsTests : IDisposable
         Assert.All(group.Scenes, scene => Assert.Equal(UserId, scene.UserId));
     }
 
-    // ---- J25 ------------------------------------------------------------------------------------------------
+    // ---- Scene name, description, notes and animations ------------------------------------------------------
 
     [Fact]
     public void ActiveSceneNameDescriptionAndNotesAreEditedWithinTheirLimits()
@@ -433,7 +433,7 @@ public class EditorStructureJobsTests : IDisposable
         Assert.True(present.IsChanged);
     }
 
-    // ---- J27 ------------------------------------------------------------------------------------------------
+    // ---- Leave, revert and clean up -------------------------------------------------------------------------
 
     [Fact]
     public void LogoAsksBeforeLeavingWithUnsavedEdits_DeclineStays_ConfirmCachesAndGoesHome()
@@ -550,7 +550,7 @@ public class EditorStructureJobsTests : IDisposable
         Assert.Equal(STR.YouCantChangeThis, window.GetComponentInChildren<InspectStatusInfo>().GetComponentInChildren<TMP_Text>().text);
     }
 
-    // ---- J26 ------------------------------------------------------------------------------------------------
+    // ---- Presentation settings ------------------------------------------------------------------------------
 
     [Fact]
     public void PresentationSettingsWindowStoresCardTextsVisibilityLogoAndCameraSpeed()
@@ -584,7 +584,7 @@ public class EditorStructureJobsTests : IDisposable
         Assert.Contains("Metropolis A.Ş.", File.ReadAllText(present.CachePath));
     }
 
-    // ---- J51 ------------------------------------------------------------------------------------------------
+    // ---- Save locally ---------------------------------------------------------------------------------------
 
     [Fact]
     public void EditsAreCachedAtMostOnceAMinuteAndOnQuit()
@@ -616,7 +616,7 @@ public class EditorStructureJobsTests : IDisposable
         Assert.True(cached.IsChanged);
     }
 
-    // ---- J52 ------------------------------------------------------------------------------------------------
+    // ---- Save to the data server ----------------------------------------------------------------------------
 
     [Fact]
     public void CtrlSSavesEditedPresentationToServerAndKeepsItAsDownloadedCopy()
@@ -709,7 +709,7 @@ public class EditorStructureJobsTests : IDisposable
         Assert.Null(server.Store.FindPresent(present.Id));
     }
 
-    // ---- J53 ------------------------------------------------------------------------------------------------
+    // ---- Background uploads ---------------------------------------------------------------------------------
 
     [Fact]
     public void ImportedPicturesWaitInUploadWindowWhileOffline_CancelledOneIsDropped_OtherUploadsWhenOnline()
@@ -741,7 +741,7 @@ public class EditorStructureJobsTests : IDisposable
         Assert.False(UploadsWindow.Instance.Window.activeSelf);
     }
 
-    // ---- J54 ------------------------------------------------------------------------------------------------
+    // ---- Connection indicator -------------------------------------------------------------------------------
 
     [Fact]
     public void ConnectionIndicatorGoesGreyWhenDataServerStopsAndBackWhenItReturns()

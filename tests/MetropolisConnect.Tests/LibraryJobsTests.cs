@@ -20,7 +20,7 @@ using Xunit;
 using static Start.StartScenes;
 
 /// <summary>
-/// The presentation library of the Home scene (jobs J06-J19) through its own controllers (PresentListController,
+/// The presentation library of the Home scene through its own controllers (PresentListController,
 /// PresentBox, PresentationContextMenu, GroupWindow, PresentGroupView, PresentShareWindow), against the data server
 /// running in-process. Each test begins behind the licence check: it registers its session with the data server and
 /// sets what a login would leave, then loads the Home scene that BuildHome builds.

@@ -17,9 +17,9 @@ using Object = UnityEngine.Object;
 using static Start.StartScenes;
 
 /// <summary>
-/// J32 through the editor's selection panel (SelectionPropertyDrawer): the outline colour, legend, icon and
-/// picture of the markers selected in the marker list. The Editor scene holds only the marker list, the selection
-/// module, the panel and the inspector with the element prefabs the panel adds.
+/// The marker property jobs through the editor's selection panel (SelectionPropertyDrawer): the outline colour,
+/// legend, icon and picture of the markers selected in the marker list. The Editor scene holds only the marker
+/// list, the selection module, the panel and the inspector with the element prefabs the panel adds.
 /// </summary>
 public class MarkerPropertiesJobsTests : IDisposable
 {

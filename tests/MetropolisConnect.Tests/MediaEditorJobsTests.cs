@@ -27,7 +27,7 @@ using Object = UnityEngine.Object;
 using static Start.StartScenes;
 
 /// <summary>
-/// The editor's media jobs (§E, §F of jobs.md) as the editor scene joins them: the gallery's photo pair, folder
+/// The editor's media and data-source jobs as the editor scene joins them: the gallery's photo pair, folder
 /// import and import checks, text, rich-text and web-page slides, charts, media box management, and the data-source
 /// jobs. The first scene (Tools, FileWizard) is the start's; each test adds the editor-scene objects its job touches.
 /// </summary>

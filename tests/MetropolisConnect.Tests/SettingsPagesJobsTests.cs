@@ -15,7 +15,7 @@ using Xunit;
 using static Start.StartScenes;
 
 /// <summary>
-/// J57's settings pages not covered by LoginAndSettingsJobsTests: the user, keyboard, graphics and map pages, opened
+/// The settings pages not covered by LoginAndSettingsJobsTests: the user, keyboard, graphics and map pages, opened
 /// from the Home scene's settings button, their rows drawn from the panel's setting inputs and the inspector's
 /// element prefabs.
 /// </summary>

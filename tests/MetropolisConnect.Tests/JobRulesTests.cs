@@ -17,17 +17,17 @@ using Xunit;
 using static Start.StartScenes;
 
 /// <summary>
-/// The rules that the mends of the existing files touch and that a job rests on: the present modes the
+/// Rules that jobs rest on: the present modes the
 /// settings page lists, the editor's arrow keys stepping through scenes, and a data source's text filter
 /// sent to the feature service.
 /// </summary>
-public class MendsTests : IDisposable
+public class JobRulesTests : IDisposable
 {
     private readonly string dataFolder;
 
-    public MendsTests()
+    public JobRulesTests()
     {
-        dataFolder = Directory.CreateTempSubdirectory("metropolis-mends-").FullName;
+        dataFolder = Directory.CreateTempSubdirectory("metropolis-rules-").FullName;
         Player.Reset(dataFolder);
         PathOf.Initialize();
     }
