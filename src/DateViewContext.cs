@@ -34,7 +34,7 @@ public class DateViewContext : ViewContext<DatePickerData>
         _monthDropdown.ClearOptions();
         _monthDropdown.AddOptions(GetMonths());
         // Dropdown values are zero-based; January is 0.
-        _monthDropdown.SetValueWithoutNotify((int)dataPickerData.Date.Value.Month - 1);
+        _monthDropdown.SetValueWithoutNotify(dataPickerData.Date.Value.Month - 1);
         // Listeners are added on each ApplyData call, so repeated calls stack handlers on the
         // dropdown and the buttons.
         _monthDropdown.onValueChanged.AddListener(OnYearDropDownChanged);

@@ -222,7 +222,7 @@ public class EditorSceneListView : SceneListView
     {
         MoveMode = true;
         // The move button is placed beside the box being moved, in the same parent.
-        var mv = Instantiate(Prefab_MoveSceneBoxButton, sceneBoxToMove.transform.parent) as MoveSceneButton;
+        var mv = Instantiate(Prefab_MoveSceneBoxButton, sceneBoxToMove.transform.parent);
         mv.Hazirla(this, sceneBoxToMove);
     }
 

@@ -212,7 +212,7 @@ public class MapCacheData
                             {
                                 Name = item2.ParentPlacemarkName,
                                 Category = iconCategory,
-                                Coordinate = new Vector2((float)item2.Points[0].x, (float)item2.Points[0].y)
+                                Coordinate = new Vector2(item2.Points[0].x, item2.Points[0].y)
                             };
                             mapIcons.Add(mapIcon);
                         }

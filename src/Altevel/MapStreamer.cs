@@ -380,7 +380,7 @@ namespace Altevel
                 SortableCoordinate sortable = yuklenecek_koordinatlar[0];
                 yuklenecek_koordinatlar.RemoveAt(0);
 
-                Vector2Int position = new Vector2Int((int)sortable.cameraPosition.x, (int)sortable.cameraPosition.y);
+                Vector2Int position = new Vector2Int(sortable.cameraPosition.x, sortable.cameraPosition.y);
                 // A tile that already exists is skipped, and the next item is tried at once. Each
                 // call creates at most one new tile.
                 if (tile_matrix.ContainsKey(currentZoomLevel) && tile_matrix[currentZoomLevel].ContainsKey(position))
