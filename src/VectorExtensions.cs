@@ -17,8 +17,7 @@ public static class VectorExtensions
     /// </summary>
     public static string GetAsString(this List<Vector2> vector2List)
     {
-        List<string> test = vector2List.ConvertAll<string>(it => GetAsString(it));
-        return string.Join(" ", test);
+        return string.Join(" ", vector2List.ConvertAll<string>(it => GetAsString(it)));
     }
 
     public static Vector2 SwapXY(this Vector2 vIn)

@@ -51,8 +51,7 @@ namespace Altevel.MetropolisConnect.Toolbox
             {
                 if (item is T)
                 {
-                    T i = (T)item;
-                    return i;
+                    return (T)item;
                 }
             }
 
