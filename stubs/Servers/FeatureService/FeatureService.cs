@@ -160,7 +160,7 @@ namespace Servers
                 }
             }
             string filterText = Parameter(query, "cql_filter");
-            Func<XElement, bool> filter = filterText.Length > 0 ? new CqlParser(filterText).Parse() : null;
+            Func<(XElement Feature, Dictionary<string, string> Attributes), bool> filter = filterText.Length > 0 ? new CqlParser(filterText).Parse() : null;
             int count = int.TryParse(Parameter(query, "count", "maxFeatures"), out int n) && n > 0 ? n : int.MaxValue;
 
             XDocument document = XDocument.Load(file.FilePath);
@@ -169,7 +169,7 @@ namespace Servers
             {
                 bool keep = kept < count
                             && (box == null || InBox(feature, box))
-                            && (filter == null || filter(feature));
+                            && (filter == null || filter((feature, Attributes(feature))));
                 if (keep)
                 {
                     kept++;
@@ -366,9 +366,9 @@ namespace Servers
                 }
             }
 
-            public Func<XElement, bool> Parse()
+            public Func<(XElement Feature, Dictionary<string, string> Attributes), bool> Parse()
             {
-                Func<XElement, bool> expression = Or();
+                Func<(XElement Feature, Dictionary<string, string> Attributes), bool> expression = Or();
                 if (position != tokens.Count)
                 {
                     throw new WfsException("InvalidParameterValue", "Unexpected '" + tokens[position] + "' in cql_filter");
@@ -376,7 +376,7 @@ namespace Servers
                 return expression;
             }
 
-            private Func<XElement, bool> Or()
+            private Func<(XElement Feature, Dictionary<string, string> Attributes), bool> Or()
             {
                 var left = And();
                 while (IsKeyword("OR"))
@@ -389,7 +389,7 @@ namespace Servers
                 return left;
             }
 
-            private Func<XElement, bool> And()
+            private Func<(XElement Feature, Dictionary<string, string> Attributes), bool> And()
             {
                 var left = Factor();
                 while (IsKeyword("AND"))
@@ -402,7 +402,7 @@ namespace Servers
                 return left;
             }
 
-            private Func<XElement, bool> Factor()
+            private Func<(XElement Feature, Dictionary<string, string> Attributes), bool> Factor()
             {
                 string token = Next();
                 if (token == "(" || token == "[")
@@ -432,7 +432,7 @@ namespace Servers
                         position += 2;
                     }
                     Expect(")");
-                    return f => InBox(f, box);
+                    return f => InBox(f.Feature, box);
                 }
 
                 string attribute = token;
@@ -445,7 +445,7 @@ namespace Servers
                         pattern = "%" + pattern + "%";
                     }
                     var regex = new Regex("^" + Regex.Escape(pattern).Replace("%", ".*").Replace("_", ".") + "$", RegexOptions.Singleline);
-                    return f => Attributes(f).TryGetValue(attribute, out string v) && regex.IsMatch(Fold(v));
+                    return f => f.Attributes.TryGetValue(attribute, out string v) && regex.IsMatch(Fold(v));
                 }
                 if (IsKeyword("BETWEEN"))
                 {
@@ -457,7 +457,7 @@ namespace Servers
                     }
                     position++;
                     string high = Value(Next());
-                    return f => Attributes(f).TryGetValue(attribute, out string v) && Compare(v, low) >= 0 && Compare(v, high) <= 0;
+                    return f => f.Attributes.TryGetValue(attribute, out string v) && Compare(v, low) >= 0 && Compare(v, high) <= 0;
                 }
 
                 string op = Next();
@@ -473,7 +473,7 @@ namespace Servers
                     ">=" => r => r >= 0,
                     _ => throw new WfsException("InvalidParameterValue", "Unknown operator '" + op + "' in cql_filter")
                 };
-                return f => Attributes(f).TryGetValue(attribute, out string v) && test(Compare(v, operand));
+                return f => f.Attributes.TryGetValue(attribute, out string v) && test(Compare(v, operand));
             }
 
             /// <summary>LIKE ignores case, the Turkish dotted and dotless i included.</summary>
