@@ -26,9 +26,9 @@ public static class MouseModeTranslator
         switch (type)
         {
             case MouseMode.RIGHT_HANDED:
-                return "Solak";
-            case MouseMode.LEFT_HANDED:
                 return "Sağlak";
+            case MouseMode.LEFT_HANDED:
+                return "Solak";
             default:
                 throw new System.ArgumentOutOfRangeException(nameof(type), type, null);
         }
