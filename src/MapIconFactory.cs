@@ -89,8 +89,7 @@ public class MapIconFactory : MonoBehaviour
         {
             var instantiatedView = InstantiatedViews[i];
             var transform = instantiatedView.View.transform;
-            // currentZoomLevel is never assigned here, so it stays 0 and views stay hidden while
-            // the threshold is above 0.
+            currentZoomLevel = Altevel.MapStreamer.Instance.currentZoomLevel;
             instantiatedView.View.gameObject.SetActive(currentZoomLevel >= zoomLevelForVisibility);
             var targetTransform = instantiatedView.TargetTransform;
             // The map's 2D coordinate (x, y) lies on the world XZ plane at height 0.
