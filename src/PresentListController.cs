@@ -774,6 +774,7 @@ public class PresentListController : Single.SingletonBase<PresentListController>
 
         if (Tools.GetInitConfig().OnlineStore)
         {
+            resp = new PresentsInfoListResponse { UserPresentsInfo = respV2.Presents };
             InitializeOnlineLibrary(resp);
             if (Static.IsOnlineStore)
             {

@@ -106,6 +106,11 @@ public class LibraryJobsTests : IDisposable
         Assert.True(projects.RecentTransform.gameObject.activeSelf);
         Assert.Equal(new[] { "Gruplu Sunum" }, RowNames(projects.RecentTransform));
         Assert.Equal(3, list.GetComponentsInChildren<PresentBox>(true).Length);
+
+        // With the online store on, the listing also fills the online library window.
+        Tools.GetInitConfig().OnlineStore = true;
+        OpenHome();
+        Assert.Equal(new[] { "Kent Sunumu", "Gruplu Sunum" }, list.OnlineLibraryWindow.GetComponentsInChildren<TMP_Text>().Select(t => t.text.Split('\n')[0]));
     }
 
     [Fact]
@@ -674,6 +679,11 @@ public class LibraryJobsTests : IDisposable
         list.GroupPresentation = GroupViewPrefab();
         list.GroupsPresent_Gameobject = GroupWindowPrefab();
         list.PresentShareWindow = ShareWindow(canvas.transform);
+        list.OnlineLibraryWindow = Ui<OnlineLibraryWindow>("OnlineLibraryWindow", canvas.transform);
+        SetSerialized(list.OnlineLibraryWindow, "ListContent", list.OnlineLibraryWindow.transform);
+        Button libraryRow = Ui<Button>("LibraryRow", null);
+        Ui<TextMeshProUGUI>("Label", libraryRow.transform);
+        SetSerialized(list.OnlineLibraryWindow, "RowPrefab", libraryRow);
         shareWindow = list.PresentShareWindow;
 
         refreshButton = ButtonTo("ButtonRefresh", canvas.transform, list.OnClicked_Refresh);
