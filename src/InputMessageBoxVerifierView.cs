@@ -26,13 +26,13 @@ public class InputMessageBoxVerifierView : SingletonBase<InputMessageBoxVerifier
         // twice on one instance makes a single click invoke OnSubmit twice.
         SubmitButton.onClick.AddListener(() =>
         {
-            OnSubmit.Invoke(InputField.text);
             // Locks the dialog while the input is being checked; a later Verified closes it and
             // Denied unlocks it.
             SubmitButton.gameObject.SetActive(false);
             CancelButton.gameObject.SetActive(false);
             LoadingImage.gameObject.SetActive(true);
             InputField.interactable = false;
+            OnSubmit.Invoke(InputField.text);
         });
 
         CancelButton.onClick.AddListener(() =>
