@@ -44,12 +44,11 @@ public class MapLineElement : MapElement
              {
                  if (hasTexture && iconTexture != null)
                  {
-                     Icon.gameObject.SetActive(true);
-
                      // The preview may arrive after this element is destroyed; the Unity null
                      // check guards the component accesses below.
                      if (this != null)
                      {
+                         Icon.gameObject.SetActive(true);
                          // Keeps the icon's aspect ratio, e.g. a 200x100 texture gives 2.
                          Icon.GetComponent<AspectRatioFitter>().aspectRatio = (float)iconTexture.width / iconTexture.height;
                          Icon.texture = iconTexture;
