@@ -316,11 +316,11 @@ public static partial class XImporter
                 SceneListView.ActiveScene.MapData.MapMarkers.AddRange(mapMarkers);
                 break;
             case TargetNode.ForEachSceneInSelectedGroup:
-                // The same marker instances are added to every scene's list.
-                GroupListView.ActiveGroup.GetScenes().ForEach(it => it.MapData.MapMarkers.AddRange(mapMarkers));
+                // Every scene gets its own copies of the markers.
+                GroupListView.ActiveGroup.GetScenes().ForEach(it => it.MapData.MapMarkers.AddRange(mapMarkers.ConvertAll(marker => marker.GetNew())));
                 break;
             case TargetNode.ForEachSceneInPresent:
-                Static.ActivePresent.RootGroup.GetScenes().ForEach(it => it.MapData.MapMarkers.AddRange(mapMarkers));
+                Static.ActivePresent.RootGroup.GetScenes().ForEach(it => it.MapData.MapMarkers.AddRange(mapMarkers.ConvertAll(marker => marker.GetNew())));
                 break;
             default:
                 Tools.WarningMessage(STR.ErrorCodeCS4566PleaseContactWithDeveloper);
@@ -560,9 +560,10 @@ public static partial class XImporter
     /// <summary>
     /// A JsonReaderException is logged and reading simply continues from the reader's new position,
     /// so malformed spans are skipped rather than ending the import. It recurses once per
-    /// consecutive failure, and returns false only when Read itself reports the end of input.
+    /// consecutive failure, and returns false when Read itself reports the end of input or fails
+    /// again at the same place, where the reader cannot move on.
     /// </summary>
-    private static bool HandleRead(JsonReader reader)
+    private static bool HandleRead(JsonReader reader, JsonReaderException lastFailure = null)
     {
         try
         {
@@ -571,7 +572,7 @@ public static partial class XImporter
         catch (JsonReaderException ex)
         {
             Debug.LogWarning(ex.Message);
-            return HandleRead(reader);
+            return (lastFailure == null || ex.LineNumber != lastFailure.LineNumber || ex.LinePosition != lastFailure.LinePosition) && HandleRead(reader, ex);
         }
     }
 
@@ -832,14 +833,16 @@ public static partial class XImporter
     private static string GetParseToStingGeometryData(string geometry)
     {
         char[] splitter = new char[] { ' ' };
-        // Each whitespace-separated tuple loses its text from the last comma onward. "lon,lat,alt"
-        // keeps "lon,lat", and "lon,lat" keeps only "lon". A tuple with no comma makes LastIndexOf
-        // return -1, and Remove then throws.
+        // A whitespace-separated tuple with three parts loses its altitude: "lon,lat,alt" keeps
+        // "lon,lat". A "lon,lat" tuple or a lone number stays as it is.
         string[] splitted = geometry.Trim().Split(splitter, StringSplitOptions.RemoveEmptyEntries);
         string result = "";
         for (int i = 0; i < splitted.Length; i++)
         {
-            splitted[i] = splitted[i].Remove(splitted[i].LastIndexOf(","));
+            if (splitted[i].Count(c => c == ',') == 2)
+            {
+                splitted[i] = splitted[i].Remove(splitted[i].LastIndexOf(","));
+            }
             result += $"{splitted[i]}" + ",";
         }
         return result;
@@ -1225,6 +1228,7 @@ public static partial class XImporter
         }
         else
         {
+            XProgress.End();
             Tools.WarningMessage(STR.CannotFindAnyMarkersForSpecifiedFilterSettings);
         }
     }

@@ -646,6 +646,16 @@ public class MapJobsTests : IDisposable
         Assert.Equal(new[] { 3 }, group.DisabledScenes);
         Vector2 moda = GPSCalculator.Find_Meters(new GPS_Coordinate { longitude = 29.03, latitude = 40.98 });
         Assert.Equal(moda, kadikoy.MapData.MapMarkers[1].Coordinates[0]);
+
+        // A KML whose points lie in none of the scenes: the warning says so, and the full-screen progress is gone.
+        File.WriteAllText(kml, "<kml xmlns=\"http://www.opengis.net/kml/2.2\"><Document>" + Placemark("Bursa", "29.06,40.19,0") + "</Document></kml>");
+        Player.QueueDialogAnswer(kml);
+        XImporter.DistributeKMLPointsToGroup();
+        Player.RunFrame();
+        Player.Click(Object.FindObjectOfType<MessageBoxSelectQuestion>().transform.Find("Apply").gameObject);
+        Assert.True(Player.RunUntil(() => Object.FindObjectOfType<UyariPenceresi>() != null));
+        Assert.Equal(STR.CannotFindAnyMarkersForSpecifiedFilterSettings, Object.FindObjectOfType<UyariPenceresi>().mesajKutusu.text);
+        Assert.False(XProgress.InProgress);
     }
 
     [Fact]

@@ -44,8 +44,10 @@ public class OwnCodeTests : IDisposable
         Player.RegisterScene(STR.SceneEditor, 2, () => { });
         XProgressOverlay();
         var scene = new SceneData();
+        var secondScene = new SceneData();
         Static.ActivePresent = new PresentData();
         Static.ActivePresent.RootGroup.Scenes.Add(scene);
+        Static.ActivePresent.RootGroup.Scenes.Add(secondScene);
 
         string geoJson = Path.Combine(dataFolder, "ilceler.geojson");
         File.WriteAllText(geoJson, "{\"type\":\"FeatureCollection\",\"features\":[{\"type\":\"Feature\",\"properties\":{\"name\":\"Kadikoy\"}," +
@@ -55,23 +57,35 @@ public class OwnCodeTests : IDisposable
         using (var writer = new StreamWriter(zip.CreateEntry("doc.kml").Open()))
         {
             writer.Write("<kml xmlns=\"http://www.opengis.net/kml/2.2\"><Document><Placemark><name>Moda</name>" +
-                "<Point><coordinates>29.025,40.981,0</coordinates></Point></Placemark></Document></kml>");
+                "<Point><coordinates>29.025,40.981,0</coordinates></Point></Placemark>" +
+                "<Placemark><name>Fenerbahce</name><Point><coordinates>29.04,40.975</coordinates></Point></Placemark></Document></kml>");
         }
+        // A file the JSON reader stops in, at the same place each time it is asked to read on.
+        string broken = Path.Combine(dataFolder, "bozuk.geojson");
+        File.WriteAllText(broken, "{\"type\":\"FeatureCollection\",\"features\":[1, }");
 
         // The import panel's settings (MapDataImporter.OnClickedImport): every geometry a marker, in every scene.
         var preset = new ImportPreset { TargetNode = TargetNode.ForEachSceneInPresent, Structure = Structure.GeometriesToMarkers, GeoFilter = GeoFilter.None, UseNames = true };
         bool completed = false, failed = false;
-        XImporter.Import(new List<string> { geoJson, kmz }, preset, () => failed = true, () => completed = true);
+        XImporter.Import(new List<string> { geoJson, kmz, broken }, preset, () => failed = true, () => completed = true);
         Assert.True(Player.RunUntil(() => completed || failed));
 
         Assert.False(failed);
         List<MapMarkerData> markers = scene.MapData.MapMarkers;
-        Assert.Equal(new[] { "Kadikoy", "Moda" }, markers.Select(it => it.Name));
-        Assert.Equal(new[] { MarkerType.Polygon, MarkerType.Point }, markers.Select(it => it.MarkerType));
+        Assert.Equal(new[] { "Kadikoy", "Moda", "Fenerbahce" }, markers.Select(it => it.Name));
+        Assert.Equal(new[] { MarkerType.Polygon, MarkerType.Point, MarkerType.Point }, markers.Select(it => it.MarkerType));
         Assert.Equal(3, markers[0].Coordinates.Count);
         Vector2 moda = XMath.MetersToCoordinates(markers[1].Coordinates.ToArray())[0];
         Assert.Equal(29.025f, moda.x, 3);
         Assert.Equal(40.981f, moda.y, 3);
+        // A point written without its altitude keeps both its longitude and latitude.
+        Vector2 fenerbahce = XMath.MetersToCoordinates(markers[2].Coordinates.ToArray())[0];
+        Assert.Equal(29.04f, fenerbahce.x, 3);
+        Assert.Equal(40.975f, fenerbahce.y, 3);
+        // Each scene gets markers of its own: moving a point in one scene leaves the other's in place.
+        Assert.Equal(markers.Select(it => it.Name), secondScene.MapData.MapMarkers.Select(it => it.Name));
+        markers[1].Coordinates[0] += Vector2.one;
+        Assert.NotEqual(markers[1].Coordinates[0], secondScene.MapData.MapMarkers[1].Coordinates[0]);
         Assert.False(Directory.Exists(PathOf.Maps + "tempKml"));
         Player.RunFrame();
         Assert.Equal(STR.SceneEditor, SceneManager.GetActiveScene().name);
