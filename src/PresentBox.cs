@@ -655,7 +655,11 @@ public class PresentBox : MonoBehaviour
                     XProgress.End();
                     Tools.WarningMessage(STR.Message_PresentExportSucceed);
                 });
-            }, null);
+            }, error =>
+            {
+                XProgress.End();
+                Tools.WarningMessage(error);
+            });
         }, error => {
             Debug.LogError(error);
             XProgress.End();
