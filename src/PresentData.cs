@@ -504,6 +504,7 @@ public class PresentData
         else
         {
             Debug.LogWarning("PresentationData GetForEdit failed: " + Logo.Id);
+            onFailed?.Invoke(STR.GetEditablePresentFailed);
         }
     }
     public void GetForPlayer(Action<PresentData> presentationDataCallback)
